@@ -1,0 +1,13 @@
+using System;
+
+namespace ProtoBuf
+{
+	/// <summary>
+	/// Indicates a method that should be treated as a callback after deserialization. The method should have one of the following shapes:
+	/// void {name}()
+	/// void {name}(System.Runtime.Serialization.StreamingContext)
+	/// </summary>
+    [global::System.ComponentModel.ImmutableObject(true)]
+    [AttributeUsage(AttributeTargets.Method, AllowMultiple = false, Inherited = false)]
+    public sealed class ProtoAfterDeserializationAttribute : Attribute { }
+}

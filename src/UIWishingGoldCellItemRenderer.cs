@@ -1,0 +1,118 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+public class UIWishingGoldCellItemRenderer : UIItemRenderer
+{
+    public int index;
+
+    private UIGrid mGrid;
+
+    /// <summary>
+    /// Each cell rolls through five digit sprites, the first and last being the shown value.
+    /// </summary>
+    private int mMaxCount = 5;
+
+    private TweenPosition mTweenPostion;
+
+    Vector3 mVec1;
+    Vector3 mVec2;
+
+    private List<UISprite> mNumbers;
+
+	protected override void Start () 
+    {
+        mGrid = UnityHelper.Get<UIGrid>(transform, "Grid");
+        mNumbers = new List<UISprite>();
+        // End point of the roll shifts the grid up by 68 * 4 = 272, so the last sprite takes the
+        // first one's place.
+        mVec1 = new Vector3(0, -68*(mMaxCount-1), 0);
+        mVec2 = new Vector3(0, 0, 0);
+        InitView();
+        base.Start();       
+	}
+
+    void InitView()
+    {
+        GameObject prefab = AssetManager.LoadAtModule("WishingGoldCellNumberItemRenderer", "Wishing");
+        for (int i = 0; i < mMaxCount; i++)
+        {
+            GameObject go = Object.Instantiate(prefab) as GameObject;
+            go.transform.parent = mGrid.transform;
+            go.transform.localScale = Vector3.one;
+            go.transform.localPosition = new Vector3(0, -83 * i, 0);
+            UISprite sprite = go.GetComponentInChildren<UISprite>();
+            sprite.spriteName = "-";
+            mNumbers.Add(sprite);
+        }
+        mGrid.repositionNow = true;
+    }
+
+    /// <summary>
+    /// Grid is reset to its start position before new digits are set, so each roll starts from the
+    /// top.
+    /// </summary>
+    protected override void CommitData()
+    {
+        WishingItemRendererValue value = (WishingItemRendererValue)mData;
+        if (value != null)
+        {
+            mGrid.transform.localPosition = mVec2;
+            if (value.gold != "-")
+            {
+                mNumbers[0].spriteName = value.gold.ToString();
+                mNumbers[0].MakePixelPerfect();
+
+                // Middle sprites get random digits 0-9 as the blur seen while rolling.
+                for (int i = 1; i < mMaxCount; i++)
+                {
+                    mNumbers[i].spriteName = NGUITools.RandomRange(0, 9).ToString();
+                    mNumbers[i].MakePixelPerfect();
+                }
+                // A new result hides the final digit as "-" until revealed; an old one shows the
+                // value at both ends.
+                if (!value.isOld)
+                {
+                    mNumbers[mMaxCount - 1].spriteName = "-";
+                }
+                else
+                {
+                    mNumbers[mMaxCount - 1].spriteName = value.gold.ToString();
+                }
+                
+                mNumbers[mMaxCount - 1].MakePixelPerfect();
+            }
+            else
+            {
+                for (int i = 0; i < mMaxCount; i++)
+                {
+                    mNumbers[i].spriteName = value.gold.ToString();
+                    mNumbers[i].MakePixelPerfect();
+                }
+            }
+        }
+    }
+
+    public void BeginTweenPosition()
+    {
+        // Roll lasts 0.2 * 5 = 1 second.
+        mTweenPostion = TweenPosition.Begin(mGrid.gameObject, 0.2f*mMaxCount, mVec1);
+        mTweenPostion.method = UITweener.Method.EaseInOut;
+
+        // Cells before the last report finished halfway through, at 0.5 s; only the last cell
+        // waits for its tween to end.
+        if (index < mMaxCount - 1)
+        {
+            UpdateManager.GetInstance().DelayCall(OnfinishTweenPostion, 0.2f * mMaxCount / 2);
+        }
+        else
+        {
+            mTweenPostion.AddOnFinished(OnfinishTweenPostion);
+        }
+       
+    }
+
+    void OnfinishTweenPostion()
+    {
+        eventHandler("finish_one_wishing_rolling", index);
+    }
+}
