@@ -102,7 +102,11 @@ namespace Network
                 mSendBuffer.Write(message.Cmd);             //命令ID
                 mSendBuffer.Write(message.Time);            //发送时间
                 mSendBuffer.Write(message.Request);         //消息体
-                mSendAsyncResult = mSocket.BeginSend(mSendBuffer.Data, 0, mSendBuffer.Length, SocketFlags.None, new AsyncCallback(SendCallback), null);
+                IAsyncResult sending = mSocket.BeginSend(mSendBuffer.Data, 0, mSendBuffer.Length, SocketFlags.None, new AsyncCallback(SendCallback), null);
+                if (!sending.CompletedSynchronously)    //同步完成时SendCallback已执行
+                {
+                    mSendAsyncResult = sending;
+                }
             }
             catch
             {

@@ -1,0 +1,20 @@
+// Stand-in for the NGUI widget library: UIProgressBar, a bar filled from 0 to 1; `show` prints the value.
+using System.Globalization;
+using UnityEngine;
+
+public class UIProgressBar : MonoBehaviour, IShowable
+{
+    [SerializeField]
+    private float mValue = 1f;
+
+    public float value
+    {
+        get { return mValue; }
+        set { mValue = value < 0f ? 0f : (value > 1f ? 1f : value); }
+    }
+
+    public string Show()
+    {
+        return "progress " + mValue.ToString("0.00", CultureInfo.InvariantCulture);
+    }
+}

@@ -1,0 +1,12 @@
+// Stand-in for the NGUI widget library: UIRect, the base of widgets and panels.
+using UnityEngine;
+
+public abstract class UIRect : MonoBehaviour
+{
+    public abstract float alpha { get; set; }
+
+    public GameObject cachedGameObject
+    {
+        get { return gameObject; }
+    }
+}

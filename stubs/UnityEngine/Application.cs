@@ -1,0 +1,71 @@
+// Stand-in for the Unity engine: Application, the platform (setting UNITY_PLATFORM), data folders, OpenURL and Quit.
+using System;
+using System.IO;
+
+namespace UnityEngine
+{
+	public enum RuntimePlatform
+	{
+		OSXEditor = 0,
+		OSXPlayer = 1,
+		WindowsPlayer = 2,
+		WindowsEditor = 7,
+		IPhonePlayer = 8,
+		Android = 11,
+		LinuxPlayer = 13
+	}
+
+	public static class Application
+	{
+		private static string sStreamingAssetsPath = Path.Combine(AppContext.BaseDirectory, "StreamingAssets");
+
+		/// <summary>UNITY_PLATFORM (a RuntimePlatform name), Android by default.</summary>
+		public static RuntimePlatform platform
+		{
+			get
+			{
+				RuntimePlatform value;
+				string setting = Environment.GetEnvironmentVariable("UNITY_PLATFORM");
+				return Enum.TryParse(setting, true, out value) ? value : RuntimePlatform.Android;
+			}
+		}
+
+		public static bool isPlaying
+		{
+			get { return true; }
+		}
+
+		public static string streamingAssetsPath
+		{
+			get { return sStreamingAssetsPath; }
+			set { sStreamingAssetsPath = value; }
+		}
+
+		/// <summary>UNITY_PERSISTENT_DATA, else a folder under the temp dir.</summary>
+		public static string persistentDataPath
+		{
+			get
+			{
+				string path = Environment.GetEnvironmentVariable("UNITY_PERSISTENT_DATA");
+				if (string.IsNullOrEmpty(path))
+				{
+					path = Path.Combine(Path.GetTempPath(), "unity-player-data");
+				}
+				Directory.CreateDirectory(path);
+				return path;
+			}
+		}
+
+		public static void OpenURL(string url)
+		{
+			Player.Print("[application] OpenURL " + url);
+		}
+
+		/// <summary>Prints and ends the typed-command loop.</summary>
+		public static void Quit()
+		{
+			Player.Print("[application] Quit");
+			Player.sQuit = true;
+		}
+	}
+}
