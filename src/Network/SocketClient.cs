@@ -157,6 +157,11 @@ namespace Network
                 result.AsyncWaitHandle.Close();
                 Byte[] bytes = (Byte[])result.AsyncState;
                 int length = mSocket.EndReceive(result);
+                if (length == 0)    //对方关闭了连接
+                {
+                    OnDisconnected(-5);
+                    return;
+                }
                 if (length > 0)
                 {
                     if (mRecvBuffer.BytesRemaining < length)

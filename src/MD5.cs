@@ -1,0 +1,21 @@
+using System.Text;
+
+/// <summary>
+/// MD5 digests of text, as the sign of web requests.
+/// </summary>
+public static class MD5
+{
+    /// <summary>
+    /// The MD5 of the UTF-8 bytes of input, in lowercase hex.
+    /// </summary>
+    public static string Sum(string input)
+    {
+        byte[] hash = System.Security.Cryptography.MD5.HashData(Encoding.UTF8.GetBytes(input));
+        StringBuilder text = new StringBuilder(hash.Length * 2);
+        foreach (byte b in hash)
+        {
+            text.Append(b.ToString("x2"));
+        }
+        return text.ToString();
+    }
+}

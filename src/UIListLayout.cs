@@ -1,0 +1,17 @@
+using UnityEngine;
+
+/// <summary>
+/// A list laid out downward, one row per item; the rows' events reach EventHandler.
+/// </summary>
+public class UIListLayout : UIListContent
+{
+    public TypeEventHandler EventHandler;
+
+    protected override void OnItemEvent(string type, object data)
+    {
+        if (EventHandler != null)
+        {
+            EventHandler(type, data);
+        }
+    }
+}
