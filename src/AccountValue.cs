@@ -1,0 +1,5 @@
+public class AccountValue
+{
+    public string password;
+    public string username;
+}

@@ -1,0 +1,6 @@
+public class ArenaExchangeListValue
+{
+    public int exid;
+    public int extime;
+    public int moretimes;
+}

@@ -1,0 +1,6 @@
+public class ArenaGoodsValue
+{
+    public int exid;
+    public int num;
+    public int reputation;
+}

@@ -1,0 +1,7 @@
+public class AttributeValue
+{
+    public int damage;
+    public int hp;
+    public int magDefend;
+    public int phyDefend;
+}

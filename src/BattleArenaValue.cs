@@ -1,0 +1,5 @@
+public class BattleArenaValue
+{
+    public int opponentid;
+    public int order_num;
+}

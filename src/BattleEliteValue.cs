@@ -1,0 +1,7 @@
+using System.Collections.Generic;
+
+public class BattleEliteValue
+{
+    public int eliteID;
+    public List<BattleArmyValue> heroes;
+}

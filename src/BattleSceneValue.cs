@@ -1,0 +1,5 @@
+public class BattleSceneValue
+{
+    public string music;
+    public string name;
+}

@@ -1,0 +1,10 @@
+using ProtoBuf;
+
+/// <summary>
+/// Decoded with protobuf-net; field numbers follow the field names in ordinal order (ImplicitFields).
+/// </summary>
+[ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
+public class BattleTeamChannelValue
+{
+    public Unnamed_BattleInfo battleInfo;
+}

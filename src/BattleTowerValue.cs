@@ -1,0 +1,4 @@
+public class BattleTowerValue
+{
+    public int floor;
+}

@@ -1,0 +1,5 @@
+public class BuildSpendValue
+{
+    public int num;
+    public string type;
+}

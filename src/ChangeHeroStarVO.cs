@@ -1,0 +1,6 @@
+public class ChangeHeroStarVO
+{
+    public int hasNum;
+    public int starGetRewardStateAndId;
+    public int starId;
+}

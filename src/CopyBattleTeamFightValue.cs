@@ -1,0 +1,7 @@
+public class CopyBattleTeamFightValue
+{
+    public string battleKey;
+    public int index;
+    public BattleTeamUserValue[] userinfo;
+    public int winSide;
+}

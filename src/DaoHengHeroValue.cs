@@ -1,0 +1,5 @@
+public class DaoHengHeroValue
+{
+    public int activate;
+    public int is_have;
+}

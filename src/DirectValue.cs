@@ -1,0 +1,5 @@
+public class DirectValue
+{
+    public int item_id;
+    public int num;
+}

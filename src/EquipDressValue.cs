@@ -1,0 +1,5 @@
+public class EquipDressValue
+{
+    public int etid;
+    public int item_id;
+}

@@ -1,0 +1,5 @@
+public class EquipFragmentValue
+{
+    public int item_id;
+    public int num;
+}

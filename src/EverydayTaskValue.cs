@@ -1,0 +1,6 @@
+public class EverydayTaskValue
+{
+    public ListCollection list_score;
+    public ListCollection list_task;
+    public int score;
+}

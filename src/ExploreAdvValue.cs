@@ -1,0 +1,4 @@
+public class ExploreAdvValue
+{
+    public int advid;
+}

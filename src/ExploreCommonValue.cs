@@ -1,0 +1,6 @@
+public class ExploreCommonValue
+{
+    public int proc;
+    public ResourceValue[] reward;
+    public int win;
+}

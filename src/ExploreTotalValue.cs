@@ -1,0 +1,6 @@
+public class ExploreTotalValue
+{
+    public ExploreBossValue bosslist;
+    public ExploreCommonValue commonlist;
+    public ExplorePvPValue pvplist;
+}

@@ -1,0 +1,6 @@
+public class FamilyFubenListValue
+{
+    public int fuid;
+    public int num;
+    public int status;
+}

@@ -1,0 +1,6 @@
+using System.Collections.Generic;
+
+public class FamilyWarehouseValue
+{
+    public List<ResourceValue> itemListVO;
+}

@@ -1,0 +1,5 @@
+public class FubenActivityListVO
+{
+    public int dungeon_id;
+    public int proc;
+}

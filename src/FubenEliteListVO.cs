@@ -1,0 +1,5 @@
+public class FubenEliteListVO
+{
+    public int elite_id;
+    public int is_open;
+}

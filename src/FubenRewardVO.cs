@@ -1,0 +1,6 @@
+public class FubenRewardVO
+{
+    public int bid;
+    public int id;
+    public int num;
+}

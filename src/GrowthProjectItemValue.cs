@@ -1,0 +1,6 @@
+public class GrowthProjectItemValue
+{
+    public int gold;
+    public int level;
+    public int status;
+}

@@ -1,0 +1,6 @@
+public class GrowthProjectValue
+{
+    public int buy;
+    public int get;
+    public string list;
+}

@@ -1,0 +1,5 @@
+public class HellBattleProperty
+{
+    public int type;
+    public int value;
+}

@@ -1,0 +1,5 @@
+public class HeroDebrisValue
+{
+    public int id;
+    public int num;
+}

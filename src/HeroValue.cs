@@ -1,0 +1,9 @@
+public class HeroValue
+{
+    public int hero_id;
+    public int hero_level;
+    public string hero_name;
+    public int htid;
+    public int is_on;
+    public int relive_level;
+}

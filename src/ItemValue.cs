@@ -1,0 +1,6 @@
+public class ItemValue
+{
+    public int count;
+    public int id;
+    public int type;
+}

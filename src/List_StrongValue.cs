@@ -1,0 +1,7 @@
+using System.Collections;
+
+public class List_StrongValue
+{
+    public int id;
+    public ArrayList reward;
+}

@@ -1,0 +1,5 @@
+public class List_scoreValue
+{
+    public int finish;
+    public int id;
+}

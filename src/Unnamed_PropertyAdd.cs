@@ -1,0 +1,12 @@
+/// <summary>
+/// The attributes an equipment adds (EquipValue.property_add).
+/// </summary>
+public class Unnamed_PropertyAdd
+{
+    public int attack_add;
+    public int attack_area;
+    public int def_reduce;
+    public int hp_area;
+    public int mag_def;
+    public int phy_def;
+}

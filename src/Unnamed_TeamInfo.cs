@@ -1,0 +1,13 @@
+/// <summary>
+/// The teams of a team battle (BattleTeamFightValue.teamInfo): both sides' players, the three channels
+/// and the rounds.
+/// </summary>
+public class Unnamed_TeamInfo
+{
+    public BattleTeamUserValue[] akinfo;
+    public BattleTeamUserValue[] dfinfo;
+    public BattleTeamChannelValue[] channelOne;
+    public BattleTeamChannelValue[] channelTwo;
+    public BattleTeamChannelValue[] channelThree;
+    public BattleTeamRoundValue[] battleRoundInfo;
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// One line of the wishing broadcast (UIWishingBroadcastItemRenderer).
+/// </summary>
+public class WishingBoardcastItemRendererValue
+{
+    public string boardcast;
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Config-table row: one guild building.
+/// </summary>
+public class XmlBpBexp
+{
+    public string name;
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Config-table row: the hell-battle reward of a rank.
+/// </summary>
+public class XmlHellReward
+{
+    public string reward;
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Config-table row: one equipment fragment: how many make the equipment.
+/// </summary>
+public class XmlItemFragment
+{
+    public int need_part;
+}

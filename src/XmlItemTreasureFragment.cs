@@ -1,0 +1,7 @@
+/// <summary>
+/// Config-table row: one treasure fragment.
+/// </summary>
+public class XmlItemTreasureFragment
+{
+    public string info;
+}
