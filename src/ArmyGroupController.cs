@@ -59,6 +59,8 @@ public class ArmyGroupController : Controller
 
         mApplyCanvas = UnityHelper.GetObject(transform, "ApplyCanvas");
         mApplyList = GetList("ApplyCanvas/ScrollView/ListContent", "ArmyGroupItemRenderer");
+        // The row prefab holds the apply button's caption.
+        UnityHelper.GetLabel(mApplyList.ItemRenderer, "ApplyBtn/Label");
         mCreateBtn = UnityHelper.GetButton(transform, "ApplyCanvas/CreateBtn");
         EventDelegate.Add(mCreateBtn.onClick, OnCreate);
         InitCreateWin();
