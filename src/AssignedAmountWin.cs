@@ -70,5 +70,6 @@ public class AssignedAmountWin : UIItemRenderer
     void OnClose()
     {
         this.gameObject.SetActive(false);
+        mInput.value = "0";
     }
 }

@@ -74,6 +74,15 @@ public abstract class ArmyGroupTestBase : IDisposable
     }
 
     /// <summary>
+    /// Opens the module on the player's guild and waits for its tabs.
+    /// </summary>
+    protected void OpenGuild()
+    {
+        Open();
+        Until(() => Shown("FamilyCanvas"));
+    }
+
+    /// <summary>
     /// Runs frames until the server got a request on (9, cmd) whose logged body contains part.
     /// </summary>
     protected void AwaitRequest(int cmd, string part = "")
