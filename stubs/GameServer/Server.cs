@@ -3,6 +3,7 @@ using System;
 using System.Buffers.Binary;
 using System.Collections.Generic;
 using System.IO;
+using System.IO.Compression;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
@@ -349,6 +350,12 @@ namespace GameServer
                     {
                         content = File.ReadAllBytes(file);
                     }
+                    else if (Directory.Exists(file))
+                    {
+                        //a folder asked for as a file (the config bundle) is served as a zip of its files
+                        type = "application/zip";
+                        content = Zip(file);
+                    }
                     else
                     {
                         status = "404 Not Found";
@@ -366,6 +373,21 @@ namespace GameServer
                 {
                     Console.WriteLine("web client error: " + e.Message);
                 }
+            }
+        }
+
+        private static byte[] Zip(string folder)
+        {
+            using (MemoryStream memory = new MemoryStream())
+            {
+                using (ZipArchive zip = new ZipArchive(memory, ZipArchiveMode.Create, true))
+                {
+                    foreach (string file in Directory.GetFiles(folder))
+                    {
+                        zip.CreateEntryFromFile(file, Path.GetFileName(file));
+                    }
+                }
+                return memory.ToArray();
             }
         }
 

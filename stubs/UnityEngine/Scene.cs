@@ -422,7 +422,7 @@ namespace UnityEngine
 			return child.mGameObject.AddComponent(type);
 		}
 
-		/// <summary>The MonoBehaviour class that stands for an asset named <paramref name="name"/>: X, else UIX, else XController for XModule.</summary>
+		/// <summary>The MonoBehaviour class that stands for an asset named <paramref name="name"/>: X, else UIX, else XController for XModule or XWindow.</summary>
 		internal static Type BehaviourTypeFor(string name)
 		{
 			Type type;
@@ -431,9 +431,12 @@ namespace UnityEngine
 				return type;
 			}
 			type = FindBehaviourType(name) ?? FindBehaviourType("UI" + name);
-			if (type == null && name.EndsWith("Module"))
+			foreach (string suffix in new[] { "Module", "Window" })
 			{
-				type = FindBehaviourType(name.Substring(0, name.Length - "Module".Length) + "Controller");
+				if (type == null && name.EndsWith(suffix))
+				{
+					type = FindBehaviourType(name.Substring(0, name.Length - suffix.Length) + "Controller");
+				}
 			}
 			sBehaviourTypes[name] = type;
 			return type;
