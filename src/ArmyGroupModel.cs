@@ -73,7 +73,7 @@ public class ArmyGroupModel : Model
     {
         if (ActionResult.Check(response["actionResult"], true))
         {
-            MyFamilyData = ObjectHelper.Get<Unnamed_MyFamilyData>(response);
+            MyFamilyData = ObjectHelper.Get<Unnamed_MyFamilyData>(response["familyData"]);
             NotifyAnObserver("Get_my_family", MyFamilyData);
         }
     }
@@ -401,7 +401,7 @@ public class ArmyGroupModel : Model
     {
         if (ActionResult.Check(response["actionResult"], true))
         {
-            NotifyAnObserver("Get_warehouse", ObjectHelper.Get<FamilyWarehouseValue>(response));
+            NotifyAnObserver("Get_warehouse", ObjectHelper.Get<FamilyWarehouseValue>(response["warehouse"]));
         }
     }
 

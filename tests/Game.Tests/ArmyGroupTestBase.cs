@@ -31,9 +31,9 @@ public abstract class ArmyGroupTestBase : IDisposable
         XmlModel.Parse("XmlResourceBaseCell", "<XmlResourceBaseCell><item id=\"99913\" name=\"一星龙珠\"/><item id=\"99914\" name=\"二星龙珠\"/></XmlResourceBaseCell>");
 
         Reply(1, """
-            {"actionResult": {"result": 1}, "familyInfo": {"allscore": 5000}, "pcon": 300, "temple": 0,
+            {"actionResult": {"result": 1}, "familyData": {"familyInfo": {"allscore": 5000}, "pcon": 300, "temple": 0,
              "teachInfo": [{"tid": 200001, "lv": 3, "max": 4000, "cur": 1000}, {"tid": 200002, "lv": 1, "max": 3000, "cur": 1000},
-                           {"tid": 200004, "lv": 2, "max": 0, "cur": 0}, {"tid": 200005, "lv": 1, "max": 6000, "cur": 6000}]}
+                           {"tid": 200004, "lv": 2, "max": 0, "cur": 0}, {"tid": 200005, "lv": 1, "max": 6000, "cur": 6000}]}}
             """);
         Reply(6, """
             {"actionResult": {"result": 1}, "memberList": [

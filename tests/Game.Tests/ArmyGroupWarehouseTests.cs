@@ -15,7 +15,7 @@ public class ArmyGroupWarehouseTests : ArmyGroupTestBase
     public ArmyGroupWarehouseTests()
     {
         Reply(18, """
-            {"actionResult": {"result": 1}, "itemListVO": [{"id": 40001, "num": 5, "bid": 6, "ctype": "item_consume"}, {"id": 40002, "num": 2, "bid": 6, "ctype": "item_consume"}]}
+            {"actionResult": {"result": 1}, "warehouse": {"itemListVO": [{"id": 40001, "num": 5, "bid": 6, "ctype": "item_consume"}, {"id": 40002, "num": 2, "bid": 6, "ctype": "item_consume"}]}}
             """);
         Reply(19, """{"actionResult": {"result": 1}}""");
     }
