@@ -5,13 +5,15 @@ using UnityEngine;
 /// The guild module. A player without a guild sees the guild list (apply, cancel, load more) and founds
 /// one in CreateArmyGroupWin. A member sees the guild's tabs (members, buildings, log, guild list; the
 /// first shown is ArmyGroupModel.ShowType) and the windows their rows open: donation, temple, shop,
-/// activity hall, management buttons, join requests and storehouse.
+/// activity hall, management buttons, join requests, storehouse, and the guild dungeons with their
+/// explanation, teams and battle standings.
 /// </summary>
 public class ArmyGroupController : Controller
 {
     // Buildings by tid (XmlBpBexp); 200003 is the guild dungeon.
     private const int BUILD_HALL = 200001;
     private const int BUILD_TEMPLE = 200002;
+    private const int BUILD_DUNGEON = 200003;
     private const int BUILD_SHOP = 200004;
     private const int BUILD_ACTIVITY = 200005;
 
@@ -52,6 +54,14 @@ public class ArmyGroupController : Controller
     private GameObject mAuditCanvas;
     private UIListContent mAuditList;
     private ArmyWarehouse mWarehouse;
+    private GameObject mCopyCanvas;
+    private UIListContent mCopyList;
+    private ArmyCopyExplainWin mExplainWin;
+    private GameObject mCopyTeamCanvas;
+    private UIListContent mBigTeamList;
+    private UIListContent mSmallTeamList;
+    private GameObject mStandingsCanvas;
+    private UIListContent mStandingsList;
 
     protected override void Start()
     {
@@ -91,7 +101,16 @@ public class ArmyGroupController : Controller
         mAuditCanvas = UnityHelper.GetObject(transform, "AuditCanvas");
         mAuditList = GetList("AuditCanvas/ScrollView/ListContent", "FamilyAuditItemRenderer");
         mWarehouse = UnityHelper.Get<ArmyWarehouse>(transform, "ArmyWarehouse");
-        mWindows = new GameObject[] { mDevoteCanvas, mYasukuniWin.gameObject, mShopCanvas, mActivityWin.gameObject, mManageCanvas, mAuditCanvas, mWarehouse.gameObject };
+        mCopyCanvas = UnityHelper.GetObject(transform, "CopyCanvas");
+        mCopyList = GetList("CopyCanvas/ScrollView/ListContent", "ArmyCopyItemRenderer");
+        mExplainWin = UnityHelper.Get<ArmyCopyExplainWin>(transform, "ArmyCopyExplainWin");
+        mCopyTeamCanvas = UnityHelper.GetObject(transform, "CopyTeamCanvas");
+        mBigTeamList = GetList("CopyTeamCanvas/BigTeam/ListContent", "ArmyCopyBigTeamItemRenderer");
+        mSmallTeamList = GetList("CopyTeamCanvas/SmallTeam/ListContent", "ArmyCopySmallTeamItemRenderer");
+        mStandingsCanvas = UnityHelper.GetObject(transform, "StandingsCanvas");
+        mStandingsList = GetList("StandingsCanvas/ScrollView/ListContent", "ArmyCopyStandingsItemRenderer");
+        mWindows = new GameObject[] { mDevoteCanvas, mYasukuniWin.gameObject, mShopCanvas, mActivityWin.gameObject, mManageCanvas, mAuditCanvas, mWarehouse.gameObject,
+            mCopyCanvas, mExplainWin.gameObject, mCopyTeamCanvas, mStandingsCanvas };
         ShowWindow(null);
 
         mModel.AddObserver("Get_family_list", OnGetFamilyList);
@@ -105,6 +124,9 @@ public class ArmyGroupController : Controller
         mModel.AddObserver("Get_shop_list", OnGetShopList);
         mModel.AddObserver("Get_warehouse", OnGetWarehouse);
         mModel.AddObserver("Get_manage_buttons", OnGetManageButtons);
+        mModel.AddObserver("Get_copy_list", OnGetCopyList);
+        mModel.AddObserver("Get_copy_team", OnGetCopyTeam);
+        mModel.AddObserver("Get_copy_battle_log", OnGetCopyBattleLog);
 
         base.Start();
         Open();
@@ -125,6 +147,9 @@ public class ArmyGroupController : Controller
             mModel.RemoveObserver("Get_shop_list", OnGetShopList);
             mModel.RemoveObserver("Get_warehouse", OnGetWarehouse);
             mModel.RemoveObserver("Get_manage_buttons", OnGetManageButtons);
+            mModel.RemoveObserver("Get_copy_list", OnGetCopyList);
+            mModel.RemoveObserver("Get_copy_team", OnGetCopyTeam);
+            mModel.RemoveObserver("Get_copy_battle_log", OnGetCopyBattleLog);
         }
         base.OnDestroy();
     }
@@ -234,6 +259,10 @@ public class ArmyGroupController : Controller
                 ShowWindow(mYasukuniWin.gameObject);
                 mYasukuniWin.Data = building;
                 break;
+            case BUILD_DUNGEON:
+                ShowWindow(mCopyCanvas);
+                mModel.OnGetCopyList();
+                break;
             case BUILD_SHOP:
                 ShowWindow(mShopCanvas);
                 mModel.OnGetShopList();
@@ -303,6 +332,21 @@ public class ArmyGroupController : Controller
                 break;
             case "Click_activity_button":
                 ModuleManager.Show((data as MoreActivityBtnValue).moduleName);
+                break;
+            case "Open_copy_team_win":
+                ShowWindow(mCopyTeamCanvas);
+                mModel.OnGetCopyTeam((data as FamilyFubenListValue).fuid);
+                break;
+            // The dungeon's reward button explains the dungeon with its troops' heroes, over its list.
+            case "Open_copy_reward_win":
+                mExplainWin.gameObject.SetActive(true);
+                mExplainWin.Data = XmlModel.Get<XmlBpDungeon>((data as FamilyFubenListValue).fuid);
+                break;
+            case "Join_copy_team":
+                mModel.OnJoinCopyTeam((int)data);
+                break;
+            case "Copy_team_go_fight":
+                mModel.OnCopyTeamGoFight();
                 break;
         }
     }
@@ -385,6 +429,24 @@ public class ArmyGroupController : Controller
     {
         ShowWindow(mManageCanvas);
         mManageList.DataProvider = data as ListCollection;
+    }
+
+    private void OnGetCopyList(object data)
+    {
+        mCopyList.DataProvider = data as ListCollection;
+    }
+
+    private void OnGetCopyTeam(object data)
+    {
+        ASObject team = data as ASObject;
+        mBigTeamList.DataProvider = team["bigTeam"] as ListCollection;
+        mSmallTeamList.DataProvider = team["smallTeam"] as ListCollection;
+    }
+
+    private void OnGetCopyBattleLog(object data)
+    {
+        ShowWindow(mStandingsCanvas);
+        mStandingsList.DataProvider = data as ListCollection;
     }
     #endregion
 }

@@ -2,8 +2,9 @@ using System.Collections.Generic;
 
 /// <summary>
 /// Talks to the server for the guild (dest 9): the player's guild, the guild list and applications,
-/// founding, members, log, join requests, buildings, donation, temple, shop, storehouse and the
-/// guild's dragon orbs; each reply is forwarded to observers by notice name.
+/// founding, members, log, join requests, buildings, donation, temple, shop, storehouse, the
+/// guild's dragon orbs and the guild dungeons with their teams and battle logs; each reply is
+/// forwarded to observers by notice name.
 /// </summary>
 public class ArmyGroupModel : Model
 {
@@ -35,6 +36,7 @@ public class ArmyGroupModel : Model
     private SocketManager mSocketManager;
     private List<FamilyListValue> mFamilyList = new List<FamilyListValue>();
     private int mPage;
+    private int mFuid;
 
     public ArmyGroupModel()
     {
@@ -61,6 +63,11 @@ public class ArmyGroupModel : Model
         mSocketManager.RegisterCallback(9, 20, new SocketCallback(GetGiveDataCallback), true);
         mSocketManager.RegisterCallback(9, 21, new SocketCallback(GetDragonListCallback), true);
         mSocketManager.RegisterCallback(9, 22, new SocketCallback(GetManageButtonsCallback), true);
+        mSocketManager.RegisterCallback(9, 23, new SocketCallback(GetCopyListCallback), true);
+        mSocketManager.RegisterCallback(9, 24, new SocketCallback(GetCopyTeamCallback), true);
+        mSocketManager.RegisterCallback(9, 25, new SocketCallback(JoinCopyTeamCallback), true);
+        mSocketManager.RegisterCallback(9, 26, new SocketCallback(CopyTeamGoFightCallback), true);
+        mSocketManager.RegisterCallback(9, 27, new SocketCallback(GetCopyBattleLogCallback), true);
     }
 
     #region The player's guild
@@ -467,6 +474,106 @@ public class ArmyGroupModel : Model
         {
             List<ManageButtonValue> list = ObjectHelper.Get<List<ManageButtonValue>>(response["buttonList"]);
             NotifyAnObserver("Get_manage_buttons", new ListCollection(list));
+        }
+    }
+    #endregion
+
+    #region Guild dungeons
+    /// <summary>
+    /// The guild's dungeons, notified as a ListCollection of FamilyFubenListValue.
+    /// </summary>
+    public void OnGetCopyList()
+    {
+        mSocketManager.PushMessage(9, 23, null);
+    }
+
+    private void GetCopyListCallback(ASObject response, ASObject request)
+    {
+        if (ActionResult.Check(response["actionResult"], true))
+        {
+            List<FamilyFubenListValue> list = ObjectHelper.Get<List<FamilyFubenListValue>>(response["copyList"]);
+            NotifyAnObserver("Get_copy_list", new ListCollection(list));
+        }
+    }
+
+    /// <summary>
+    /// The teams of dungeon fuid, notified as an ASObject of two ListCollections, "bigTeam" (the
+    /// teams, FamilyBigTeamValue) and "smallTeam" (the members of the player's team, leader first,
+    /// FamilySmallTeamValue; empty outside a team). Later team calls are about this dungeon.
+    /// </summary>
+    public void OnGetCopyTeam(int fuid)
+    {
+        mFuid = fuid;
+        ASObject send = new ASObject();
+        send["fuid"] = fuid;
+        mSocketManager.PushMessage(9, 24, send);
+    }
+
+    private void GetCopyTeamCallback(ASObject response, ASObject request)
+    {
+        if (ActionResult.Check(response["actionResult"], true))
+        {
+            ASObject team = new ASObject();
+            team["bigTeam"] = new ListCollection(ObjectHelper.Get<List<FamilyBigTeamValue>>(response["bigTeamList"]));
+            team["smallTeam"] = new ListCollection(ObjectHelper.Get<List<FamilySmallTeamValue>>(response["smallTeamList"]));
+            NotifyAnObserver("Get_copy_team", team);
+        }
+    }
+
+    /// <summary>
+    /// Joins team teamId of the dungeon; on success the teams are asked for again.
+    /// </summary>
+    public void OnJoinCopyTeam(int teamId)
+    {
+        ASObject send = new ASObject();
+        send["fuid"] = mFuid;
+        send["team_id"] = teamId;
+        mSocketManager.PushMessage(9, 25, send);
+    }
+
+    private void JoinCopyTeamCallback(ASObject response, ASObject request)
+    {
+        if (ActionResult.Check(response["actionResult"], true))
+        {
+            OnGetCopyTeam(mFuid);
+        }
+    }
+
+    /// <summary>
+    /// The player's team (they lead it) fights the dungeon; on success its battle log is asked for.
+    /// </summary>
+    public void OnCopyTeamGoFight()
+    {
+        ASObject send = new ASObject();
+        send["fuid"] = mFuid;
+        mSocketManager.PushMessage(9, 26, send);
+    }
+
+    private void CopyTeamGoFightCallback(ASObject response, ASObject request)
+    {
+        if (ActionResult.Check(response["actionResult"], true))
+        {
+            OnGetCopyBattleLog((int)request["fuid"]);
+        }
+    }
+
+    /// <summary>
+    /// The fights of the last battle in dungeon fuid, notified as a ListCollection of
+    /// CopyBattleTeamFightValue.
+    /// </summary>
+    public void OnGetCopyBattleLog(int fuid)
+    {
+        ASObject send = new ASObject();
+        send["fuid"] = fuid;
+        mSocketManager.PushMessage(9, 27, send);
+    }
+
+    private void GetCopyBattleLogCallback(ASObject response, ASObject request)
+    {
+        if (ActionResult.Check(response["actionResult"], true))
+        {
+            List<CopyBattleTeamFightValue> list = ObjectHelper.Get<List<CopyBattleTeamFightValue>>(response["fightList"]);
+            NotifyAnObserver("Get_copy_battle_log", new ListCollection(list));
         }
     }
     #endregion

@@ -40,7 +40,7 @@ public class ArmyGroupActivityTests : ArmyGroupTestBase
         Until(() => Player.Show().Contains("龙珠抢夺尚未开启"));
         Assert.True(Shown("ArmyActivityWin"));
 
-        Reply(30, """{"actionResult": {"result": 1}}""");
+        Reply(30, """{"actionResult": {"result": 1}, "familyList": [], "hostile_list": [], "mine": {"user_id": 1001}}""");
         Click(WIN + "TopCanvas/ScrollView/ListContent/Item0/ActivityIcon");
         Until(() => Player.Find("Modules/GrabPearl") != null);
         Assert.Null(Player.Find("Modules/ArmyGroup"));
