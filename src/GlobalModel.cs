@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 /// <summary>
 /// The player's own data, read by most screens. Other models notify "UpdateUserAfter" on it
 /// after they change the user.
@@ -17,5 +19,90 @@ public class GlobalModel : Model
     public void InitUser(object data)
     {
         User = ObjectHelper.Get<UserValue>(data);
+        InitRole(data);
+    }
+
+    // get stronger, treasure collection (issue 15)
+    public List<HeroValue> Heroes = new List<HeroValue>();
+    public List<EquipValue> Equips = new List<EquipValue>();
+    public List<TreasureValue> Treasures = new List<TreasureValue>();
+    public List<GenuineValue> Genuines = new List<GenuineValue>();
+    public List<DirectValue> Directs = new List<DirectValue>();
+    public List<CollectInfoVO> TreasuresCollect = new List<CollectInfoVO>();
+
+    /// <summary>
+    /// Fills the player's heroes, equipment, treasures, genuines, items (directs) and treasure
+    /// collection from the lists of the same names in the playerVO; a missing list leaves its own.
+    /// </summary>
+    private void InitRole(object data)
+    {
+        ASObject role = (ASObject)data;
+        Fill(Heroes, role, "heroes");
+        Fill(Equips, role, "equips");
+        Fill(Treasures, role, "treasures");
+        Fill(Genuines, role, "genuines");
+        Fill(Directs, role, "directs");
+        Fill(TreasuresCollect, role, "treasuresCollect");
+    }
+
+    private static void Fill(System.Collections.IList list, ASObject role, string key)
+    {
+        object value;
+        if (role.TryGetValue(key, out value))
+        {
+            ObjectHelper.SetValue(list, value);
+        }
+    }
+
+    /// <summary>
+    /// The heroes in the lineup (is_on 1).
+    /// </summary>
+    public List<HeroValue> GetLineupHeroes()
+    {
+        return Heroes.FindAll(h => h.is_on == 1);
+    }
+
+    /// <summary>
+    /// The partner (助阵) heroes (is_on 2).
+    /// </summary>
+    public List<HeroValue> GetPartnerHeroes()
+    {
+        return Heroes.FindAll(h => h.is_on == 2);
+    }
+
+    /// <summary>
+    /// The hero in lineup slot pos (1 to 6), or null.
+    /// </summary>
+    public HeroValue GetHeroByHPos(int pos)
+    {
+        return pos > 0 ? Heroes.Find(h => h.hpos == pos) : null;
+    }
+
+    public List<EquipValue> GetEquipsByHPos(int pos)
+    {
+        return Equips.FindAll(e => pos > 0 && e.hpos == pos);
+    }
+
+    public List<TreasureValue> GetTreasuresByHPos(int pos)
+    {
+        return Treasures.FindAll(t => pos > 0 && t.hpos == pos);
+    }
+
+    public List<GenuineValue> GetGenuinesByHPos(int pos)
+    {
+        return Genuines.FindAll(g => pos > 0 && g.hpos == pos);
+    }
+
+    /// <summary>
+    /// The item (direct) the player holds of table id id, or null.
+    /// </summary>
+    public DirectValue GetDirectByID(int id)
+    {
+        return Directs.Find(d => d.item_id == id);
+    }
+
+    public CollectInfoVO GetTreasuresCollectByID(int id)
+    {
+        return TreasuresCollect.Find(c => c.id == id);
     }
 }

@@ -5,5 +5,6 @@ public class HeroValue
     public string hero_name;
     public int htid;
     public int is_on;
+    public int hpos;                        //lineup slot 1 to 6, 0 when none
     public int relive_level;
 }

@@ -18,4 +18,13 @@ public class UserValue
     public int family_place;
     public int OpenGenuineCount;
     public int[] ext_icon;                  //flags of the feature icons, indexed by feature
+    public int partner_num;                 //partner (助阵) slots open in the lineup
+
+    /// <summary>
+    /// The partner slots open in the lineup; the callers pass -1, for all of them.
+    /// </summary>
+    public int GetLineupPartnerCount(int pos)
+    {
+        return partner_num;
+    }
 }

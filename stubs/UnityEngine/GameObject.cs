@@ -132,10 +132,11 @@ namespace UnityEngine
 			return list.ToArray();
 		}
 
+		/// <summary>On a placeholder that has none, as GetComponent: a T is added to the object itself.</summary>
 		public T GetComponentInChildren<T>()
 		{
 			T[] all = GetComponentsInChildren<T>(false);
-			return all.Length > 0 ? all[0] : default(T);
+			return all.Length > 0 ? all[0] : GetComponent<T>();
 		}
 
 		public T[] GetComponentsInChildren<T>()
