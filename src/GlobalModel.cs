@@ -7,6 +7,7 @@ using System.Collections.Generic;
 public class GlobalModel : Model
 {
     public UserValue User;
+    public List<HeroValue> Heroes = new List<HeroValue>();
 
     public static UserValue GetUser()
     {
@@ -14,16 +15,27 @@ public class GlobalModel : Model
     }
 
     /// <summary>
-    /// Fills User from the playerVO of the enter reply (an ASObject of UserValue's fields).
+    /// Fills User from the playerVO of the enter reply (an ASObject of UserValue's fields), and
+    /// Heroes from its "heroes" list.
     /// </summary>
     public void InitUser(object data)
     {
         User = ObjectHelper.Get<UserValue>(data);
+        ASObject player = data as ASObject;
+        Heroes = player != null && player.ContainsKey("heroes") ? ObjectHelper.Get<List<HeroValue>>(player["heroes"]) : new List<HeroValue>();
         InitRole(data);
     }
 
+    /// <summary>
+    /// The player's own hero (hero_id is the user's hero_id), which carries the player's name; null
+    /// when the hero list lacks it.
+    /// </summary>
+    public HeroValue GetMainHero()
+    {
+        return Heroes.Find(hero => hero.hero_id == User.hero_id);
+    }
+
     // get stronger, treasure collection (issue 15)
-    public List<HeroValue> Heroes = new List<HeroValue>();
     public List<EquipValue> Equips = new List<EquipValue>();
     public List<TreasureValue> Treasures = new List<TreasureValue>();
     public List<GenuineValue> Genuines = new List<GenuineValue>();
@@ -31,13 +43,12 @@ public class GlobalModel : Model
     public List<CollectInfoVO> TreasuresCollect = new List<CollectInfoVO>();
 
     /// <summary>
-    /// Fills the player's heroes, equipment, treasures, genuines, items (directs) and treasure
+    /// Fills the player's equipment, treasures, genuines, items (directs) and treasure
     /// collection from the lists of the same names in the playerVO; a missing list leaves its own.
     /// </summary>
     private void InitRole(object data)
     {
         ASObject role = (ASObject)data;
-        Fill(Heroes, role, "heroes");
         Fill(Equips, role, "equips");
         Fill(Treasures, role, "treasures");
         Fill(Genuines, role, "genuines");
