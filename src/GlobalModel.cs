@@ -43,17 +43,18 @@ public class GlobalModel : Model
     public List<CollectInfoVO> TreasuresCollect = new List<CollectInfoVO>();
 
     /// <summary>
-    /// Fills the player's equipment, treasures, genuines, items (directs) and treasure
-    /// collection from the lists of the same names in the playerVO; a missing list leaves its own.
+    /// Fills the player's equipment, treasures, genuines, items (directs) and treasure collection from
+    /// the playerVO's lists "equipList", "treasureList", "genuineList", "directList" and
+    /// "treasureCollectList"; a missing list leaves its own.
     /// </summary>
     private void InitRole(object data)
     {
         ASObject role = (ASObject)data;
-        Fill(Equips, role, "equips");
-        Fill(Treasures, role, "treasures");
-        Fill(Genuines, role, "genuines");
-        Fill(Directs, role, "directs");
-        Fill(TreasuresCollect, role, "treasuresCollect");
+        Fill(Equips, role, "equipList");
+        Fill(Treasures, role, "treasureList");
+        Fill(Genuines, role, "genuineList");
+        Fill(Directs, role, "directList");
+        Fill(TreasuresCollect, role, "treasureCollectList");
     }
 
     private static void Fill(System.Collections.IList list, ASObject role, string key)

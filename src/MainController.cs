@@ -7,7 +7,7 @@ using UnityEngine;
 /// </summary>
 public class MainController : Controller
 {
-    private static readonly string[] MODULES = { "Activity", "Arena", "BattleTeam", "Hero", "MoreActivity", "PreAnnouncement", "SecretStore", "ServiceGift", "SnatchTreasure" };
+    private static readonly string[] MODULES = { "Activity", "Arena", "BattleTeam", "BecomeStrong", "Hero", "MoreActivity", "PreAnnouncement", "SecretStore", "ServiceGift", "SnatchTreasure" };
 
     private UILabel mNameLabel;
     private GlobalModel mGlobalModel;
