@@ -18,6 +18,8 @@ public static class LoginStandIn
     [ModuleInitializer]
     internal static void Start()
     {
+        // each test run keeps its own player prefs
+        Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA", Directory.CreateTempSubdirectory("prefs-").FullName);
         Server = new Server(Directory.CreateTempSubdirectory("login-").FullName);
         Server.Start();
         Environment.SetEnvironmentVariable("HTTP_PROXY", "http://127.0.0.1:" + Server.WebPort);
