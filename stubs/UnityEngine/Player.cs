@@ -45,7 +45,12 @@ namespace UnityEngine
 		/// <summary>One frame: Start, Update, coroutines, Invoke timers, LateUpdate, then the frame's destroys.</summary>
 		public static void Frame()
 		{
-			if (RealMillisecondsPerFrame > 0)
+			if (WWW.Loading)
+			{
+				//while a download is in flight the game clock keeps pace with real time, as on a device
+				Thread.Sleep((int)(FrameTime * 1000));
+			}
+			else if (RealMillisecondsPerFrame > 0)
 			{
 				Thread.Sleep(RealMillisecondsPerFrame);
 			}

@@ -12,6 +12,13 @@ namespace UnityEngine
 	public class WWW : IDisposable
 	{
 		private static readonly HttpClient sClient = new HttpClient();
+		private static int sLoading;
+
+		/// <summary>True while a download is in flight.</summary>
+		internal static bool Loading
+		{
+			get { return Volatile.Read(ref sLoading) > 0; }
+		}
 
 		private readonly CancellationTokenSource mCancel = new CancellationTokenSource();
 		private readonly Task mTask;
@@ -76,6 +83,7 @@ namespace UnityEngine
 
 		private async Task Get(string address)
 		{
+			Interlocked.Increment(ref sLoading);
 			try
 			{
 				using (HttpResponseMessage response = await sClient.GetAsync(address, mCancel.Token).ConfigureAwait(false))
@@ -90,6 +98,10 @@ namespace UnityEngine
 			catch (Exception e)
 			{
 				mError = e.Message;
+			}
+			finally
+			{
+				Interlocked.Decrement(ref sLoading);
 			}
 		}
 
