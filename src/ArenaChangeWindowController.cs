@@ -80,9 +80,9 @@ public class ArenaChangeWindowController : UIAutoCommitBehaviour
 
     private void OnChange()
     {
-        // int.Parse throws on an empty or non-numeric entry, for example while the field is being
-        // cleared.
-        int value = int.Parse(mInput.value);
+        // An empty or non-numeric entry (a cleared field) counts as 0, so it becomes 1.
+        int value;
+        int.TryParse(mInput.value, out value);
         // Clamps to 1..mMax; with mMax at 0 the lower bound wins and the value stays 1.
         mInput.value = Mathf.Max(Mathf.Min(value, mMax),1).ToString();
     }

@@ -1,3 +1,5 @@
 public class BoardsNewsInfoValue
 {
+    public string title;
+    public string content;
 }

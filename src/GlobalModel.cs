@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 /// <summary>
 /// The player's own data, read by most screens. Other models notify "UpdateUserAfter" on it
 /// after they change the user.
@@ -17,5 +19,19 @@ public class GlobalModel : Model
     public void InitUser(object data)
     {
         User = ObjectHelper.Get<UserValue>(data);
+    }
+
+    // navigation checks (NavigationHelper): the player's tactics and collections
+    public List<TacticsValue> Tactics = new List<TacticsValue>();
+    public List<DaoHengHeroValue> DaohengHeroes = new List<DaoHengHeroValue>();
+    public List<CollectInfoVO> EquipCollect = new List<CollectInfoVO>();
+    public List<CollectInfoVO> TreasuresCollect = new List<CollectInfoVO>();
+
+    /// <summary>
+    /// The owned tactics of the formation (its XmlFormation id), or null.
+    /// </summary>
+    public TacticsValue GetTacticsByID(int formationId)
+    {
+        return Tactics.Find(tactics => tactics.fid == formationId);
     }
 }

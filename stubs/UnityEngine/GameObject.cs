@@ -132,9 +132,14 @@ namespace UnityEngine
 			return list.ToArray();
 		}
 
+		/// <summary>On a placeholder that has none, the component is added to the object itself, as GetComponent does.</summary>
 		public T GetComponentInChildren<T>()
 		{
 			T[] all = GetComponentsInChildren<T>(false);
+			if (all.Length == 0 && mPlaceholder && typeof(Component).IsAssignableFrom(typeof(T)))
+			{
+				return GetComponent<T>();
+			}
 			return all.Length > 0 ? all[0] : default(T);
 		}
 

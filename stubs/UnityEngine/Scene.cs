@@ -11,6 +11,8 @@ namespace UnityEngine
 	internal static class Scene
 	{
 		private const int MaxFillDepth = 4;
+		/// <summary>How many slots a prefab's array field gets (children named field0, field1, ...): rows index their first few slots.</summary>
+		private const int FillArrayLength = 4;
 
 		private static readonly List<GameObject> sRoots = new List<GameObject>();
 		private static readonly List<KeyValuePair<Object, float>> sPendingDestroys = new List<KeyValuePair<Object, float>>();
@@ -356,7 +358,8 @@ namespace UnityEngine
 			return type == typeof(GameObject) || (typeof(Component).IsAssignableFrom(type) && !type.IsAbstract);
 		}
 
-		/// <summary>On AddComponent: inspector fields of the game's classes that are still null get a child named after the field.</summary>
+		/// <summary>On AddComponent: inspector fields of the game's classes that are still null get a child named after the field,
+		/// array fields FillArrayLength children named after the field and the index.</summary>
 		internal static void FillFields(Component component)
 		{
 			if (sFilling.Count >= MaxFillDepth)
@@ -375,7 +378,12 @@ namespace UnityEngine
 					Type type = field.FieldType;
 					if (type.IsArray && IsFillable(type.GetElementType()))
 					{
-						field.SetValue(component, Array.CreateInstance(type.GetElementType(), 0));
+						Array slots = Array.CreateInstance(type.GetElementType(), FillArrayLength);
+						for (int i = 0; i < slots.Length; i++)
+						{
+							slots.SetValue(FieldChild(component.mGameObject, field.Name + i, type.GetElementType()), i);
+						}
+						field.SetValue(component, slots);
 					}
 					else if (IsFillable(type) && !sFilling.Contains(type))
 					{
