@@ -61,7 +61,7 @@ public class ArenaChallengeTests : IDisposable
 
         Player.Click(Row + "0/dareBtn");
         mStand.WaitFor("14-6 ");
-        Assert.Contains("14-6 {\"opponentid\":22,\"order_num\":2}", mStand.Server.Log);
+        mStand.Got("14-6 {\"opponentid\":22,\"order_num\":2}");
         mStand.WaitFor("14-1 ", 3);
 
         // Past the server's ctime (none here) the label counts down to 22:00, one second a tick,

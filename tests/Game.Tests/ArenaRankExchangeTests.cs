@@ -65,7 +65,7 @@ public class ArenaRankExchangeTests : IDisposable
 
         UnityEngine.Player.Click(Row + "0/lineUpBtn");
         Assert.True(UnityEngine.Player.RunUntil(() => Label("Popups/CheckFormationPopup/Title") == "玄武真人  Lv.20"));
-        Assert.Contains("52-1 {\"userid\":23}", mStand.Server.Log);
+        mStand.Got("52-1 {\"userid\":23}");
         Assert.True(UnityEngine.Player.RunUntil(() => UnityEngine.Player.Find("Popups/CheckFormationPopup/ScrollView/ListContent/Item1") != null));
     }
 
@@ -88,7 +88,7 @@ public class ArenaRankExchangeTests : IDisposable
         // One left: exchanged at once.
         UnityEngine.Player.Click(Row + "1/Use");
         Assert.True(UnityEngine.Player.RunUntil(() => UnityEngine.Player.Find("Popups/RewardPopup") != null));
-        Assert.Contains("14-5 {\"exid\":2,\"num\":1}", mStand.Server.Log);
+        mStand.Got("14-5 {\"exid\":2,\"num\":1}");
         mStand.WaitFor("14-4 ", 2);
         UnityEngine.Player.Click("Popups/RewardPopup/CloseButton");
 
@@ -107,7 +107,7 @@ public class ArenaRankExchangeTests : IDisposable
         Assert.False(CityScreensStandIn.Shown(Window));
 
         Assert.True(UnityEngine.Player.RunUntil(() => UnityEngine.Player.Find("Popups/RewardPopup/ScrollView/ListContent/Item0") != null));
-        Assert.Contains("14-5 {\"exid\":1,\"num\":2}", mStand.Server.Log);
+        mStand.Got("14-5 {\"exid\":1,\"num\":2}");
         GameObject reward = UnityEngine.Player.Find("Popups/RewardPopup/ScrollView/ListContent/Item0");
         Assert.Equal(10, ((DirectValue)reward.GetComponent<UIGoodsItemRenderer>().Data).num);
         mStand.WaitFor("14-4 ", 3);

@@ -40,7 +40,6 @@ public class CityScreensStandIn : IDisposable
 
     public void Dispose()
     {
-        File.AppendAllText("/tmp/i6-out.txt", Output.ToString());
         SocketManager.GetInstance().Stop();
         Server.Stop();
         Player.Reset();
@@ -70,6 +69,14 @@ public class CityScreensStandIn : IDisposable
     {
         Assert.True(Player.RunUntil(() => Count(prefix) >= count), "no " + prefix + " request:\n" + Output);
         Player.RunUntil(() => false, 10);
+    }
+
+    /// <summary>
+    /// Asserts the server got the request (it logs a request after answering it).
+    /// </summary>
+    public void Got(string entry)
+    {
+        Assert.True(Server.WaitForRequest(entry, 5000), "no " + entry + " in:\n" + string.Join("\n", Server.Log));
     }
 
     public static string Label(string path)
