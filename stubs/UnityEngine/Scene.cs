@@ -297,14 +297,17 @@ namespace UnityEngine
 			component.mDestroyed = true;
 		}
 
-		/// <summary>Destroys every object (assets too) and forgets pending destroys.</summary>
+		/// <summary>Destroys every object (assets too) and forgets pending destroys. Objects that an OnDestroy makes
+		/// meanwhile (a manager's hidden object made again) go too.</summary>
 		internal static void Clear()
 		{
-			foreach (GameObject go in sRoots.ToArray())
+			while (sRoots.Count > 0)
 			{
-				DestroyNow(go);
+				foreach (GameObject go in sRoots.ToArray())
+				{
+					DestroyNow(go);
+				}
 			}
-			sRoots.Clear();
 			sPendingDestroys.Clear();
 			sFilling.Clear();
 		}
@@ -430,7 +433,7 @@ namespace UnityEngine
 			return child.mGameObject.AddComponent(type);
 		}
 
-		/// <summary>The MonoBehaviour class that stands for an asset named <paramref name="name"/>: X, else UIX, else XController for XModule.</summary>
+		/// <summary>The MonoBehaviour class that stands for an asset named <paramref name="name"/>: X, else UIX, else XController for XModule or XWindow.</summary>
 		internal static Type BehaviourTypeFor(string name)
 		{
 			Type type;
@@ -439,9 +442,12 @@ namespace UnityEngine
 				return type;
 			}
 			type = FindBehaviourType(name) ?? FindBehaviourType("UI" + name);
-			if (type == null && name.EndsWith("Module"))
+			foreach (string suffix in new[] { "Module", "Window" })
 			{
-				type = FindBehaviourType(name.Substring(0, name.Length - "Module".Length) + "Controller");
+				if (type == null && name.EndsWith(suffix))
+				{
+					type = FindBehaviourType(name.Substring(0, name.Length - suffix.Length) + "Controller");
+				}
 			}
 			sBehaviourTypes[name] = type;
 			return type;

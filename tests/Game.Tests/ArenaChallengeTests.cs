@@ -66,7 +66,7 @@ public class ArenaChallengeTests : IDisposable
 
         // Past the server's ctime (none here) the label counts down to 22:00, one second a tick,
         // from the time the screen opened.
-        Player.Wait(1.5f);
+        Assert.True(Player.RunUntil(() => Label("Modules/Arena/getRewardTime") != "00:00:00"));
         DateTime now = DateTime.Now;
         DateTime reward = now.Hour >= 22 ? now.Date.AddDays(1).AddHours(22) : now.Date.AddHours(22);
         TimeSpan left = TimeSpan.Parse(Label("Modules/Arena/getRewardTime"));
