@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// The window answering a friend's mail: Data is the mail; Send raises "Send_new_mail" with the
-/// sender as receiver (to_id) and the typed content, then closes. It starts hidden.
+/// sender as receiver (to_id) and the typed content, then closes.
 /// </summary>
 public class ReplyWin : MonoBehaviour
 {
@@ -16,7 +16,6 @@ public class ReplyWin : MonoBehaviour
         mInput = UnityHelper.Get<UIInput>(transform, "Input");
         EventDelegate.Add(UnityHelper.GetButton(transform, "Send").onClick, OnSend);
         EventDelegate.Add(UnityHelper.GetButton(transform, "Close").onClick, OnClose);
-        gameObject.SetActive(false);
     }
 
     public object Data
