@@ -1,8 +1,8 @@
 using System.Collections.Generic;
 
 /// <summary>
-/// The city screen's hint flags by name (Hero, Equip, Bag, Tactics, Mail, Activity ...): NavigationHelper
-/// raises them when something can be done, the screens remove theirs when opened.
+/// The city screen's hint flags by name ("Sign", "SecretStore", "Bag", ...): a raised flag means
+/// there is something to do there. NavigationHelper raises them, the screens remove theirs when opened.
 /// </summary>
 public class CityModel : Model
 {
@@ -13,12 +13,9 @@ public class CityModel : Model
         mFlags[name] = value;
     }
 
-    /// <summary>
-    /// A flag never raised is off.
-    /// </summary>
     public bool GetFlag(string name)
     {
-        bool value;
-        return mFlags.TryGetValue(name, out value) && value;
+        bool flag;
+        return mFlags.TryGetValue(name, out flag) && flag;
     }
 }

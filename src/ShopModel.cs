@@ -6,6 +6,8 @@ public class ShopModel : Model
 {
     private SocketManager mSocketManager;
 
+    public int ShowType;                    //the tab the Shop module opens on
+
     public ShopModel()
     {
         mSocketManager = SocketManager.GetInstance();

@@ -45,8 +45,10 @@ public class BulletinBoardTwinkleTests : IDisposable
         ModuleManager.Show("Twinkle");
         Player.Frames(1);
         Assert.False(CityScreensStandIn.Shown("Modules/Twinkle/Center/ServiceGift"));
-        Player.Click("Modules/Twinkle/Center/FirstCharge");
+        // The click's handlers alone (MoreActivity takes its default tab when it starts).
+        Player.Find("Modules/Twinkle/Center/FirstCharge").SendMessage("OnClick");
         Assert.Equal("FirstCharge", ModelManager.GetModel<MoreActivityModel>().defaultModule);
+        Player.Frames(1);
         Assert.NotNull(Player.Find("Modules/MoreActivity"));
         Assert.Null(Player.Find("Modules/Twinkle"));
 
