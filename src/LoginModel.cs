@@ -322,6 +322,7 @@ public class LoginModel : Model
 	{
 		Config.Host = value.host;
 		
+		mChannelValue.id = value.id;
 		mChannelValue.name = value.name;
 		mChannelValue.host = value.host;
 		mChannelValue.port = value.port;

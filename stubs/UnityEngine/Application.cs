@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: Application, the platform (setting UNITY_PLATFORM), data folders, OpenURL and Quit.
+// Stand-in for the Unity engine: Application, the platform (setting UNITY_PLATFORM), data folders (STREAMING_ASSETS, UNITY_PERSISTENT_DATA), OpenURL and Quit.
 using System;
 using System.IO;
 
@@ -17,7 +17,7 @@ namespace UnityEngine
 
 	public static class Application
 	{
-		private static string sStreamingAssetsPath = Path.Combine(AppContext.BaseDirectory, "StreamingAssets");
+		private static string sStreamingAssetsPath = Environment.GetEnvironmentVariable("STREAMING_ASSETS") ?? Path.Combine(AppContext.BaseDirectory, "StreamingAssets");
 
 		/// <summary>UNITY_PLATFORM (a RuntimePlatform name), Android by default.</summary>
 		public static RuntimePlatform platform
@@ -35,6 +35,7 @@ namespace UnityEngine
 			get { return true; }
 		}
 
+		/// <summary>STREAMING_ASSETS (the settings of a channel build), else the shipped StreamingAssets folder.</summary>
 		public static string streamingAssetsPath
 		{
 			get { return sStreamingAssetsPath; }
