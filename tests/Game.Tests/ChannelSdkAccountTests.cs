@@ -25,7 +25,7 @@ public class ChannelSdkAccountTests : IDisposable
     public void InTheCityPayCentreAndRoleReportReachJavaAndTheSdkLogoutReturnsToLogin(PlatformTarget target, string login, string paySuffix, bool centre, string report)
     {
         ChannelStandIn.Use(target);
-        ChannelStandIn.OpenLogin();
+        LoginStandIn.OpenLogin();
         ChannelStandIn.EnterMain(target, login);
         PlatformManager platform = PlatformManager.GetInstance();
         string bridge = ChannelStandIn.Bridge(target);

@@ -21,7 +21,7 @@ public class ChannelSdkLoginTests : IDisposable
     public void EnterAsksTheSdkAndItsGoodLoginLogsInWithTheSdkKeysIntoTheCity(PlatformTarget target, string login, string userId)
     {
         ChannelStandIn.Use(target);
-        ChannelStandIn.OpenLogin();
+        LoginStandIn.OpenLogin();
         Player.Send(ChannelStandIn.Bridge(target), "U3D_initCallBack", ChannelStandIn.Init);
         int mark = LoginStandIn.Output.ToString().Length;
 
@@ -62,7 +62,7 @@ public class ChannelSdkLoginTests : IDisposable
     public void AFailedSdkLoginLogsNothingIn(PlatformTarget target)
     {
         ChannelStandIn.Use(target);
-        ChannelStandIn.OpenLogin();
+        LoginStandIn.OpenLogin();
         Player.Click("Modules/Login/Bottom/EnterButton");
 
         Player.Send(ChannelStandIn.Bridge(target), "U3D_loginCallBack", "0,cancel");

@@ -31,7 +31,7 @@ public class ChannelSdkStartTests : IDisposable
     {
         ChannelStandIn.Use(target);
 
-        ChannelStandIn.OpenLogin();
+        LoginStandIn.OpenLogin();
 
         Assert.Equal(target, Config.Target);
         Assert.Equal("U3DSDKInit()", ChannelStandIn.JavaCalls().First());

@@ -24,7 +24,7 @@ public class ChannelSdkTrackingTests : IDisposable
     {
         ChannelStandIn.Use(target);
 
-        ChannelStandIn.OpenLogin();
+        LoginStandIn.OpenLogin();
 
         Assert.True(Player.RunUntil(() => LoginStandIn.Output.ToString().Contains("追踪统计！")));
         Dictionary<string, string> form = ChannelStandIn.LastRequest("POST /ios_http.php ");
@@ -38,7 +38,7 @@ public class ChannelSdkTrackingTests : IDisposable
         // A later start: a fresh player with the prefs kept.
         Player.Reset();
         ModelManager.Clear();
-        ChannelStandIn.OpenLogin();
+        LoginStandIn.OpenLogin();
         Player.Frames(10);
         Assert.Single(LoginStandIn.Requests(), entry => entry.StartsWith("POST /ios_http.php "));
     }

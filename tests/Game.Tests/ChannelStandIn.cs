@@ -58,28 +58,6 @@ public static class ChannelStandIn
     }
 
     /// <summary>
-    /// Opens Login as the start object does and waits for the server list. The list has a timeout of a
-    /// few game seconds; on a busy machine it may pass before the answer, and then the player takes
-    /// the offered reload.
-    /// </summary>
-    public static void OpenLogin()
-    {
-        ModuleManager.Show("Login");
-        for (int i = 0; i < 3; i++)
-        {
-            if (Player.RunUntil(() => LoginStandIn.Label("Modules/Login/Bottom/ChannelButton/Label") == "一服 青龙" || LoginStandIn.Label("Popups/Alert/Message") == "加载服务器列表超时!")
-                && LoginStandIn.Label("Popups/Alert/Message") == "加载服务器列表超时!")
-            {
-                Player.Click("Popups/Alert/YesButton");
-            }
-        }
-        if (LoginStandIn.Label("Modules/Login/Bottom/ChannelButton/Label") != "一服 青龙")
-        {
-            throw new Exception("the server list did not load:\n" + LoginStandIn.Output);
-        }
-    }
-
-    /// <summary>
     /// The SDK's good init, then its login (Qihoo360 holds a login until asked, so there the login
     /// comes first and Enter hands it on), up to the city.
     /// </summary>

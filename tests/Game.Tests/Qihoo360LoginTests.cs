@@ -8,7 +8,7 @@ public class Qihoo360LoginTests : IDisposable
     public Qihoo360LoginTests()
     {
         ChannelStandIn.Use(PlatformTarget.BelraVelQihoo360);
-        ChannelStandIn.OpenLogin();
+        LoginStandIn.OpenLogin();
     }
 
     public void Dispose()
