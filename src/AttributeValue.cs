@@ -1,7 +1,7 @@
 public class AttributeValue
 {
-    public int damage;
-    public int hp;
-    public int magDefend;
-    public int phyDefend;
+    public float damage;
+    public float hp;
+    public float magDefend;
+    public float phyDefend;
 }

@@ -3,5 +3,6 @@ public class EquipValue
     public int etid;
     public int item_id;
     public int level;
+    public int hpos;                        //the hero slot wearing it, 0 when none
     public Unnamed_PropertyAdd property_add;
 }

@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 /// <summary>
 /// The player's own data, read by most screens. Other models notify "UpdateUserAfter" on it
 /// after they change the user.
@@ -17,5 +19,67 @@ public class GlobalModel : Model
     public void InitUser(object data)
     {
         User = ObjectHelper.Get<UserValue>(data);
+        InitEquipment(data);
+    }
+
+    // Costumes, equipment, treasures and fate attributes (issue 14)
+    public List<HeroValue> Heroes = new List<HeroValue>();
+    public List<EquipDressValue> Dresses = new List<EquipDressValue>();
+    public List<EquipValue> Equips = new List<EquipValue>();
+    public List<TreasureValue> Treasures = new List<TreasureValue>();
+    public AttributeValue FateAttribute = new AttributeValue();
+
+    /// <summary>
+    /// Fills the costumes, equipment and treasures from the playerVO lists "dressList", "equipList"
+    /// and "treasureList", and the lineup's fate attributes from its "fateAttribute"; a missing
+    /// entry leaves an empty list (zero attributes).
+    /// </summary>
+    public void InitEquipment(object data)
+    {
+        ASObject player = data as ASObject;
+        Dresses = player != null && player.ContainsKey("dressList") ? ObjectHelper.Get<List<EquipDressValue>>(player["dressList"]) : new List<EquipDressValue>();
+        Equips = player != null && player.ContainsKey("equipList") ? ObjectHelper.Get<List<EquipValue>>(player["equipList"]) : new List<EquipValue>();
+        Treasures = player != null && player.ContainsKey("treasureList") ? ObjectHelper.Get<List<TreasureValue>>(player["treasureList"]) : new List<TreasureValue>();
+        FateAttribute = player != null && player.ContainsKey("fateAttribute") ? ObjectHelper.Get<AttributeValue>(player["fateAttribute"]) : new AttributeValue();
+    }
+
+    /// <summary>
+    /// The costume worn (is_on 1), or null.
+    /// </summary>
+    public EquipDressValue GetSetupDress()
+    {
+        return Dresses.Find(dress => dress.is_on == 1);
+    }
+
+    /// <summary>
+    /// A new list of the costumes not worn, in the order they came.
+    /// </summary>
+    public List<EquipDressValue> GetBackupDresses()
+    {
+        return Dresses.FindAll(dress => dress.is_on != 1);
+    }
+
+    /// <summary>
+    /// Replaces the costume of the same etid with dress, or adds it.
+    /// </summary>
+    public void UpdateEquipDress(EquipDressValue dress)
+    {
+        int index = Dresses.FindIndex(old => old.etid == dress.etid);
+        if (index >= 0)
+        {
+            Dresses[index] = dress;
+        }
+        else
+        {
+            Dresses.Add(dress);
+        }
+    }
+
+    /// <summary>
+    /// A new list of the equipment no hero wears (hpos 0).
+    /// </summary>
+    public List<EquipValue> GetBackupEquips()
+    {
+        return Equips.FindAll(equip => equip.hpos == 0);
     }
 }

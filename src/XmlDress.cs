@@ -9,11 +9,11 @@ public class XmlDress
     public string body_img_changem;
     public int quality;
     public int qualifications;
-    public string base_physical;
-    public string base_strength;
-    public string base_magic;
-    public string base_attack;
-    public string base_physical_defend;
-    public string base_hp;
-    public string base_magic_defend;
+    public int base_physical;
+    public int base_strength;
+    public int base_magic;
+    public int base_attack;
+    public int base_physical_defend;
+    public int base_hp;
+    public int base_magic_defend;
 }
