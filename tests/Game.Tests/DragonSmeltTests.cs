@@ -36,15 +36,16 @@ public class DragonSmeltTests : IDisposable
                 }
             },
             { "treasureList", new object[] { new ASObject { { "etid", 21 }, { "item_id", 401 } } } },
-        });
-        ModelManager.GetModel<GlobalModel>().Heroes = ObjectHelper.Get<List<HeroValue>>(new object[]
-        {
-            new ASObject { { "htid", 1 }, { "hero_id", 101 }, { "is_on", 1 } },
-            new ASObject { { "htid", 2 }, { "hero_id", 102 }, { "is_on", 0 } },
-            new ASObject { { "htid", 3 }, { "hero_id", 103 }, { "is_on", 0 } },
-            new ASObject { { "htid", 4 }, { "hero_id", 104 }, { "is_on", 0 } },
-            new ASObject { { "htid", 5 }, { "hero_id", 105 }, { "is_on", 0 } },
-            new ASObject { { "htid", 6 }, { "hero_id", 103 }, { "is_on", 0 }, { "relive_level", 1 } },
+            { "heroes", new object[]
+                {
+                    new ASObject { { "htid", 1 }, { "hero_id", 101 }, { "is_on", 1 } },
+                    new ASObject { { "htid", 2 }, { "hero_id", 102 }, { "is_on", 0 } },
+                    new ASObject { { "htid", 3 }, { "hero_id", 103 }, { "is_on", 0 } },
+                    new ASObject { { "htid", 4 }, { "hero_id", 104 }, { "is_on", 0 } },
+                    new ASObject { { "htid", 5 }, { "hero_id", 105 }, { "is_on", 0 } },
+                    new ASObject { { "htid", 6 }, { "hero_id", 103 }, { "is_on", 0 }, { "relive_level", 1 } },
+                }
+            },
         });
         mStandIn.Reply(3, 30, "{\"actionResult\": {\"result\": 1}, \"rewards\": [{\"ctype\": \"silver\", \"num\": 5000}]}");
         ModuleManager.Show("DragonSmelt");
