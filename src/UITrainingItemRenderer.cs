@@ -21,7 +21,7 @@ public class UITrainingItemRenderer : UIItemRenderer
         {
             UserValue user = GlobalModel.GetUser();
             // Ghost reads ext_icon slot 8, Fate 7, HellBattle 15, Fighting 16; a value of 1 shows
-            // the badge, anything else hides it.
+            // the badge, anything else hides it. DaoHeng has no slot and never shows it.
             if (mData.ToString() == "Ghost") // 魔域
             {
                 if (user.ext_icon[8] == 1)
@@ -49,6 +49,7 @@ public class UITrainingItemRenderer : UIItemRenderer
             }
             else if (mData.ToString() == "DaoHeng") // 道衡
             {
+                numberFlag.gameObject.SetActive(false);
                 backGround.spriteName = "daoHengItem";
             }
             else if (mData.ToString() == "HellBattle") // 天魔战
