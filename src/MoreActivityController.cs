@@ -18,6 +18,9 @@ public class MoreActivityController : Controller
         Tab(1, "WelfareActivity", "福利活动"),
         Tab(0, "TreasureBuff", "宝物收集"),
         Tab(0, "ActiveNum", "礼包兑换"),
+        Tab(0, "LuxuryDraw", "豪华抽奖"),
+        Tab(0, "RechargeRelax", "充值放送"),
+        Tab(0, "BoxPresents", "开箱有礼"),
     };
 
     private MoreActivityModel mModel;

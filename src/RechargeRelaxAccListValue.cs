@@ -1,4 +1,4 @@
-using System.Collections;
+using System.Collections.Generic;
 
 /// <summary>
 /// One day of the recharge-relax activity (RechargeRelaxModel): gold recharged (cgold) against gold
@@ -10,5 +10,5 @@ public class RechargeRelaxAccListValue
     public int cgold;
     public int ngold;
     public int has;
-    public IList reward;
+    public List<ResourceValue> reward;
 }

@@ -302,6 +302,11 @@ namespace UnityEngine
 			{
 				DestroyNow(go);
 			}
+			//objects made by an OnDestroy above (a manager asked for anew) go too
+			foreach (GameObject go in sRoots.ToArray())
+			{
+				DestroyNow(go);
+			}
 			sRoots.Clear();
 			sPendingDestroys.Clear();
 			sFilling.Clear();
