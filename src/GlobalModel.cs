@@ -117,4 +117,17 @@ public class GlobalModel : Model
     {
         return TreasuresCollect.Find(c => c.id == id);
     }
+
+    // navigation checks (NavigationHelper): the player's tactics and collections (TreasuresCollect above)
+    public List<TacticsValue> Tactics = new List<TacticsValue>();
+    public List<DaoHengHeroValue> DaohengHeroes = new List<DaoHengHeroValue>();
+    public List<CollectInfoVO> EquipCollect = new List<CollectInfoVO>();
+
+    /// <summary>
+    /// The owned tactics of the formation (its XmlFormation id), or null.
+    /// </summary>
+    public TacticsValue GetTacticsByID(int formationId)
+    {
+        return Tactics.Find(tactics => tactics.fid == formationId);
+    }
 }
