@@ -4,7 +4,7 @@ using System.Collections.Generic;
 /// <summary>
 /// One instance of each model, made on first use.
 /// </summary>
-public static class ModelManager
+public static partial class ModelManager
 {
     private static Dictionary<Type, Model> mModels = new Dictionary<Type, Model>();
 

@@ -88,6 +88,15 @@ public class UIAnimation : MonoBehaviour
         mPlaying = true;
     }
 
+    /// <summary>
+    /// An effect plays each time it is shown: UIExploreMap and BattleTeamNormalFinishController
+    /// show effect prefabs without calling Play and wait for onFinished.
+    /// </summary>
+    private void OnEnable()
+    {
+        mPlaying = true;
+    }
+
     private void Update()
     {
         if (!mPlaying || loop)

@@ -1,4 +1,5 @@
 using UnityEngine;
+using ExploreModel = ModelManager.Explore.ExploreModel;
 
 /// <summary>
 /// Dialog for exchanging a chosen quantity of a shop item, held between 1 and the most the player
