@@ -43,6 +43,14 @@ public class ExploreController : Controller
         UIButton shop = UnityHelper.GetButton(transform, "Shop");
         EventDelegate.Add(shop.onClick, OnClickShop);
 
+        // What the module's prefabs set in the inspector: the part of the totals each summary panel
+        // shows, and the report rows' defender head (their default is Common and Attacker).
+        GameObject total = Load("ExploreTotal");
+        UnityHelper.Get<UIExploreRewardRender>(total, "ScrollView/Boss").type = UIExploreRewardRender.Type.Boss;
+        UnityHelper.Get<UIExploreRewardRender>(total, "ScrollView/PvPWin").type = UIExploreRewardRender.Type.PvPWin;
+        UnityHelper.Get<UIExploreRewardRender>(total, "ScrollView/PvPLost").type = UIExploreRewardRender.Type.PvpLost;
+        UnityHelper.Get<UIExploreHeadRender>(Load("ExploreReportRender"), "Defender").type = UIExploreHeadRender.Type.Defender;
+
         mModel.DoGetInfo();
         base.Start();
     }

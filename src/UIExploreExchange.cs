@@ -45,11 +45,12 @@ public class UIExploreExchange : UIScriptBehaviour
 
 	/// <summary>
 	/// Every edit, including those from the step buttons, goes through this clamp into 1..mMax.
-	/// With mMax 2, pressing +10 from 1 sets 11, which is clamped back to 2.
+	/// With mMax 2, pressing +10 from 1 sets 11, which is clamped back to 2; an emptied field reads
+	/// as 0 and goes back to 1.
 	/// </summary>
 	private void OnChange()
 	{
-		int a = int.Parse(this.mInput.value);
+		int.TryParse(this.mInput.value, out int a);
 		this.mInput.value = Mathf.Max(Mathf.Min(a, this.mMax), 1).ToString();
 	}
 

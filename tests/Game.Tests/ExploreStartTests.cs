@@ -32,4 +32,22 @@ public class ExploreStartTests : ExploreTestBase
         Assert.False(Shown("Modules/Explore/ExploreNode"));
         Assert.False(Shown("Modules/Explore/ExploreTimeSelector"));
     }
+
+    [Fact]
+    public void AStartTheServerRefusesShowsWhyAndOpensNoArea()
+    {
+        Reply("35-1", NODES);
+        File.WriteAllText(Path.Combine(mData, "35-2.json"), "{\"actionResult\": {\"result\": 0, \"msg\": \"该区域尚未开放\"}}");
+        Open();
+
+        Player.Click("Modules/Explore/Nodes/Item1");
+        Player.Frames(2);
+        Player.Click("Modules/Explore/ExploreNode/Explore");
+        Player.Frames(2);
+        Player.Click("Modules/Explore/ExploreTimeSelector/Time1");
+        Assert.Contains("\"area_id\":2", Request("35-2"));
+        Assert.True(Player.RunUntil(() => Player.Show().Contains("该区域尚未开放")));
+        Assert.Null(Player.Find("Modules/Explore/ExploreArea"));
+        Assert.True(Shown("Modules/Explore/ExploreTimeSelector"));
+    }
 }

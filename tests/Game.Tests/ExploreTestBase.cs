@@ -88,8 +88,7 @@ public abstract class ExploreTestBase : IDisposable
     protected void Open()
     {
         ModuleManager.Show("Explore");
-        bool ok = Player.RunUntil(() => Player.Find("Modules/Explore/Nodes/Item0/Label") != null && Text("Modules/Explore/Nodes/Item0/Label") != "");
-        Assert.True(ok, Player.Show() + "\n----\n" + mOutput + string.Join("\n", mServer.Log));
+        Assert.True(Player.RunUntil(() => Player.Find("Modules/Explore/Nodes/Item0/Label") != null && Text("Modules/Explore/Nodes/Item0/Label") != ""));
     }
 
     protected static string Text(string path)
