@@ -24,6 +24,7 @@ public class GlobalModel : Model
         ASObject player = data as ASObject;
         Heroes = player != null && player.ContainsKey("heroes") ? ObjectHelper.Get<List<HeroValue>>(player["heroes"]) : new List<HeroValue>();
         InitRole(data);
+        InitEquipment(data);
     }
 
     /// <summary>
@@ -129,5 +130,63 @@ public class GlobalModel : Model
     public TacticsValue GetTacticsByID(int formationId)
     {
         return Tactics.Find(tactics => tactics.fid == formationId);
+    }
+
+    // Costumes, backup equipment and fate attributes (issue 14)
+    public List<EquipDressValue> Dresses = new List<EquipDressValue>();
+    public AttributeValue FateAttribute = new AttributeValue();
+
+    /// <summary>
+    /// Fills the costumes from the playerVO's list "dressList" and the lineup's fate attributes from
+    /// its "fateAttribute"; a missing entry leaves its own.
+    /// </summary>
+    private void InitEquipment(object data)
+    {
+        ASObject role = (ASObject)data;
+        Fill(Dresses, role, "dressList");
+        if (role.ContainsKey("fateAttribute"))
+        {
+            FateAttribute = ObjectHelper.Get<AttributeValue>(role["fateAttribute"]);
+        }
+    }
+
+    /// <summary>
+    /// The costume worn (is_on 1), or null.
+    /// </summary>
+    public EquipDressValue GetSetupDress()
+    {
+        return Dresses.Find(dress => dress.is_on == 1);
+    }
+
+    /// <summary>
+    /// A new list of the costumes not worn, in the order they came.
+    /// </summary>
+    public List<EquipDressValue> GetBackupDresses()
+    {
+        return Dresses.FindAll(dress => dress.is_on != 1);
+    }
+
+    /// <summary>
+    /// Replaces the costume of the same etid with dress, or adds it.
+    /// </summary>
+    public void UpdateEquipDress(EquipDressValue dress)
+    {
+        int index = Dresses.FindIndex(old => old.etid == dress.etid);
+        if (index >= 0)
+        {
+            Dresses[index] = dress;
+        }
+        else
+        {
+            Dresses.Add(dress);
+        }
+    }
+
+    /// <summary>
+    /// A new list of the equipment no hero wears (hpos 0).
+    /// </summary>
+    public List<EquipValue> GetBackupEquips()
+    {
+        return Equips.FindAll(equip => equip.hpos == 0);
     }
 }
