@@ -115,7 +115,7 @@ public class HellBattleCopyController : UIScriptBehaviour
 
         mListContent = mPnlReward.GetComponentInChildren<UIListContent>();
 
-        mListContent.ItemRenderer = AssetManager.LoadAtModule("HellBattleCopyIremRenderer", "HellBattle");
+        mListContent.ItemRenderer = AssetManager.LoadAtModule("HellBattleCopyItemRenderer", "HellBattle");
 
         mListContent.itemSize = 130;
         

@@ -199,7 +199,7 @@ public class LockDemonTowerModule : MonoBehaviour
                 if (xmlData == null)
                     return;
             }
-            if (xmlData.bg_show != background.mainTexture.name)
+            if (background.mainTexture == null || xmlData.bg_show != background.mainTexture.name)
             {
                 starBackgroundTween();
             }

@@ -78,9 +78,14 @@ public class UIAnimation : MonoBehaviour
     {
     }
 
+    /// <summary>
+    /// Plays again from the first frame: LockDemonTowerModule replays its stairs this way and waits
+    /// for onFinished.
+    /// </summary>
     public void ResetToBeginning()
     {
         mCurrentFrame = 0;
+        mPlaying = true;
     }
 
     public void Play()

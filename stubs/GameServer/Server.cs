@@ -1,4 +1,4 @@
-// Stand-in for the game's servers: the socket server (AMF frames answered from data files) and the web hosts (data files by URL path).
+// Stand-in for the game's servers: the socket server (AMF frames, or protobuf where a file says, answered from data files) and the web hosts (data files by URL path).
 using System;
 using System.Buffers.Binary;
 using System.Collections.Generic;
@@ -235,7 +235,9 @@ namespace GameServer
                 }
                 if (hasReply)
                 {
-                    frames.Add(Frame(sn, dest, cmd, JsonData.ToValue(root.GetProperty("$reply"), request)));
+                    JsonElement protobuf;
+                    object reply = JsonData.ToValue(root.GetProperty("$reply"), request);
+                    frames.Add(root.TryGetProperty("$protobuf", out protobuf) ? ProtobufFrame(sn, dest, cmd, reply, protobuf.GetString()) : Frame(sn, dest, cmd, reply));
                 }
                 if (hasPush)
                 {
@@ -256,7 +258,19 @@ namespace GameServer
 
         private static byte[] Frame(int sn, int dest, int cmd, object body)
         {
-            byte[] bytes = AMFCoder.Encode(body);
+            return Frame(sn, dest, cmd, AMFCoder.Encode(body), 0);    //zip: plain AMF
+        }
+
+        /// <summary>The reply as the game's class typeName (filled from the reply's members) in protobuf.</summary>
+        private static byte[] ProtobufFrame(int sn, int dest, int cmd, object body, string typeName)
+        {
+            object value = Activator.CreateInstance(typeof(AMFCoder).Assembly.GetType(typeName, true));
+            ObjectHelper.SetValue(value, body);
+            return Frame(sn, dest, cmd, Network.ProtobufCoder.Encode(value), 2);    //zip: protobuf
+        }
+
+        private static byte[] Frame(int sn, int dest, int cmd, byte[] bytes, int zip)
+        {
             byte[] frame = new byte[REPLY_HEAD_LENGTH + bytes.Length];
             Span<byte> span = frame;
             BinaryPrimitives.WriteInt32BigEndian(span.Slice(0), PACKAGE_HEAD);
@@ -265,7 +279,7 @@ namespace GameServer
             BinaryPrimitives.WriteInt32BigEndian(span.Slice(12), dest);
             BinaryPrimitives.WriteInt32BigEndian(span.Slice(16), cmd);
             BinaryPrimitives.WriteInt64BigEndian(span.Slice(20), DateTimeOffset.UtcNow.ToUnixTimeMilliseconds());
-            BinaryPrimitives.WriteInt32BigEndian(span.Slice(28), 0);   //zip: plain AMF
+            BinaryPrimitives.WriteInt32BigEndian(span.Slice(28), zip);
             Buffer.BlockCopy(bytes, 0, frame, REPLY_HEAD_LENGTH, bytes.Length);
             return frame;
         }
