@@ -309,10 +309,15 @@ public class DungeonController : Controller
                 }
             }
         }
+        foreach (Transform box in mBoxes)
+        {
+            box.gameObject.SetActive(false);
+        }
         string[] levels = XmlModel.Get<XmlDungeon>(dungeon.dungeon_id).star_level.Split(',');
         for (int i = 0; i < levels.Length; i++)
         {
             UIButton box = UnityHelper.GetButton(mBoxes, "Box" + i);
+            box.gameObject.SetActive(true);
             UnityHelper.GetLabel(box, "Label").text = levels[i];
             box.isEnabled = dungeon.change[i] == 1;
             EventDelegate.Add(box.onClick, OnClickBox);
@@ -335,6 +340,10 @@ public class DungeonController : Controller
         DungeonNpcArmyInfoVO node = GetNode();
         if (node == null)
         {
+            foreach (DungeonNodeDifficulty panel in mDifficulties)
+            {
+                panel.gameObject.SetActive(false);
+            }
             return;
         }
         int fightTimes = XmlModel.Get<XmlStronghold>(mNodeId).fight_times;

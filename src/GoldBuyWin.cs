@@ -1,6 +1,7 @@
 /// <summary>
-/// The box that offers a VIP purchase for gold (the demon tower's reset): its price, how many the
-/// player has bought today of how many the VIP level allows; the handler gets the clicked button.
+/// The box that offers a VIP purchase for gold (a demon-tower reset, a dungeon or hell-battle
+/// attempt): its price, how many the player has bought today of how many the VIP level allows; the
+/// handler gets the clicked button.
 /// </summary>
 public class GoldBuyWin
 {
