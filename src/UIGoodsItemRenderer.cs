@@ -31,7 +31,8 @@ public class UIGoodsItemRenderer : UIItemRenderer
     }
 
     /// <summary>
-    /// The value's public name field when it has one, else its text.
+    /// The goods' name from its table (equipment, treasure, item, dress, hero, resource), with its count
+    /// where it has one; else the value's own name field, else its text.
     /// </summary>
     private static string GetName(object data)
     {
@@ -39,8 +40,47 @@ public class UIGoodsItemRenderer : UIItemRenderer
         {
             return string.Empty;
         }
-        FieldInfo field = data.GetType().GetField("name");
-        object name = field == null ? null : field.GetValue(data);
-        return name != null ? name.ToString() : data.ToString();
+        string name = null;
+        int num = 0;
+        if (data is EquipValue)
+        {
+            name = TableName(XmlModel.Get<XmlItemArm>(((EquipValue)data).item_id));
+        }
+        else if (data is TreasureValue)
+        {
+            name = TableName(XmlModel.Get<XmlItemTreasure>(((TreasureValue)data).item_id));
+        }
+        else if (data is EquipDressValue)
+        {
+            name = TableName(XmlModel.Get<XmlDress>(((EquipDressValue)data).item_id));
+        }
+        else if (data is DirectValue)
+        {
+            name = TableName(XmlModel.Get<XmlItemDirect>(((DirectValue)data).item_id));
+            num = ((DirectValue)data).num;
+        }
+        else if (data is HeroValue)
+        {
+            HeroValue hero = (HeroValue)data;
+            name = string.IsNullOrEmpty(hero.hero_name) ? TableName(XmlModel.Get<XmlHero>(hero.hero_id)) : hero.hero_name;
+        }
+        else if (data is ResourceValue)
+        {
+            ResourceValue resource = (ResourceValue)data;
+            name = TableName(XmlModel.Get<XmlResourceBaseCell>(resource.tid)) ?? TableName(XmlModel.Get<XmlResourceBaseCell>(resource.id));
+            num = resource.num;
+        }
+        if (name == null)
+        {
+            name = TableName(data) ?? data.ToString();
+        }
+        return num > 0 ? name + " x" + num : name;
+    }
+
+    private static string TableName(object row)
+    {
+        FieldInfo field = row == null ? null : row.GetType().GetField("name");
+        object name = field == null ? null : field.GetValue(row);
+        return name == null ? null : name.ToString();
     }
 }
