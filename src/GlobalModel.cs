@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 /// <summary>
 /// The player's own data, read by most screens. Other models notify "UpdateUserAfter" on it
 /// after they change the user.
@@ -12,10 +14,174 @@ public class GlobalModel : Model
     }
 
     /// <summary>
-    /// Fills User from the playerVO of the enter reply (an ASObject of UserValue's fields).
+    /// Fills User from the playerVO of the enter reply (an ASObject of UserValue's fields), and the
+    /// tactics lists from it.
     /// </summary>
     public void InitUser(object data)
     {
         User = ObjectHelper.Get<UserValue>(data);
+        InitTactics(data as ASObject);
+    }
+
+    // Tactics
+    // The server pushes 31/11 with the fragments whose count changed ("fragmentList") after a compose
+    // or a strengthen uses them.
+    private const int TACTICS_MODULE = 31;
+    private const int FRAGMENT_PUSH = 11;
+
+    public List<TacticsValue> Tactics = new List<TacticsValue>();
+    public List<TacticsFragmentValue> TacticsFragmenets = new List<TacticsFragmentValue>();
+    public List<StoneValue> Stones = new List<StoneValue>();
+
+    public GlobalModel()
+    {
+        SocketManager.GetInstance().RegisterCallback(TACTICS_MODULE, FRAGMENT_PUSH, FragmentCallback);
+    }
+
+    /// <summary>
+    /// The player's formations, fragments and stones from the playerVO's formList, fragmentList and
+    /// stoneList; a missing list is empty.
+    /// </summary>
+    private void InitTactics(ASObject player)
+    {
+        Tactics = new List<TacticsValue>();
+        TacticsFragmenets = new List<TacticsFragmentValue>();
+        Stones = new List<StoneValue>();
+        if (player == null)
+        {
+            return;
+        }
+        if (player.ContainsKey("formList"))
+        {
+            ObjectHelper.SetValue(Tactics, player["formList"]);
+        }
+        if (player.ContainsKey("fragmentList"))
+        {
+            ObjectHelper.SetValue(TacticsFragmenets, player["fragmentList"]);
+        }
+        if (player.ContainsKey("stoneList"))
+        {
+            ObjectHelper.SetValue(Stones, player["stoneList"]);
+        }
+    }
+
+    private void FragmentCallback(ASObject response, ASObject request)
+    {
+        List<TacticsFragmentValue> temp = new List<TacticsFragmentValue>();
+        ObjectHelper.SetValue(temp, response["fragmentList"]);
+        for (int index = 0; index < temp.Count; index++)
+        {
+            NotifyAnObserver("UpdateTacticsFragment", UpdateTacticsFragment(temp[index]));
+        }
+    }
+
+    /// <summary>
+    /// The held stack of the fragment's etid takes its count in place (the screens hold the same
+    /// object) and leaves the list at 0; an unknown etid is added. Returns the held stack.
+    /// </summary>
+    private TacticsFragmentValue UpdateTacticsFragment(TacticsFragmentValue value)
+    {
+        TacticsFragmentValue fragment = TacticsFragmenets.Find(f => f.etid == value.etid);
+        if (fragment == null)
+        {
+            fragment = value;
+            TacticsFragmenets.Add(fragment);
+        }
+        fragment.num = value.num;
+        if (fragment.num <= 0)
+        {
+            TacticsFragmenets.Remove(fragment);
+        }
+        return fragment;
+    }
+
+    /// <summary>
+    /// The held formation of the value's tid takes its level, exp, is_on and combine in place (the
+    /// screens hold the same object); an unknown tid is added. Returns the held formation.
+    /// </summary>
+    public TacticsValue UpdateTactics(TacticsValue value)
+    {
+        TacticsValue tactics = GetTacticsByTID(value.tid);
+        if (tactics == null)
+        {
+            Tactics.Add(value);
+            return value;
+        }
+        tactics.level = value.level;
+        tactics.exp = value.exp;
+        tactics.is_on = value.is_on;
+        tactics.combine = value.combine;
+        return tactics;
+    }
+
+    public TacticsValue GetTacticsByTID(int tid)
+    {
+        return Tactics.Find(t => t.tid == tid);
+    }
+
+    /// <summary>
+    /// The held formation of XmlFormation row fid, or null.
+    /// </summary>
+    public TacticsValue GetTacticsByID(int fid)
+    {
+        return Tactics.Find(t => t.fid == fid);
+    }
+
+    public TacticsValue GetTacticsByActive()
+    {
+        return Tactics.Find(t => t.is_on == 1);
+    }
+
+    /// <summary>
+    /// The held fragments that make formation fid (XmlFormationFragment.formation_id), or null.
+    /// </summary>
+    public TacticsFragmentValue GetTacticsFragmentByID(int fid)
+    {
+        return TacticsFragmenets.Find(f =>
+        {
+            XmlFormationFragment xff = XmlModel.Get<XmlFormationFragment>(f.item_id);
+            return xff != null && xff.formation_id == fid;
+        });
+    }
+
+    /// <summary>
+    /// The held stone of the value's etid takes its fields in place (the screens hold the same
+    /// object) and leaves the list once its num is 0; an unknown etid is added. Returns the held stone.
+    /// </summary>
+    public StoneValue UpdateStone(StoneValue value)
+    {
+        StoneValue stone = Stones.Find(s => s.etid == value.etid);
+        if (stone == null)
+        {
+            stone = value;
+            Stones.Add(stone);
+        }
+        stone.item_id = value.item_id;
+        stone.level = value.level;
+        stone.num = value.num;
+        stone.suit = value.suit;
+        stone.is_can = value.is_can;
+        stone.wash_add = value.wash_add;
+        if (stone.num <= 0)
+        {
+            Stones.Remove(stone);
+        }
+        return stone;
+    }
+
+    /// <summary>
+    /// The stones inserted in tier suit.
+    /// </summary>
+    public List<StoneValue> GetStoneBySuit(int suit)
+    {
+        return Stones.FindAll(s => s.suit == suit);
+    }
+
+    /// <summary>
+    /// The stones inserted in any tier (suit other than 0).
+    /// </summary>
+    public List<StoneValue> GetStoneAllSuit()
+    {
+        return Stones.FindAll(s => s.suit != 0);
     }
 }
