@@ -7,6 +7,7 @@ using System.Collections.Generic;
 public class GlobalModel : Model
 {
     public UserValue User;
+    public List<HeroValue> Heroes = new List<HeroValue>();
 
     public static UserValue GetUser()
     {
@@ -14,13 +15,24 @@ public class GlobalModel : Model
     }
 
     /// <summary>
-    /// Fills User from the playerVO of the enter reply (an ASObject of UserValue's fields), and the
-    /// tactics lists from it.
+    /// Fills User from the playerVO of the enter reply (an ASObject of UserValue's fields),
+    /// Heroes from its "heroes" list, and the tactics lists from it.
     /// </summary>
     public void InitUser(object data)
     {
         User = ObjectHelper.Get<UserValue>(data);
-        InitTactics(data as ASObject);
+        ASObject player = data as ASObject;
+        Heroes = player != null && player.ContainsKey("heroes") ? ObjectHelper.Get<List<HeroValue>>(player["heroes"]) : new List<HeroValue>();
+        InitTactics(player);
+    }
+
+    /// <summary>
+    /// The player's own hero (hero_id is the user's hero_id), which carries the player's name; null
+    /// when the hero list lacks it.
+    /// </summary>
+    public HeroValue GetMainHero()
+    {
+        return Heroes.Find(hero => hero.hero_id == User.hero_id);
     }
 
     // Tactics
