@@ -15,14 +15,15 @@ public class GlobalModel : Model
     }
 
     /// <summary>
-    /// Fills User from the playerVO of the enter reply (an ASObject of UserValue's fields),
-    /// Heroes from its "heroes" list, and the tactics lists from it.
+    /// Fills User from the playerVO of the enter reply (an ASObject of UserValue's fields), and
+    /// Heroes from its "heroes" list; the role and tactics lists come from it too.
     /// </summary>
     public void InitUser(object data)
     {
         User = ObjectHelper.Get<UserValue>(data);
         ASObject player = data as ASObject;
         Heroes = player != null && player.ContainsKey("heroes") ? ObjectHelper.Get<List<HeroValue>>(player["heroes"]) : new List<HeroValue>();
+        InitRole(data);
         InitTactics(player);
     }
 
@@ -33,6 +34,89 @@ public class GlobalModel : Model
     public HeroValue GetMainHero()
     {
         return Heroes.Find(hero => hero.hero_id == User.hero_id);
+    }
+
+    // get stronger, treasure collection (issue 15)
+    public List<EquipValue> Equips = new List<EquipValue>();
+    public List<TreasureValue> Treasures = new List<TreasureValue>();
+    public List<GenuineValue> Genuines = new List<GenuineValue>();
+    public List<DirectValue> Directs = new List<DirectValue>();
+    public List<CollectInfoVO> TreasuresCollect = new List<CollectInfoVO>();
+
+    /// <summary>
+    /// Fills the player's equipment, treasures, genuines, items (directs) and treasure collection from
+    /// the playerVO's lists "equipList", "treasureList", "genuineList", "directList" and
+    /// "treasureCollectList"; a missing list leaves its own.
+    /// </summary>
+    private void InitRole(object data)
+    {
+        ASObject role = (ASObject)data;
+        Fill(Equips, role, "equipList");
+        Fill(Treasures, role, "treasureList");
+        Fill(Genuines, role, "genuineList");
+        Fill(Directs, role, "directList");
+        Fill(TreasuresCollect, role, "treasureCollectList");
+    }
+
+    private static void Fill(System.Collections.IList list, ASObject role, string key)
+    {
+        object value;
+        if (role.TryGetValue(key, out value))
+        {
+            ObjectHelper.SetValue(list, value);
+        }
+    }
+
+    /// <summary>
+    /// The heroes in the lineup (is_on 1).
+    /// </summary>
+    public List<HeroValue> GetLineupHeroes()
+    {
+        return Heroes.FindAll(h => h.is_on == 1);
+    }
+
+    /// <summary>
+    /// The partner (助阵) heroes (is_on 2).
+    /// </summary>
+    public List<HeroValue> GetPartnerHeroes()
+    {
+        return Heroes.FindAll(h => h.is_on == 2);
+    }
+
+    /// <summary>
+    /// The hero in lineup slot pos (1 to 6), or null.
+    /// </summary>
+    public HeroValue GetHeroByHPos(int pos)
+    {
+        return pos > 0 ? Heroes.Find(h => h.hpos == pos) : null;
+    }
+
+    public List<EquipValue> GetEquipsByHPos(int pos)
+    {
+        return Equips.FindAll(e => pos > 0 && e.hpos == pos);
+    }
+
+    public List<TreasureValue> GetTreasuresByHPos(int pos)
+    {
+        return Treasures.FindAll(t => pos > 0 && t.hpos == pos);
+    }
+
+    public List<GenuineValue> GetGenuinesByHPos(int pos)
+    {
+        return Genuines.FindAll(g => pos > 0 && g.hpos == pos);
+    }
+
+    /// <summary>
+    /// The item (direct) the player holds of table id id, or null.
+    /// </summary>
+    public DirectValue GetDirectByID(int id)
+    {
+        return Directs.Find(d => d.item_id == id);
+    }
+
+    public CollectInfoVO GetTreasuresCollectByID(int id)
+    {
+        return TreasuresCollect.Find(c => c.id == id);
     }
 
     // Tactics

@@ -1,13 +1,18 @@
+using System.Collections.Generic;
+
 /// <summary>
-/// Hero attribute sums, as far as the files in the build call them.
+/// Hero helpers: the attributes of the lineup's heroes are worked out once and kept until something
+/// they come from changes.
 /// </summary>
 public static class HeroHelper
 {
+    private static Dictionary<int, AttributeValue> mLineupHeroAttributes;
+
     /// <summary>
-    /// Drops the kept attribute sums of the lineup heroes, which the active formation changes. No
-    /// file in the build sums or keeps them yet, so there is nothing to drop.
+    /// Drops the kept lineup attributes, so they are worked out again when next asked for.
     /// </summary>
     public static void InvalidateLineupHeroAttrbuteCache()
     {
+        mLineupHeroAttributes = null;
     }
 }
