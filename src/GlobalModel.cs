@@ -25,6 +25,7 @@ public class GlobalModel : Model
         Heroes = player != null && player.ContainsKey("heroes") ? ObjectHelper.Get<List<HeroValue>>(player["heroes"]) : new List<HeroValue>();
         InitRole(data);
         InitTactics(player);
+        InitEquipment(data);
     }
 
     /// <summary>
@@ -119,13 +120,83 @@ public class GlobalModel : Model
         return TreasuresCollect.Find(c => c.id == id);
     }
 
-    // Tactics
+    // navigation checks (NavigationHelper): the player's tactics and collections (TreasuresCollect above)
+    public List<TacticsValue> Tactics = new List<TacticsValue>();
+    public List<DaoHengHeroValue> DaohengHeroes = new List<DaoHengHeroValue>();
+    public List<CollectInfoVO> EquipCollect = new List<CollectInfoVO>();
+
+    /// <summary>
+    /// The owned tactics of the formation (its XmlFormation id), or null.
+    /// </summary>
+    public TacticsValue GetTacticsByID(int formationId)
+    {
+        return Tactics.Find(tactics => tactics.fid == formationId);
+    }
+
+    // Costumes, backup equipment and fate attributes (issue 14)
+    public List<EquipDressValue> Dresses = new List<EquipDressValue>();
+    public AttributeValue FateAttribute = new AttributeValue();
+
+    /// <summary>
+    /// Fills the costumes from the playerVO's list "dressList" and the lineup's fate attributes from
+    /// its "fateAttribute"; a missing entry leaves its own.
+    /// </summary>
+    private void InitEquipment(object data)
+    {
+        ASObject role = (ASObject)data;
+        Fill(Dresses, role, "dressList");
+        if (role.ContainsKey("fateAttribute"))
+        {
+            FateAttribute = ObjectHelper.Get<AttributeValue>(role["fateAttribute"]);
+        }
+    }
+
+    /// <summary>
+    /// The costume worn (is_on 1), or null.
+    /// </summary>
+    public EquipDressValue GetSetupDress()
+    {
+        return Dresses.Find(dress => dress.is_on == 1);
+    }
+
+    /// <summary>
+    /// A new list of the costumes not worn, in the order they came.
+    /// </summary>
+    public List<EquipDressValue> GetBackupDresses()
+    {
+        return Dresses.FindAll(dress => dress.is_on != 1);
+    }
+
+    /// <summary>
+    /// Replaces the costume of the same etid with dress, or adds it.
+    /// </summary>
+    public void UpdateEquipDress(EquipDressValue dress)
+    {
+        int index = Dresses.FindIndex(old => old.etid == dress.etid);
+        if (index >= 0)
+        {
+            Dresses[index] = dress;
+        }
+        else
+        {
+            Dresses.Add(dress);
+        }
+    }
+
+    /// <summary>
+    /// A new list of the equipment no hero wears (hpos 0).
+    /// </summary>
+    public List<EquipValue> GetBackupEquips()
+    {
+        return Equips.FindAll(equip => equip.hpos == 0);
+    }
+
+    // Tactics (the list Tactics and GetTacticsByID are above, with the navigation checks)
     // The server pushes 31/11 with the fragments whose count changed ("fragmentList") after a compose
     // or a strengthen uses them.
     private const int TACTICS_MODULE = 31;
     private const int FRAGMENT_PUSH = 11;
 
-    public List<TacticsValue> Tactics = new List<TacticsValue>();
     public List<TacticsFragmentValue> TacticsFragmenets = new List<TacticsFragmentValue>();
     public List<StoneValue> Stones = new List<StoneValue>();
 
@@ -213,14 +284,6 @@ public class GlobalModel : Model
     public TacticsValue GetTacticsByTID(int tid)
     {
         return Tactics.Find(t => t.tid == tid);
-    }
-
-    /// <summary>
-    /// The held formation of XmlFormation row fid, or null.
-    /// </summary>
-    public TacticsValue GetTacticsByID(int fid)
-    {
-        return Tactics.Find(t => t.fid == fid);
     }
 
     public TacticsValue GetTacticsByActive()
