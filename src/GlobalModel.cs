@@ -203,6 +203,7 @@ public class GlobalModel : Model
     public GlobalModel()
     {
         SocketManager.GetInstance().RegisterCallback(TACTICS_MODULE, FRAGMENT_PUSH, FragmentCallback);
+        SocketManager.GetInstance().RegisterCallback(TACTICS_MODULE, STONE_PUSH, StoneCallback);
     }
 
     /// <summary>
@@ -342,5 +343,20 @@ public class GlobalModel : Model
     public List<StoneValue> GetStoneAllSuit()
     {
         return Stones.FindAll(s => s.suit != 0);
+    }
+
+    // Tactics, part 2: stones (issue 8)
+    // The server pushes 31/12 with the stones that changed ("stoneList", num 0 for those gone) when a
+    // smelt or a sale uses them, before its reply.
+    private const int STONE_PUSH = 12;
+
+    private void StoneCallback(ASObject response, ASObject request)
+    {
+        List<StoneValue> temp = new List<StoneValue>();
+        ObjectHelper.SetValue(temp, response["stoneList"]);
+        for (int index = 0; index < temp.Count; index++)
+        {
+            NotifyAnObserver("UpdateStone", UpdateStone(temp[index]));
+        }
     }
 }

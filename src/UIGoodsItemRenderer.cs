@@ -31,7 +31,7 @@ public class UIGoodsItemRenderer : UIItemRenderer
     }
 
     /// <summary>
-    /// The goods' name from its table (equipment, treasure, item, dress, hero, resource), with its count
+    /// The goods' name from its table (equipment, treasure, item, dress, hero, stone, resource), with its count
     /// where it has one; else the value's own name field, else its text.
     /// </summary>
     private static string GetName(object data)
@@ -63,6 +63,10 @@ public class UIGoodsItemRenderer : UIItemRenderer
         {
             HeroValue hero = (HeroValue)data;
             name = string.IsNullOrEmpty(hero.hero_name) ? TableName(XmlModel.Get<XmlHero>(hero.hero_id)) : hero.hero_name;
+        }
+        else if (data is StoneValue)
+        {
+            name = TableName(XmlModel.Get<XmlFushi>(((StoneValue)data).item_id));
         }
         else if (data is ResourceValue)
         {

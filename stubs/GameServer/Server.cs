@@ -233,17 +233,24 @@ namespace GameServer
                 {
                     frames.Add(Frame(sn, dest, cmd, JsonData.ToValue(root, request)));
                 }
-                if (hasReply)
+                else
                 {
-                    frames.Add(Frame(sn, dest, cmd, JsonData.ToValue(root.GetProperty("$reply"), request)));
-                }
-                if (hasPush)
-                {
-                    foreach (JsonElement packet in root.GetProperty("$push").EnumerateArray())
+                    // "$reply" and "$push" go out in the order they stand in the file.
+                    foreach (JsonProperty property in root.EnumerateObject())
                     {
-                        JsonElement packetBody;
-                        object value = packet.TryGetProperty("body", out packetBody) ? JsonData.ToValue(packetBody, request) : null;
-                        frames.Add(Frame(0, packet.GetProperty("dest").GetInt32(), packet.GetProperty("cmd").GetInt32(), value));
+                        if (property.Name == "$reply")
+                        {
+                            frames.Add(Frame(sn, dest, cmd, JsonData.ToValue(property.Value, request)));
+                        }
+                        else if (property.Name == "$push")
+                        {
+                            foreach (JsonElement packet in property.Value.EnumerateArray())
+                            {
+                                JsonElement packetBody;
+                                object value = packet.TryGetProperty("body", out packetBody) ? JsonData.ToValue(packetBody, request) : null;
+                                frames.Add(Frame(0, packet.GetProperty("dest").GetInt32(), packet.GetProperty("cmd").GetInt32(), value));
+                            }
+                        }
                     }
                 }
             }

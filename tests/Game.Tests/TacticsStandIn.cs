@@ -40,9 +40,9 @@ public sealed class TacticsStandIn : IDisposable
             "</XmlFormationFragment>");
         XmlModel.Parse("XmlHeroLevelUp", "<XmlHeroLevelUp><item id=\"1\" lv1=\"100\" lv2=\"200\" lv3=\"300\" lv4=\"400\" lv5=\"500\" lv6=\"600\" lv7=\"700\" lv8=\"800\" lv9=\"900\" lv10=\"1000\"/></XmlHeroLevelUp>");
         XmlModel.Parse("XmlNumericBaseCell", "<XmlNumericBaseCell>" +
-            "<item id=\"1\" display_st=\"气血\" num_type=\"1\"/>" +
-            "<item id=\"6\" display_st=\"攻击\" num_type=\"1\"/>" +
-            "<item id=\"7\" display_st=\"防御\" num_type=\"1\"/>" +
+            "<item id=\"1\" display=\"气血\" display_st=\"气血\" num_type=\"1\"/>" +
+            "<item id=\"6\" display=\"攻击\" display_st=\"攻击\" num_type=\"1\"/>" +
+            "<item id=\"7\" display=\"防御\" display_st=\"防御\" num_type=\"1\"/>" +
             "</XmlNumericBaseCell>");
         XmlModel.Parse("XmlFushiSet", "<XmlFushiSet/>");
 
@@ -58,6 +58,43 @@ public sealed class TacticsStandIn : IDisposable
         Server = new Server(Data);
         Server.Start();
         SocketManager.GetInstance().Start("127.0.0.1", Server.SocketPort);
+    }
+
+    /// <summary>
+    /// Gives the player stones (tier 11 of XmlFushiSet): 31 青龙石 (slot 1) +1 in tier 11, 33 青龙石 +2
+    /// free, 34-36 朱雀石 (slot 3) +1 free; and the tables they need.
+    /// </summary>
+    public void AddStones()
+    {
+        XmlModel.Parse("XmlFushi", "<XmlFushi>" +
+            "<item id=\"5001\" name=\"青龙石\" head_icon=\"fs_1\" quality=\"2\" minor_type=\"1\" suit=\"11\" sell_able=\"1\" sell_num=\"50\" stat_max=\"1,200\"/>" +
+            "<item id=\"5003\" name=\"朱雀石\" head_icon=\"fs_3\" quality=\"3\" minor_type=\"3\" suit=\"11\" sell_able=\"1\" sell_num=\"80\" stat_max=\"6,50\"/>" +
+            "</XmlFushi>");
+        XmlModel.Parse("XmlFushiSet", "<XmlFushiSet><item id=\"11\" suit=\"2,1,100|6,6,50\" suit_desc=\"2件：气血+100|6件：攻击+50\"/></XmlFushiSet>");
+        XmlModel.Parse("XmlItemDirect", "<XmlItemDirect><item id=\"12091\" name=\"鉴定符\"/></XmlItemDirect>");
+        ObjectHelper.SetValue(ModelManager.GetModel<GlobalModel>().Stones, new object[]
+        {
+            Stone(31, 5001, 1, 11, 1, 1500), Stone(33, 5001, 2, 0, 1, 800),
+            Stone(34, 5003, 1, 0, 1, 300), Stone(35, 5003, 1, 0, 1, 300), Stone(36, 5003, 1, 0, 1, 300),
+        });
+    }
+
+    /// <summary>
+    /// A stone of one washed attribute (type 1 for 青龙石, 6 for 朱雀石) of value/10.
+    /// </summary>
+    public static ASObject Stone(int etid, int itemId, int level, int suit, int num, int value)
+    {
+        ASObject wash = new ASObject { { "type", itemId == 5001 ? 1 : 6 }, { "value", value }, { "cu", 10 } };
+        return new ASObject { { "etid", etid }, { "item_id", itemId }, { "level", level }, { "num", num }, { "suit", suit }, { "is_can", 1 }, { "wash_add", new object[] { wash } } };
+    }
+
+    /// <summary>
+    /// The JSON of a stone as Stone makes it.
+    /// </summary>
+    public static string StoneJson(int etid, int itemId, int level, int suit, int num, int value)
+    {
+        return "{\"etid\": " + etid + ", \"item_id\": " + itemId + ", \"level\": " + level + ", \"num\": " + num + ", \"suit\": " + suit +
+            ", \"is_can\": 1, \"wash_add\": [{\"type\": " + (itemId == 5001 ? 1 : 6) + ", \"value\": " + value + ", \"cu\": 10}]}";
     }
 
     public static ASObject Tactics(int tid, int fid, int level, int exp, int isOn, int combine)
