@@ -1,7 +1,10 @@
+using ProtoBuf;
+
 /// <summary>
 /// The outcome part of a server reply: result 1 is success, msg the text for the player. A reply carries
 /// it under "actionResult", or at its own top level.
 /// </summary>
+[ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
 public class ActionResult
 {
     public int result;

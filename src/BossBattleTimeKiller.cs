@@ -21,6 +21,7 @@ public class BossBattleTimeKiller : UIAutoCommitBehaviour {
 		set
 		{
 			mData = value as BossBattleVO;
+			InvalidNow();
 		}
 	}
 

@@ -88,6 +88,7 @@ public class DangerPopupController : UIAutoCommitBehaviour {
 		set 
 		{
 			mData = value as List<BossBattleTopListVO>;
+			InvalidNow();
 		}
 	}
 	

@@ -1,7 +1,10 @@
+using ProtoBuf;
+
 /// <summary>
 /// One goods entry as rewards and costs give it: bid is the kind number of the reward strings
 /// ("bid,id,num"), ctype its name ("item", "hero", ...), id the table id, num the count.
 /// </summary>
+[ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
 public class ResourceValue
 {
     public int id;

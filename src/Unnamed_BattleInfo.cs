@@ -1,7 +1,10 @@
+using ProtoBuf;
+
 /// <summary>
 /// The battle of one team-battle channel (BattleTeamChannelValue.battleInfo): both armies and the
 /// course of the fight.
 /// </summary>
+[ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
 public class Unnamed_BattleInfo
 {
     public BattleCardValue[] akArmy;

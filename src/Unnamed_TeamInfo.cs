@@ -1,7 +1,10 @@
+using ProtoBuf;
+
 /// <summary>
 /// The teams of a team battle (BattleTeamFightValue.teamInfo): both sides' players, the three channels
 /// and the rounds.
 /// </summary>
+[ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
 public class Unnamed_TeamInfo
 {
     public BattleTeamUserValue[] akinfo;

@@ -1,4 +1,4 @@
-// Stand-in for the game's servers: the socket server (AMF frames answered from data files) and the web hosts (data files by URL path).
+// Stand-in for the game's servers: the socket server (AMF or protobuf frames answered from data files) and the web hosts (data files by URL path).
 using System;
 using System.Buffers.Binary;
 using System.Collections.Generic;
@@ -17,6 +17,7 @@ namespace GameServer
         private const int PACKAGE_HEAD = unchecked((int)0x88301C24);
         private const int REQUEST_HEAD_LENGTH = 28;     //head, length, sn, dest, cmd, time
         private const int REPLY_HEAD_LENGTH = 32;       //head, length, sn, dest, cmd, time, zip
+        private const string PROTOBUF = "$protobuf";     //a body with this key goes as protobuf of the game type it names
 
         private TcpListener mSocketListener;
         private TcpListener mWebListener;
@@ -256,7 +257,20 @@ namespace GameServer
 
         private static byte[] Frame(int sn, int dest, int cmd, object body)
         {
-            byte[] bytes = AMFCoder.Encode(body);
+            int zip = 0;    //plain AMF
+            byte[] bytes;
+            ASObject value = body as ASObject;
+            if (value != null && value.ContainsKey(PROTOBUF))
+            {
+                Type type = typeof(ASObject).Assembly.GetType((string)value[PROTOBUF], true);
+                value.Remove(PROTOBUF);
+                bytes = Network.ProtobufCoder.Encode(TypeHelper.ChangeType(value, type));
+                zip = 2;    //protobuf
+            }
+            else
+            {
+                bytes = AMFCoder.Encode(body);
+            }
             byte[] frame = new byte[REPLY_HEAD_LENGTH + bytes.Length];
             Span<byte> span = frame;
             BinaryPrimitives.WriteInt32BigEndian(span.Slice(0), PACKAGE_HEAD);
@@ -265,7 +279,7 @@ namespace GameServer
             BinaryPrimitives.WriteInt32BigEndian(span.Slice(12), dest);
             BinaryPrimitives.WriteInt32BigEndian(span.Slice(16), cmd);
             BinaryPrimitives.WriteInt64BigEndian(span.Slice(20), DateTimeOffset.UtcNow.ToUnixTimeMilliseconds());
-            BinaryPrimitives.WriteInt32BigEndian(span.Slice(28), 0);   //zip: plain AMF
+            BinaryPrimitives.WriteInt32BigEndian(span.Slice(28), zip);
             Buffer.BlockCopy(bytes, 0, frame, REPLY_HEAD_LENGTH, bytes.Length);
             return frame;
         }

@@ -433,7 +433,7 @@ namespace UnityEngine
 			return child.mGameObject.AddComponent(type);
 		}
 
-		/// <summary>The MonoBehaviour class that stands for an asset named <paramref name="name"/>: X, else UIX, else XController for XModule or XWindow.</summary>
+		/// <summary>The MonoBehaviour class that stands for an asset named <paramref name="name"/>: X, else UIX, else XController for XModule or XWindow, else XController (a screen prefab of its module).</summary>
 		internal static Type BehaviourTypeFor(string name)
 		{
 			Type type;
@@ -442,7 +442,7 @@ namespace UnityEngine
 				return type;
 			}
 			type = FindBehaviourType(name) ?? FindBehaviourType("UI" + name);
-			foreach (string suffix in new[] { "Module", "Window" })
+			foreach (string suffix in new[] { "Module", "Window", "" })
 			{
 				if (type == null && name.EndsWith(suffix))
 				{
