@@ -1,22 +1,6 @@
-using UnityEngine;
-
 /// <summary>
-/// The half-length picture of a boss (the demon tower's floor guard): Data is its hero row, shown by
-/// its halflen_img.
+/// A boss's half-length picture, drawn as a hero's (the bosses are rows of XmlHero).
 /// </summary>
-public class UIBossHalfBodyRender : MonoBehaviour
+public class UIBossHalfBodyRender : UIHeroHalfBodyRender
 {
-    public UITexture body;
-
-    private XmlHero mData;
-
-    public XmlHero Data
-    {
-        get { return mData; }
-        set
-        {
-            mData = value;
-            body.mainTexture = AssetManager.Load<Texture>(AssetURI.GetHeroPath(mData.halflen_img));
-        }
-    }
 }

@@ -1,4 +1,4 @@
-// Stand-in for the game's servers: the socket server (AMF frames, or protobuf where a file says, answered from data files) and the web hosts (data files by URL path).
+// Stand-in for the game's servers: the socket server (AMF or protobuf frames answered from data files) and the web hosts (data files by URL path).
 using System;
 using System.Buffers.Binary;
 using System.Collections.Generic;
@@ -17,6 +17,7 @@ namespace GameServer
         private const int PACKAGE_HEAD = unchecked((int)0x88301C24);
         private const int REQUEST_HEAD_LENGTH = 28;     //head, length, sn, dest, cmd, time
         private const int REPLY_HEAD_LENGTH = 32;       //head, length, sn, dest, cmd, time, zip
+        private const string PROTOBUF = "$protobuf";     //a body with this key goes as protobuf of the game type it names
 
         private TcpListener mSocketListener;
         private TcpListener mWebListener;
@@ -233,19 +234,24 @@ namespace GameServer
                 {
                     frames.Add(Frame(sn, dest, cmd, JsonData.ToValue(root, request)));
                 }
-                if (hasReply)
+                else
                 {
-                    JsonElement protobuf;
-                    object reply = JsonData.ToValue(root.GetProperty("$reply"), request);
-                    frames.Add(root.TryGetProperty("$protobuf", out protobuf) ? ProtobufFrame(sn, dest, cmd, reply, protobuf.GetString()) : Frame(sn, dest, cmd, reply));
-                }
-                if (hasPush)
-                {
-                    foreach (JsonElement packet in root.GetProperty("$push").EnumerateArray())
+                    // "$reply" and "$push" go out in the order they stand in the file.
+                    foreach (JsonProperty property in root.EnumerateObject())
                     {
-                        JsonElement packetBody;
-                        object value = packet.TryGetProperty("body", out packetBody) ? JsonData.ToValue(packetBody, request) : null;
-                        frames.Add(Frame(0, packet.GetProperty("dest").GetInt32(), packet.GetProperty("cmd").GetInt32(), value));
+                        if (property.Name == "$reply")
+                        {
+                            frames.Add(Frame(sn, dest, cmd, JsonData.ToValue(property.Value, request)));
+                        }
+                        else if (property.Name == "$push")
+                        {
+                            foreach (JsonElement packet in property.Value.EnumerateArray())
+                            {
+                                JsonElement packetBody;
+                                object value = packet.TryGetProperty("body", out packetBody) ? JsonData.ToValue(packetBody, request) : null;
+                                frames.Add(Frame(0, packet.GetProperty("dest").GetInt32(), packet.GetProperty("cmd").GetInt32(), value));
+                            }
+                        }
                     }
                 }
             }
@@ -258,19 +264,20 @@ namespace GameServer
 
         private static byte[] Frame(int sn, int dest, int cmd, object body)
         {
-            return Frame(sn, dest, cmd, AMFCoder.Encode(body), 0);    //zip: plain AMF
-        }
-
-        /// <summary>The reply as the game's class typeName (filled from the reply's members) in protobuf.</summary>
-        private static byte[] ProtobufFrame(int sn, int dest, int cmd, object body, string typeName)
-        {
-            object value = Activator.CreateInstance(typeof(AMFCoder).Assembly.GetType(typeName, true));
-            ObjectHelper.SetValue(value, body);
-            return Frame(sn, dest, cmd, Network.ProtobufCoder.Encode(value), 2);    //zip: protobuf
-        }
-
-        private static byte[] Frame(int sn, int dest, int cmd, byte[] bytes, int zip)
-        {
+            int zip = 0;    //plain AMF
+            byte[] bytes;
+            ASObject value = body as ASObject;
+            if (value != null && value.ContainsKey(PROTOBUF))
+            {
+                Type type = typeof(ASObject).Assembly.GetType((string)value[PROTOBUF], true);
+                value.Remove(PROTOBUF);
+                bytes = Network.ProtobufCoder.Encode(TypeHelper.ChangeType(value, type));
+                zip = 2;    //protobuf
+            }
+            else
+            {
+                bytes = AMFCoder.Encode(body);
+            }
             byte[] frame = new byte[REPLY_HEAD_LENGTH + bytes.Length];
             Span<byte> span = frame;
             BinaryPrimitives.WriteInt32BigEndian(span.Slice(0), PACKAGE_HEAD);
