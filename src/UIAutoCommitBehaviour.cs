@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class UIAutoCommitBehaviour : MonoBehaviour
 {
-    private object mData;
+    protected object mData;
     private bool mIsStart;
     private bool mInvalid;
 
