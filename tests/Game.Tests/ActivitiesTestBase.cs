@@ -15,21 +15,13 @@ public abstract class ActivitiesTestBase : IDisposable
 
     protected ActivitiesTestBase()
     {
-        Player.Reset();
-        ModelManager.Clear();
-        SocketManager.GetInstance().Stop();
-        mServer = new Server(mData);
-        mServer.Start();
-        SocketManager.GetInstance().Start("127.0.0.1", mServer.SocketPort);
+        TestWorld.Reset(null);
+        mServer = TestWorld.Serve(mData);
     }
 
     public void Dispose()
     {
-        SocketManager.GetInstance().Stop();
-        mServer.Stop();
-        ModelManager.Clear();
-        Player.Reset();
-        Directory.Delete(mData, true);
+        TestWorld.End(mServer, mData);
     }
 
     /// <summary>

@@ -17,8 +17,7 @@ public abstract class ArmyGroupTestBase : IDisposable
 
     protected ArmyGroupTestBase()
     {
-        Player.Reset();
-        ModelManager.Clear();
+        TestWorld.Reset(null);
         ArmyGroupModel.ShowType = 0;
         ArmyGroupModel.dragonList = new List<ResourceValue>();
 
@@ -45,18 +44,12 @@ public abstract class ArmyGroupTestBase : IDisposable
             {"actionResult": {"result": 1}, "buttonList": [{"ctype": 1, "name": "入帮审核"}, {"ctype": 2, "name": "帮派仓库"}]}
             """);
 
-        mServer = new Server(mData);
-        mServer.Start();
-        SocketManager.GetInstance().Start("127.0.0.1", mServer.SocketPort);
+        mServer = TestWorld.Serve(mData);
     }
 
     public void Dispose()
     {
-        SocketManager.GetInstance().Stop();
-        mServer.Stop();
-        Player.Reset();
-        ModelManager.Clear();
-        Directory.Delete(mData, true);
+        TestWorld.End(mServer, mData);
     }
 
     /// <summary>

@@ -15,13 +15,8 @@ public class CityScreensStandIn : IDisposable
 
     public CityScreensStandIn()
     {
-        Player.Reset();
-        Player.Output = Output;
-        SocketManager.GetInstance().Stop();
-        ModelManager.Clear();
-        Server = new Server(Data);
-        Server.Start();
-        SocketManager.GetInstance().Start("127.0.0.1", Server.SocketPort);
+        TestWorld.Reset(Output);
+        Server = TestWorld.Serve(Data);
         XmlModel.Parse("XmlRankingExchange", "<XmlRankingExchange>" +
             "<item id=\"1\" exchage_things=\"6,201,5\" exchange_cost=\"100\" times_limit_every=\"5\"/>" +
             "<item id=\"2\" exchage_things=\"1,301,1\" exchange_cost_hz=\"10\" times_limit=\"1\"/></XmlRankingExchange>");
@@ -40,12 +35,7 @@ public class CityScreensStandIn : IDisposable
 
     public void Dispose()
     {
-        SocketManager.GetInstance().Stop();
-        Server.Stop();
-        Player.Reset();
-        Player.Output = null;
-        ModelManager.Clear();
-        Directory.Delete(Data, true);
+        TestWorld.End(Server, Data);
     }
 
     public void Write(string file, string json)

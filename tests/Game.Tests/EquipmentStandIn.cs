@@ -13,13 +13,8 @@ public sealed class EquipmentStandIn : IDisposable
 
     public EquipmentStandIn()
     {
-        Player.Reset();
-        Player.Output = Output;
-        SocketManager.GetInstance().Stop();
-        ModelManager.Clear();
-        Server = new Server(Data);
-        Server.Start();
-        SocketManager.GetInstance().Start("127.0.0.1", Server.SocketPort);
+        TestWorld.Reset(Output);
+        Server = TestWorld.Serve(Data);
     }
 
     /// <summary>
@@ -68,11 +63,6 @@ public sealed class EquipmentStandIn : IDisposable
 
     public void Dispose()
     {
-        SocketManager.GetInstance().Stop();
-        Server.Stop();
-        ModelManager.Clear();
-        Player.Reset();
-        Player.Output = null;
-        Directory.Delete(Data, true);
+        TestWorld.End(Server, Data);
     }
 }

@@ -16,9 +16,7 @@ public abstract class ExploreTestBase : IDisposable
 
     protected ExploreTestBase()
     {
-        Player.Reset();
-        Player.Output = mOutput;
-        ModelManager.Clear();
+        TestWorld.Reset(mOutput);
         XmlModel.Parse("XmlExploreArea", "<XmlExploreArea>" +
             "<item id=\"1\" name=\"青丘\" area_pic=\"area_1\" area_basis=\"0\" fighting_adv=\"5000\" open_need1=\"0\" open_need2=\"0\" boss_dropshow=\"6,12091,1\" explore_dropshow=\"6,12091,2|6,12092,1\"/>" +
             "<item id=\"2\" name=\"昆仑\" area_pic=\"area_2\" area_basis=\"1\" fighting_adv=\"20000\" open_need1=\"3\" open_need2=\"5\" boss_dropshow=\"6,12092,1\" explore_dropshow=\"6,12091,5\"/>" +
@@ -46,19 +44,12 @@ public abstract class ExploreTestBase : IDisposable
             "<item id=\"1002\" name=\"林月如\" quality=\"4\" gender=\"2\" head_icon=\"head_1002\" body_img=\"body_1002\"/>" +
             "</XmlHero>");
         ModelManager.GetModel<GlobalModel>().User = new UserValue { hero_id = 1001 };
-        mServer = new Server(mData);
-        mServer.Start();
-        SocketManager.GetInstance().Start("127.0.0.1", mServer.SocketPort);
+        mServer = TestWorld.Serve(mData);
     }
 
     public void Dispose()
     {
-        SocketManager.GetInstance().Stop();
-        mServer.Stop();
-        ModelManager.Clear();
-        Player.Reset();
-        Player.Output = null;
-        Directory.Delete(mData, true);
+        TestWorld.End(mServer, mData);
     }
 
     /// <summary>

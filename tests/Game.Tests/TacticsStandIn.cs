@@ -15,10 +15,7 @@ public sealed class TacticsStandIn : IDisposable
 
     public TacticsStandIn()
     {
-        Player.Reset();
-        Player.Output = Output;
-        SocketManager.GetInstance().Stop();
-        ModelManager.Clear();
+        TestWorld.Reset(Output);
 
         XmlModel.Parse("XmlFormation", "<XmlFormation>" +
             "<item id=\"1\" name=\"天覆阵\" quality=\"3\" desc=\"攻守兼备\" re_desc=\"副本掉落|商店兑换\" head_icon=\"tf_icon\" body_img=\"tf\" formation_type=\"均衡阵\" formation_att=\"1:101,5:102\" swing_type=\"1,1|3,-1\" fragment_nums=\"5\" levelup_exp=\"1\" max_level=\"10\"/>" +
@@ -55,9 +52,7 @@ public sealed class TacticsStandIn : IDisposable
             { "fragmentList", new object[] { Fragment(21, 1001, 8), Fragment(23, 1003, 5), Fragment(24, 1004, 2) } },
         });
 
-        Server = new Server(Data);
-        Server.Start();
-        SocketManager.GetInstance().Start("127.0.0.1", Server.SocketPort);
+        Server = TestWorld.Serve(Data);
     }
 
     /// <summary>
@@ -155,11 +150,6 @@ public sealed class TacticsStandIn : IDisposable
 
     public void Dispose()
     {
-        SocketManager.GetInstance().Stop();
-        Server.Stop();
-        Player.Reset();
-        Player.Output = null;
-        ModelManager.Clear();
-        Directory.Delete(Data, true);
+        TestWorld.End(Server, Data);
     }
 }
