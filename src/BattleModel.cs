@@ -128,31 +128,34 @@ public class BattleModel : Model
     /// </summary>
     private void FightCallback(ASObject response, ASObject request)
     {
-        IsBattle = false;
-        BattleFightValue fight = (BattleFightValue)response["data"];
-        if (ActionResult.Check(fight.actionResult, true))
+        if (EndFight(response) != null)
         {
-            Result = fight.win == 1 ? BattleResult.Victory : BattleResult.Defeat;
             NotifyAnObserver("BattleFinish", (int)Result);
-        }
-        else
-        {
-            NotifyAnObserver("BattleError", null);
         }
     }
 
     private void HellBattleCallback(ASObject response, ASObject request)
     {
-        IsBattle = false;
-        BattleFightValue fight = (BattleFightValue)response["data"];
-        if (ActionResult.Check(fight.actionResult, true))
+        BattleFightValue fight = EndFight(response);
+        if (fight != null)
         {
-            Result = fight.win == 1 ? BattleResult.Victory : BattleResult.Defeat;
             NotifyAnObserver("BattleStart", fight);
         }
-        else
+    }
+
+    /// <summary>
+    /// A protobuf fight reply: sets Result and returns the fight, or notifies "BattleError" and returns null.
+    /// </summary>
+    private BattleFightValue EndFight(ASObject response)
+    {
+        IsBattle = false;
+        BattleFightValue fight = (BattleFightValue)response["data"];
+        if (!ActionResult.Check(fight.actionResult, true))
         {
             NotifyAnObserver("BattleError", null);
+            return null;
         }
+        Result = fight.win == 1 ? BattleResult.Victory : BattleResult.Defeat;
+        return fight;
     }
 }

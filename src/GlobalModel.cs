@@ -215,22 +215,9 @@ public class GlobalModel : Model
         Tactics = new List<TacticsValue>();
         TacticsFragmenets = new List<TacticsFragmentValue>();
         Stones = new List<StoneValue>();
-        if (player == null)
-        {
-            return;
-        }
-        if (player.ContainsKey("formList"))
-        {
-            ObjectHelper.SetValue(Tactics, player["formList"]);
-        }
-        if (player.ContainsKey("fragmentList"))
-        {
-            ObjectHelper.SetValue(TacticsFragmenets, player["fragmentList"]);
-        }
-        if (player.ContainsKey("stoneList"))
-        {
-            ObjectHelper.SetValue(Stones, player["stoneList"]);
-        }
+        Fill(Tactics, player, "formList");
+        Fill(TacticsFragmenets, player, "fragmentList");
+        Fill(Stones, player, "stoneList");
     }
 
     private void FragmentCallback(ASObject response, ASObject request)

@@ -26,10 +26,10 @@ public static class HttpHelper
             UnityEngine.Object.DontDestroyOnLoad(mPump);
             mPump.AddComponent<Pump>();
         }
-        Post(url.Trim(), new Dictionary<string, string>(parameters), callback, timeout);
+        Post(url.Trim(), parameters, callback, timeout);
     }
 
-    private static async void Post(string url, Dictionary<string, string> parameters, EventHandler callback, int timeout)
+    private static async void Post(string url, IDictionary<string, string> parameters, EventHandler callback, int timeout)
     {
         string answer;
         try

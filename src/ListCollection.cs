@@ -73,16 +73,14 @@ public class ListCollection : IEnumerable
 
     public void Reverse()
     {
-        object[] items = ToArray();
-        System.Array.Reverse(items);
-        SetAll(items);
+        ArrayList.Adapter(mSource).Reverse();
+        NotifyChanged();
     }
 
     public void Sort(IComparer comparer)
     {
-        object[] items = ToArray();
-        System.Array.Sort(items, comparer);
-        SetAll(items);
+        ArrayList.Adapter(mSource).Sort(comparer);
+        NotifyChanged();
     }
 
     /// <summary>
@@ -99,22 +97,6 @@ public class ListCollection : IEnumerable
     public IEnumerator GetEnumerator()
     {
         return mSource.GetEnumerator();
-    }
-
-    private object[] ToArray()
-    {
-        object[] items = new object[mSource.Count];
-        mSource.CopyTo(items, 0);
-        return items;
-    }
-
-    private void SetAll(object[] items)
-    {
-        for (int i = 0; i < items.Length; i++)
-        {
-            mSource[i] = items[i];
-        }
-        NotifyChanged();
     }
 
     private void NotifyChanged()

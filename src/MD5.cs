@@ -10,12 +10,6 @@ public static class MD5
     /// </summary>
     public static string Sum(string input)
     {
-        byte[] hash = System.Security.Cryptography.MD5.HashData(Encoding.UTF8.GetBytes(input));
-        StringBuilder text = new StringBuilder(hash.Length * 2);
-        foreach (byte b in hash)
-        {
-            text.Append(b.ToString("x2"));
-        }
-        return text.ToString();
+        return System.Convert.ToHexStringLower(System.Security.Cryptography.MD5.HashData(Encoding.UTF8.GetBytes(input)));
     }
 }

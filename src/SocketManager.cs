@@ -124,11 +124,7 @@ public class SocketManager : ISocketListener
     public void OnReceive(SocketProtocol protocol)
     {
         ASObject request;
-        if (mRequests.TryGetValue(protocol.Sn, out request))
-        {
-            mRequests.Remove(protocol.Sn);
-        }
-        else
+        if (!mRequests.Remove(protocol.Sn, out request))
         {
             request = new ASObject();
         }

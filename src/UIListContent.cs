@@ -22,7 +22,6 @@ public class UIListContent : MonoBehaviour
 
     private GameObject mItemRenderer;
     private ListCollection mDataProvider;
-    private int mChildrenCount;
     private bool mInvalid;
     private int mAnimate;
 
@@ -66,11 +65,7 @@ public class UIListContent : MonoBehaviour
     /// <summary>
     /// How many rows the view shows at once (a setting of the screen); every item still gets its own row.
     /// </summary>
-    public int childrenCount
-    {
-        get { return mChildrenCount; }
-        set { mChildrenCount = value; }
-    }
+    public int childrenCount;
 
     /// <summary>
     /// Renders the list again at the end of the frame with the rows sliding into their places:
@@ -208,7 +203,7 @@ public class UIListContent : MonoBehaviour
     /// <summary>
     /// A row's event, handed to the screen.
     /// </summary>
-    protected virtual void OnItemEvent(string type, object data)
+    private void OnItemEvent(string type, object data)
     {
         if (eventHandler != null)
         {

@@ -5,13 +5,9 @@ using UnityEngine;
 /// </summary>
 public class UIListLayout : UIListContent
 {
-    public TypeEventHandler EventHandler;
-
-    protected override void OnItemEvent(string type, object data)
+    public TypeEventHandler EventHandler
     {
-        if (EventHandler != null)
-        {
-            EventHandler(type, data);
-        }
+        get { return eventHandler; }
+        set { eventHandler = value; }
     }
 }
