@@ -60,8 +60,8 @@ namespace GameServer
             mWebListener = new TcpListener(IPAddress.Loopback, WebPort);
             mWebListener.Start();
             WebPort = ((IPEndPoint)mWebListener.LocalEndpoint).Port;
-            StartThread(AcceptSockets);
-            StartThread(AcceptWeb);
+            StartThread(() => Accept(mSocketListener, "socket", ServeSocket, true));
+            StartThread(() => Accept(mWebListener, "web", ServeWeb, false));
         }
 
         public void Stop()
@@ -133,30 +133,36 @@ namespace GameServer
             }
         }
 
-        #region Socket
-        private void AcceptSockets()
+        /// <summary>
+        /// Serves each client that connects on its own thread; socket clients are kept for Push and Stop.
+        /// </summary>
+        private void Accept(TcpListener listener, string name, Action<TcpClient> serve, bool keep)
         {
             try
             {
                 while (true)
                 {
-                    TcpClient client = mSocketListener.AcceptTcpClient();
-                    lock (mClients)
+                    TcpClient client = listener.AcceptTcpClient();
+                    if (keep)
                     {
-                        mClients.Add(client);
+                        lock (mClients)
+                        {
+                            mClients.Add(client);
+                        }
                     }
-                    StartThread(() => ServeSocket(client));
+                    StartThread(() => serve(client));
                 }
             }
             catch (Exception e)
             {
                 if (!mStopped)
                 {
-                    Console.WriteLine("socket listener stopped: " + e.Message);
+                    Console.WriteLine(name + " listener stopped: " + e.Message);
                 }
             }
         }
 
+        #region Socket
         private void ServeSocket(TcpClient client)
         {
             try
@@ -306,25 +312,6 @@ namespace GameServer
         #endregion
 
         #region Web
-        private void AcceptWeb()
-        {
-            try
-            {
-                while (true)
-                {
-                    TcpClient client = mWebListener.AcceptTcpClient();
-                    StartThread(() => ServeWeb(client));
-                }
-            }
-            catch (Exception e)
-            {
-                if (!mStopped)
-                {
-                    Console.WriteLine("web listener stopped: " + e.Message);
-                }
-            }
-        }
-
         private void ServeWeb(TcpClient client)
         {
             try

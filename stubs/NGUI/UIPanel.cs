@@ -13,7 +13,7 @@ public class UIPanel : UIRect
     public override float alpha
     {
         get { return mAlpha; }
-        set { mAlpha = value < 0f ? 0f : (value > 1f ? 1f : value); }
+        set { mAlpha = Mathf.Clamp01(value); }
     }
 
     /// <summary>

@@ -10,7 +10,7 @@ public class UIProgressBar : MonoBehaviour, IShowable
     public float value
     {
         get { return mValue; }
-        set { mValue = value < 0f ? 0f : (value > 1f ? 1f : value); }
+        set { mValue = Mathf.Clamp01(value); }
     }
 
     public string Show()

@@ -101,7 +101,7 @@ public abstract class UITweener : MonoBehaviour
 
         if (style == Style.Once && (duration == 0f || mFactor > 1f || mFactor < 0f))
         {
-            mFactor = mFactor < 0f ? 0f : (mFactor > 1f ? 1f : mFactor);
+            mFactor = Mathf.Clamp01(mFactor);
             Sample(mFactor, true);
             enabled = false;
             Finish();
@@ -136,7 +136,7 @@ public abstract class UITweener : MonoBehaviour
     /// </summary>
     protected void Sample(float factor, bool isFinished)
     {
-        float val = factor < 0f ? 0f : (factor > 1f ? 1f : factor);
+        float val = Mathf.Clamp01(factor);
         if (method == Method.EaseIn)
         {
             val = 1f - (float)Math.Sin(0.5f * Math.PI * (1f - val));

@@ -29,7 +29,7 @@ public class UIWidget : UIRect
         set
         {
             Color c = mColor;
-            c.a = value < 0f ? 0f : (value > 1f ? 1f : value);
+            c.a = Mathf.Clamp01(value);
             mColor = c;
         }
     }

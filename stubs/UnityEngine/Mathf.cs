@@ -9,6 +9,7 @@ namespace UnityEngine
 
 		public static int Abs(int value) { return Math.Abs(value); }
 		public static float Abs(float f) { return Math.Abs(f); }
+		public static float Clamp01(float value) { return value < 0f ? 0f : (value > 1f ? 1f : value); }
 		public static float Atan(float f) { return (float)Math.Atan(f); }
 		public static int CeilToInt(float f) { return (int)Math.Ceiling(f); }
 		public static int Max(int a, int b) { return a > b ? a : b; }

@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
-using System.Reflection;
 using System.Text;
 using System.Threading;
 
@@ -94,11 +93,7 @@ namespace UnityEngine
 				{
 					continue;
 				}
-				MethodInfo method = Messages.Find(behaviour.GetType(), name, 0);
-				if (method != null)
-				{
-					Messages.Invoke(behaviour, method, null);
-				}
+				Messages.CallLifecycle(behaviour, name);
 			}
 		}
 

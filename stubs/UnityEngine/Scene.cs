@@ -402,35 +402,12 @@ namespace UnityEngine
 
 		private static object FieldChild(GameObject go, string name, Type type)
 		{
-			Transform child = null;
-			foreach (Transform t in go.mTransform.mChildren)
-			{
-				if (t.mGameObject.name == name)
-				{
-					child = t;
-					break;
-				}
-			}
-			if (child == null)
-			{
-				child = CreateChild(go.mTransform, name);
-			}
+			Transform child = go.mTransform.Find(name) ?? CreateChild(go.mTransform, name);
 			if (type == typeof(GameObject))
 			{
 				return child.mGameObject;
 			}
-			if (type == typeof(Transform))
-			{
-				return child;
-			}
-			foreach (Component existing in child.mGameObject.mComponents)
-			{
-				if (type.IsInstanceOfType(existing))
-				{
-					return existing;
-				}
-			}
-			return child.mGameObject.AddComponent(type);
+			return child.mGameObject.GetComponent(type) ?? child.mGameObject.AddComponent(type);
 		}
 
 		/// <summary>The MonoBehaviour class that stands for an asset named <paramref name="name"/>: X, else UIX, else XController for XModule or XWindow, else XController (a screen prefab of its module).</summary>
