@@ -68,7 +68,7 @@ public class ArmyGroupController : Controller
         mModel = ModelManager.GetModel<ArmyGroupModel>();
 
         mApplyCanvas = UnityHelper.GetObject(transform, "ApplyCanvas");
-        mApplyList = GetList("ApplyCanvas/ScrollView/ListContent", "ArmyGroupItemRenderer");
+        mApplyList = GetList("ApplyCanvas/ScrollView/ListContent", "ArmyGroupItemRenderer", OnEvent);
         // The row prefab holds the apply button's caption.
         UnityHelper.GetLabel(mApplyList.ItemRenderer, "ApplyBtn/Label");
         mCreateBtn = UnityHelper.GetButton(transform, "ApplyCanvas/CreateBtn");
@@ -82,33 +82,33 @@ public class ArmyGroupController : Controller
             mTabs[i] = UnityHelper.GetObject(mFamilyCanvas, TABS[i]);
             EventDelegate.Add(UnityHelper.GetButton(mFamilyCanvas, "Tabs/" + TABS[i]).onClick, OnTab);
         }
-        mMemberList = GetList("FamilyCanvas/MemberCanvas/ScrollView/ListContent", "FamilyMemberItemRenderer");
-        mBuildList = GetList("FamilyCanvas/BuildCanvas/ScrollView/ListContent", "ArmyBuildItemRenderer");
-        mLogList = GetList("FamilyCanvas/LogCanvas/ScrollView/ListContent", "FamilyDynamicItemRenderer");
-        mGuildList = GetList("FamilyCanvas/ListCanvas/ScrollView/ListContent", "ArmyGroupListItemRenderer");
+        mMemberList = GetList("FamilyCanvas/MemberCanvas/ScrollView/ListContent", "FamilyMemberItemRenderer", OnEvent);
+        mBuildList = GetList("FamilyCanvas/BuildCanvas/ScrollView/ListContent", "ArmyBuildItemRenderer", OnEvent);
+        mLogList = GetList("FamilyCanvas/LogCanvas/ScrollView/ListContent", "FamilyDynamicItemRenderer", OnEvent);
+        mGuildList = GetList("FamilyCanvas/ListCanvas/ScrollView/ListContent", "ArmyGroupListItemRenderer", OnEvent);
 
         mDevoteCanvas = UnityHelper.GetObject(transform, "DevoteCanvas");
-        mDevoteList = GetList("DevoteCanvas/ScrollView/ListContent", "ArmyBuildCanvasRenderer");
+        mDevoteList = GetList("DevoteCanvas/ScrollView/ListContent", "ArmyBuildCanvasRenderer", OnEvent);
         mYasukuniWin = UnityHelper.Get<ArmyYasukuniWin>(transform, "ArmyYasukuniWin");
         mYasukuniWin.eventHandler = OnEvent;
         mShopCanvas = UnityHelper.GetObject(transform, "ShopCanvas");
-        mFamilyShopList = GetList("ShopCanvas/FamilyShop/ListContent", "ArmyShopItemRenderer");
-        mCommonShopList = GetList("ShopCanvas/CommonShop/ListContent", "ArmyShopItemRenderer");
+        mFamilyShopList = GetList("ShopCanvas/FamilyShop/ListContent", "ArmyShopItemRenderer", OnEvent);
+        mCommonShopList = GetList("ShopCanvas/CommonShop/ListContent", "ArmyShopItemRenderer", OnEvent);
         mActivityWin = UnityHelper.Get<ArmyActivityWin>(transform, "ArmyActivityWin");
         mActivityWin.eventHandler = OnEvent;
         mManageCanvas = UnityHelper.GetObject(transform, "ManageCanvas");
-        mManageList = GetList("ManageCanvas/ListContent", "ButtonItemRenderer");
+        mManageList = GetList("ManageCanvas/ListContent", "ButtonItemRenderer", OnEvent);
         mAuditCanvas = UnityHelper.GetObject(transform, "AuditCanvas");
-        mAuditList = GetList("AuditCanvas/ScrollView/ListContent", "FamilyAuditItemRenderer");
+        mAuditList = GetList("AuditCanvas/ScrollView/ListContent", "FamilyAuditItemRenderer", OnEvent);
         mWarehouse = UnityHelper.Get<ArmyWarehouse>(transform, "ArmyWarehouse");
         mCopyCanvas = UnityHelper.GetObject(transform, "CopyCanvas");
-        mCopyList = GetList("CopyCanvas/ScrollView/ListContent", "ArmyCopyItemRenderer");
+        mCopyList = GetList("CopyCanvas/ScrollView/ListContent", "ArmyCopyItemRenderer", OnEvent);
         mExplainWin = UnityHelper.Get<ArmyCopyExplainWin>(transform, "ArmyCopyExplainWin");
         mCopyTeamCanvas = UnityHelper.GetObject(transform, "CopyTeamCanvas");
-        mBigTeamList = GetList("CopyTeamCanvas/BigTeam/ListContent", "ArmyCopyBigTeamItemRenderer");
-        mSmallTeamList = GetList("CopyTeamCanvas/SmallTeam/ListContent", "ArmyCopySmallTeamItemRenderer");
+        mBigTeamList = GetList("CopyTeamCanvas/BigTeam/ListContent", "ArmyCopyBigTeamItemRenderer", OnEvent);
+        mSmallTeamList = GetList("CopyTeamCanvas/SmallTeam/ListContent", "ArmyCopySmallTeamItemRenderer", OnEvent);
         mStandingsCanvas = UnityHelper.GetObject(transform, "StandingsCanvas");
-        mStandingsList = GetList("StandingsCanvas/ScrollView/ListContent", "ArmyCopyStandingsItemRenderer");
+        mStandingsList = GetList("StandingsCanvas/ScrollView/ListContent", "ArmyCopyStandingsItemRenderer", OnEvent);
         mWindows = new GameObject[] { mDevoteCanvas, mYasukuniWin.gameObject, mShopCanvas, mActivityWin.gameObject, mManageCanvas, mAuditCanvas, mWarehouse.gameObject,
             mCopyCanvas, mExplainWin.gameObject, mCopyTeamCanvas, mStandingsCanvas };
         ShowWindow(null);
@@ -152,14 +152,6 @@ public class ArmyGroupController : Controller
             mModel.RemoveObserver("Get_copy_battle_log", OnGetCopyBattleLog);
         }
         base.OnDestroy();
-    }
-
-    private UIListContent GetList(string path, string itemRenderer)
-    {
-        UIListContent list = UnityHelper.Get<UIListContent>(transform, path);
-        list.ItemRenderer = Load(itemRenderer);
-        list.eventHandler = OnEvent;
-        return list;
     }
 
     /// <summary>

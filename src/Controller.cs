@@ -26,4 +26,32 @@ public class Controller : MonoBehaviour
         }
         return AssetManager.LoadAtModule(name, module);
     }
+
+    /// <summary>
+    /// The list at path under this root, with rows of this module's prefab itemRenderer; row events go
+    /// to eventHandler.
+    /// </summary>
+    protected UIListContent GetList(string path, string itemRenderer, TypeEventHandler eventHandler)
+    {
+        UIListContent list = UnityHelper.Get<UIListContent>(transform, path);
+        list.ItemRenderer = Load(itemRenderer);
+        list.eventHandler = eventHandler;
+        return list;
+    }
+
+    /// <summary>
+    /// The panel of this module named name, made under the module the first time, shown again later.
+    /// </summary>
+    protected T Open<T>(T panel, string name) where T : Component
+    {
+        if (panel == null)
+        {
+            GameObject go = Instantiate(Load(name)) as GameObject;
+            go.name = name;
+            go.transform.SetParent(transform, false);
+            panel = go.GetComponent<T>();
+        }
+        panel.gameObject.SetActive(true);
+        return panel;
+    }
 }

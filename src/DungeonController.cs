@@ -46,7 +46,6 @@ public class DungeonController : Controller
     {
         mModel = ModelManager.GetModel<DungeonModel>();
         mModel.AddObserver("GeneralDungeonResult", OnGeneralDungeon);
-        mModel.AddObserver("GeneralDungeonFightSuccess", OnNodeChanged);
         mModel.AddObserver("QuickBattleRewardResult", OnMopUpReward);
         mModel.AddObserver("DungeonTopupCleanResult", OnNodeChanged);
         mModel.AddObserver("DungeonGoldBuyFightResult", OnGoldBuyFight);
@@ -61,11 +60,8 @@ public class DungeonController : Controller
         mModel.AddObserver("GetFubenPreBuy", OnFubenPreBuy);
         mModel.AddObserver("DungeonRankListResult", OnRankList);
 
-        mListContent = UnityHelper.Get<UIListContent>(transform, "ScrollView/ListContent");
-        mListContent.ItemRenderer = Load("DungeonsItemRenderer");
-        mListContent.eventHandler = OnClickDungeon;
-        mCoinList = UnityHelper.Get<UIListContent>(transform, "CoinList");
-        mCoinList.ItemRenderer = Load("DungeonFarmValueItemRenderer");
+        mListContent = GetList("ScrollView/ListContent", "DungeonsItemRenderer", OnClickDungeon);
+        mCoinList = GetList("CoinList", "DungeonFarmValueItemRenderer", null);
         mCoinList.DataProvider = mModel.mDungeonCoinsList;
         mEliteCount = UnityHelper.GetLabel(transform, "EliteCount");
         mCollectStar = UnityHelper.GetObject(transform, "CollectStar");
@@ -105,7 +101,6 @@ public class DungeonController : Controller
         if (mModel != null)
         {
             mModel.RemoveObserver("GeneralDungeonResult", OnGeneralDungeon);
-            mModel.RemoveObserver("GeneralDungeonFightSuccess", OnNodeChanged);
             mModel.RemoveObserver("QuickBattleRewardResult", OnMopUpReward);
             mModel.RemoveObserver("DungeonTopupCleanResult", OnNodeChanged);
             mModel.RemoveObserver("DungeonGoldBuyFightResult", OnGoldBuyFight);

@@ -37,9 +37,7 @@ public class ExploreController : Controller
         mModel.AddObserver(ExploreModel.CLOSE_AREA, OnCloseArea);
         mModel.AddObserver(ExploreModel.EXCHANGE_SUCCEED, OnExchangeSucceed);
 
-        mNodes = UnityHelper.Get<UIListContent>(transform, "Nodes");
-        mNodes.ItemRenderer = Load("ExploreNodeRender");
-        mNodes.eventHandler = OnTrigger;
+        mNodes = GetList("Nodes", "ExploreNodeRender", OnTrigger);
         UIButton shop = UnityHelper.GetButton(transform, "Shop");
         EventDelegate.Add(shop.onClick, OnClickShop);
 
@@ -68,22 +66,6 @@ public class ExploreController : Controller
         mModel.RemoveObserver(ExploreModel.EXCHANGE_SUCCEED, OnExchangeSucceed);
         mModel.Clear();
         base.OnDestroy();
-    }
-
-    /// <summary>
-    /// The panel of this module named name, made under the module the first time, shown again later.
-    /// </summary>
-    private T Open<T>(T panel, string name) where T : Component
-    {
-        if (panel == null)
-        {
-            GameObject go = Instantiate(Load(name)) as GameObject;
-            go.name = name;
-            go.transform.SetParent(transform, false);
-            panel = go.GetComponent<T>();
-        }
-        panel.gameObject.SetActive(true);
-        return panel;
     }
 
     private void OnTrigger(string type, object data)

@@ -34,8 +34,8 @@ public class GrabPearlController : Controller
     {
         mModel = ModelManager.GetModel<GrabPearlModel>();
 
-        mPearlList = GetList("PearlCanvas/ListContent", "PearlItemRenderer");
-        mPageList = GetList("MapCanvas/ScrollView/ListContent", "GrabPageItemRenderer");
+        mPearlList = GetList("PearlCanvas/ListContent", "PearlItemRenderer", OnEvent);
+        mPageList = GetList("MapCanvas/ScrollView/ListContent", "GrabPageItemRenderer", OnEvent);
         mLogBtn = UnityHelper.GetButton(transform, "LogBtn");
         EventDelegate.Add(mLogBtn.onClick, OnLog);
 
@@ -69,14 +69,6 @@ public class GrabPearlController : Controller
             mModel.RemoveObserver("Get_grab_log", OnGetGrabLog);
         }
         base.OnDestroy();
-    }
-
-    private UIListContent GetList(string path, string itemRenderer)
-    {
-        UIListContent list = UnityHelper.Get<UIListContent>(transform, path);
-        list.ItemRenderer = Load(itemRenderer);
-        list.eventHandler = OnEvent;
-        return list;
     }
 
     private void OnLog()

@@ -16,7 +16,7 @@ public class HellBattleController : Controller
     private HellBattleModel mModel;
     private GameObject mEntry;
     private HellBattleCopyController mCopy;
-    private GameObject mExplain;
+    private HellBattleExplain mExplain;
     private HellBattleRankController mRank;
 
     protected override void Start()
@@ -63,15 +63,6 @@ public class HellBattleController : Controller
         }
     }
 
-    private GameObject Add(string prefab)
-    {
-        GameObject go = Instantiate(Load(prefab)) as GameObject;
-        go.name = prefab;
-        go.transform.parent = transform;
-        go.transform.localScale = Vector3.one;
-        return go;
-    }
-
     private void OnHellBattle(object data)
     {
         HellBattleVO vo = (HellBattleVO)data;
@@ -97,11 +88,7 @@ public class HellBattleController : Controller
     private void ShowRun(HellBattleVO vo)
     {
         mEntry.SetActive(false);
-        if (mCopy == null)
-        {
-            mCopy = Add("HellBattleCopyController").GetComponent<HellBattleCopyController>();
-        }
-        mCopy.gameObject.SetActive(true);
+        mCopy = Open(mCopy, "HellBattleCopyController");
         mCopy.Data = vo;
     }
 
@@ -136,11 +123,7 @@ public class HellBattleController : Controller
 
     private void OnClickExplain()
     {
-        if (mExplain == null)
-        {
-            mExplain = Add("HellBattleExplain");
-        }
-        mExplain.SetActive(true);
+        mExplain = Open(mExplain, "HellBattleExplain");
     }
 
     private void OnClickRank()
@@ -150,11 +133,7 @@ public class HellBattleController : Controller
 
     private void OnHellOrder(object data)
     {
-        if (mRank == null)
-        {
-            mRank = Add("HellBattleRankController").GetComponent<HellBattleRankController>();
-        }
-        mRank.gameObject.SetActive(true);
+        mRank = Open(mRank, "HellBattleRankController");
         mRank.Data = data;
     }
 

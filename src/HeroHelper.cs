@@ -1,13 +1,8 @@
-using System.Collections.Generic;
-
 /// <summary>
-/// Hero helpers: the attributes of the lineup's heroes are worked out once and kept until something
-/// they come from changes.
+/// Hero helpers.
 /// </summary>
 public static class HeroHelper
 {
-    private static Dictionary<int, AttributeValue> mLineupHeroAttributes;
-
     /// <summary>
     /// The attributes the lineup heroes gain from their fates (缘分), as the server gives them with
     /// the player (GlobalModel.FateAttribute).
@@ -18,10 +13,9 @@ public static class HeroHelper
     }
 
     /// <summary>
-    /// Drops the kept lineup attributes, so they are worked out again when next asked for.
+    /// Called when something the lineup heroes' attributes come from changes; nothing here keeps them.
     /// </summary>
     public static void InvalidateLineupHeroAttrbuteCache()
     {
-        mLineupHeroAttributes = null;
     }
 }
