@@ -25,23 +25,6 @@ namespace UnityEngine
 			Print(methodName, args);
 		}
 
-		public ReturnType Call<ReturnType>(string methodName, params object[] args)
-		{
-			Print(methodName, args);
-			return default(ReturnType);
-		}
-
-		public void CallStatic(string methodName, params object[] args)
-		{
-			Print(methodName, args);
-		}
-
-		public ReturnType CallStatic<ReturnType>(string methodName, params object[] args)
-		{
-			Print(methodName, args);
-			return default(ReturnType);
-		}
-
 		/// <summary>An object field gives a Java object of its own; other fields have no value here.</summary>
 		public FieldType GetStatic<FieldType>(string fieldName)
 		{

@@ -30,11 +30,6 @@ namespace UnityEngine
 			}
 		}
 
-		public static bool isPlaying
-		{
-			get { return true; }
-		}
-
 		/// <summary>STREAMING_ASSETS (the settings of a channel build), else the shipped StreamingAssets folder.</summary>
 		public static string streamingAssetsPath
 		{

@@ -19,10 +19,5 @@ namespace UnityEngine
 				Scene.Refresh(this);
 			}
 		}
-
-		public bool isActiveAndEnabled
-		{
-			get { return mEnabled && mGameObject.activeInHierarchy; }
-		}
 	}
 }

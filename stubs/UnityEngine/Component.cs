@@ -19,12 +19,6 @@ namespace UnityEngine
 			set { mGameObject.name = value; }
 		}
 
-		public string tag
-		{
-			get { return mGameObject.tag; }
-			set { mGameObject.tag = value; }
-		}
-
 		public T GetComponent<T>() { return mGameObject.GetComponent<T>(); }
 		public Component GetComponent(Type type) { return mGameObject.GetComponent(type); }
 		public T[] GetComponents<T>() { return mGameObject.GetComponents<T>(); }

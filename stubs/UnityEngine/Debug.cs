@@ -10,11 +10,6 @@ namespace UnityEngine
 			Player.Print(message == null ? "Null" : message.ToString());
 		}
 
-		public static void LogWarning(object message)
-		{
-			Player.Print("Warning: " + (message == null ? "Null" : message.ToString()));
-		}
-
 		public static void LogError(object message)
 		{
 			Player.Print("Error: " + (message == null ? "Null" : message.ToString()));

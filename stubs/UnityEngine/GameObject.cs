@@ -27,18 +27,9 @@ namespace UnityEngine
 			Scene.AddRoot(this);
 		}
 
-		public GameObject(string name, params Type[] components) : this(name)
-		{
-			foreach (Type type in components)
-			{
-				AddComponent(type);
-			}
-		}
-
 		public Transform transform { get { return mTransform; } }
 		public GameObject gameObject { get { return this; } }
 		public int layer { get; set; }
-		public string tag { get; set; } = "Untagged";
 		public bool activeSelf { get { return mActiveSelf; } }
 
 		public bool activeInHierarchy

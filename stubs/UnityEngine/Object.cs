@@ -17,11 +17,6 @@ namespace UnityEngine
 			set { mName = value; }
 		}
 
-		public int GetInstanceID()
-		{
-			return mInstanceId;
-		}
-
 		public static void Destroy(Object obj)
 		{
 			Scene.DestroyLater(obj, 0f);

@@ -10,7 +10,7 @@ namespace UnityEngine
 	{
 		private static Dictionary<string, string> sValues;
 
-		// Each value is stored with its kind in front: "i:", "f:" or "s:".
+		// Each value is stored with its kind in front: "i:" or "s:".
 		private static Dictionary<string, string> Values
 		{
 			get
@@ -44,7 +44,6 @@ namespace UnityEngine
 		}
 
 		public static int GetInt(string key) { return GetInt(key, 0); }
-		public static float GetFloat(string key) { return GetFloat(key, 0f); }
 		public static string GetString(string key) { return GetString(key, string.Empty); }
 
 		public static int GetInt(string key, int defaultValue)
@@ -53,30 +52,13 @@ namespace UnityEngine
 			return value == null ? defaultValue : int.Parse(value, CultureInfo.InvariantCulture);
 		}
 
-		public static float GetFloat(string key, float defaultValue)
-		{
-			string value = Get(key, "f:");
-			return value == null ? defaultValue : float.Parse(value, CultureInfo.InvariantCulture);
-		}
-
 		public static string GetString(string key, string defaultValue)
 		{
 			return Get(key, "s:") ?? defaultValue;
 		}
 
 		public static void SetInt(string key, int value) { Set(key, "i:" + value.ToString(CultureInfo.InvariantCulture)); }
-		public static void SetFloat(string key, float value) { Set(key, "f:" + value.ToString("R", CultureInfo.InvariantCulture)); }
 		public static void SetString(string key, string value) { Set(key, "s:" + value); }
-
-		public static bool HasKey(string key)
-		{
-			return Values.ContainsKey(key);
-		}
-
-		public static void DeleteKey(string key)
-		{
-			Values.Remove(key);
-		}
 
 		public static void DeleteAll()
 		{

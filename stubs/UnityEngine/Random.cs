@@ -10,11 +10,5 @@ namespace UnityEngine
 		{
 			return max <= min ? min : sRandom.Next(min, max);
 		}
-
-		/// <summary>A float in [min, max].</summary>
-		public static float Range(float min, float max)
-		{
-			return min + (float)sRandom.NextDouble() * (max - min);
-		}
 	}
 }

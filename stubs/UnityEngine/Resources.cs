@@ -50,11 +50,6 @@ namespace UnityEngine
 			return asset;
 		}
 
-		/// <summary>Nothing is held beyond what Load hands out.</summary>
-		public static void UnloadUnusedAssets()
-		{
-		}
-
 		internal static void Clear()
 		{
 			sLoaded.Clear();

@@ -32,11 +32,6 @@ namespace UnityEngine
 			sRoots.Remove(go);
 		}
 
-		internal static int RootIndex(GameObject go)
-		{
-			return sRoots.IndexOf(go);
-		}
-
 		/// <summary>Root objects in the scene (not assets, not destroyed).</summary>
 		internal static List<GameObject> LiveRoots()
 		{
@@ -512,7 +507,6 @@ namespace UnityEngine
 			go.mActiveSelf = source.mActiveSelf;
 			go.mPlaceholder = source.mPlaceholder;
 			go.layer = source.layer;
-			go.tag = source.tag;
 			go.mTransform.localPosition = source.mTransform.localPosition;
 			go.mTransform.localRotation = source.mTransform.localRotation;
 			go.mTransform.localScale = source.mTransform.localScale;

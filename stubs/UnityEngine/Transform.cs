@@ -104,28 +104,6 @@ namespace UnityEngine
 			return current;
 		}
 
-		public void DetachChildren()
-		{
-			foreach (Transform child in mChildren.ToArray())
-			{
-				child.SetParent(null, true);
-			}
-		}
-
-		public void SetAsLastSibling()
-		{
-			if (mParent != null)
-			{
-				mParent.mChildren.Remove(this);
-				mParent.mChildren.Add(this);
-			}
-		}
-
-		public int GetSiblingIndex()
-		{
-			return mParent == null ? Scene.RootIndex(mGameObject) : mParent.mChildren.IndexOf(this);
-		}
-
 		public IEnumerator GetEnumerator()
 		{
 			return mChildren.ToArray().GetEnumerator();
@@ -169,12 +147,6 @@ namespace UnityEngine
 		{
 			get { return mParent == null ? mLocalRotation : mParent.rotation * mLocalRotation; }
 			set { mLocalRotation = mParent == null ? value : Quaternion.Inverse(mParent.rotation) * value; }
-		}
-
-		public Vector3 eulerAngles
-		{
-			get { return rotation.eulerAngles; }
-			set { rotation = Quaternion.Euler(value); }
 		}
 
 		internal Vector3 lossyScale
