@@ -1,34 +1,12 @@
-// Stand-in for the NGUI widget library: UIGrid, which places its children in rows or columns of fixed cells.
+// Stand-in for the NGUI widget library: UIGrid, which places its active children in a row of fixed cells.
 using System.Collections.Generic;
 using UnityEngine;
 
 public class UIGrid : MonoBehaviour
 {
-    public enum Arrangement
-    {
-        Horizontal,
-        Vertical,
-    }
-
     public delegate void OnReposition();
 
-    /// <summary>
-    /// Horizontal fills rows left to right, Vertical fills columns top to bottom.
-    /// </summary>
-    public Arrangement arrangement = Arrangement.Horizontal;
-
-    /// <summary>
-    /// Cells per row (or column); 0 puts every child on one line.
-    /// </summary>
-    public int maxPerLine;
-
     public float cellWidth = 200f;
-    public float cellHeight = 200f;
-
-    /// <summary>
-    /// Inactive children take no cell.
-    /// </summary>
-    public bool hideInactive = true;
 
     /// <summary>
     /// Called after each Reposition.
@@ -65,7 +43,7 @@ public class UIGrid : MonoBehaviour
     }
 
     /// <summary>
-    /// The children that take a cell, in child order.
+    /// The children that take a cell (the active ones), in child order.
     /// </summary>
     public List<Transform> GetChildList()
     {
@@ -74,7 +52,7 @@ public class UIGrid : MonoBehaviour
         for (int i = 0; i < t.childCount; ++i)
         {
             Transform child = t.GetChild(i);
-            if (!hideInactive || child.gameObject.activeSelf)
+            if (child.gameObject.activeSelf)
             {
                 list.Add(child);
             }
@@ -106,25 +84,10 @@ public class UIGrid : MonoBehaviour
     {
         mReposition = false;
         List<Transform> list = GetChildList();
-        int x = 0;
-        int y = 0;
         for (int i = 0; i < list.Count; ++i)
         {
             Transform t = list[i];
-            float z = t.localPosition.z;
-            if (arrangement == Arrangement.Horizontal)
-            {
-                t.localPosition = new Vector3(cellWidth * x, -cellHeight * y, z);
-            }
-            else
-            {
-                t.localPosition = new Vector3(cellWidth * y, -cellHeight * x, z);
-            }
-            if (++x >= maxPerLine && maxPerLine > 0)
-            {
-                x = 0;
-                ++y;
-            }
+            t.localPosition = new Vector3(cellWidth * i, 0f, t.localPosition.z);
         }
         if (onReposition != null)
         {
