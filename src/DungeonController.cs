@@ -341,16 +341,18 @@ public class DungeonController : Controller
             }
             return;
         }
-        int fightTimes = XmlModel.Get<XmlStronghold>(mNodeId).fight_times;
+        XmlStronghold row = XmlModel.Get<XmlStronghold>(mNodeId);
         for (int i = 0; i < mDifficulties.Length; i++)
         {
             NodeDifficultyData data = new NodeDifficultyData();
             data.difficultyId = i + 1;
-            data.fightCount = fightTimes - node.fight;
+            data.fightCount = row.fight_times - node.fight;
             data.isBeat = node.degree >= i + 1;
             data.isOpen = node.degree >= i;
             data.isDisplay = true;
-            data.getStarDesc = string.Empty;
+            data.soulNum = row.soul[i];
+            data.silverNum = row.silver[i];
+            data.getStarDesc = row.star_desc[i];
             mDifficulties[i].Data = data;
             // StopMopUpTimer drops the panel's countdown and draws it again, so one countdown runs.
             mDifficulties[i].StopMopUpTimer();
