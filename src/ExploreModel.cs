@@ -70,6 +70,7 @@ public static partial class ModelManager
                 mSocketManager.RegisterCallback(DEST, CMD_MEETING, OnGetMeeting);
                 mSocketManager.RegisterCallback(DEST, CMD_ANSWER, OnAnswerMeeting);
                 mSocketManager.RegisterCallback(DEST, CMD_REPORT, OnGetReport);
+                mSocketManager.RegisterProtocol(DEST, CMD_CHECK_REPORT, typeof(BattleFightValue));
                 mSocketManager.RegisterCallback(DEST, CMD_CHECK_REPORT, OnCheckReport);
                 mSocketManager.RegisterCallback(DEST, CMD_CLOSE, OnCloseArea);
                 mSocketManager.RegisterCallback(DEST, CMD_EXCHANGE, OnExchange);
@@ -252,12 +253,16 @@ public static partial class ModelManager
             }
 
             /// <summary>
-            /// The battle scene that plays the replay is not part of this module; a refused replay
-            /// shows its message.
+            /// The replay's fight (a protobuf BattleFightValue) opens the battle scene over this
+            /// module; a refused replay shows its message.
             /// </summary>
             private void OnCheckReport(ASObject response, ASObject request)
             {
-                ActionResult.Check(response["actionResult"], ActionResult.Type.LABEL);
+                BattleFightValue fight = (BattleFightValue)response["data"];
+                if (ActionResult.Check(fight.actionResult, ActionResult.Type.LABEL))
+                {
+                    ModuleManager.Show("Battle", fight, false);
+                }
             }
 
             private void OnCloseArea(ASObject response, ASObject request)

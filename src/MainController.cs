@@ -7,7 +7,7 @@ using UnityEngine;
 /// </summary>
 public class MainController : Controller
 {
-    private static readonly string[] MODULES = { "Activity", "Arena", "ArmyGroup", "BattleTeam", "BecomeStrong", "DragonSmelt", "Dress", "Dungeon", "Hero", "Mail", "MoreActivity", "PreAnnouncement", "SecretStore", "ServiceGift", "SnatchTreasure", "Tactics", "Training" };
+    private static readonly string[] MODULES = { "Activity", "Arena", "ArmyGroup", "BecomeStrong", "DragonSmelt", "Dress", "Dungeon", "Hero", "Mail", "MoreActivity", "PreAnnouncement", "SecretStore", "ServiceGift", "SnatchTreasure", "Tactics", "Training" };
 
     private UILabel mNameLabel;
     private GlobalModel mGlobalModel;

@@ -53,7 +53,8 @@ public static class ModuleManager
     }
 
     /// <summary>
-    /// destroy: the module goes and Show makes it anew; else it is only deactivated.
+    /// destroy: the module goes and Show makes it anew; else it is only deactivated. With no other module
+    /// open, the city (Main) opens.
     /// </summary>
     public static void Hide(GameObject module, bool destroy)
     {
@@ -73,6 +74,14 @@ public static class ModuleManager
         {
             module.SetActive(false);
         }
+        foreach (GameObject other in mModules.Values)
+        {
+            if (other != null && other != module && other.activeSelf)
+            {
+                return;
+            }
+        }
+        Show("Main", null, false);
     }
 
     private static Transform GetRoot()

@@ -1,6 +1,6 @@
 /// <summary>
 /// Replays of single fights kept by the server (dest 9 cmd 33): DoReport asks for the fight stored under
-/// a battleKey; the reply goes to "Get_report" for the battle screen that plays it.
+/// a battleKey; the reply's fight (a protobuf BattleFightValue) opens the battle screen over the current one.
 /// </summary>
 public class ReportModel : Model
 {
@@ -9,6 +9,7 @@ public class ReportModel : Model
     public ReportModel()
     {
         mSocketManager = SocketManager.GetInstance();
+        mSocketManager.RegisterProtocol(9, 33, typeof(BattleFightValue));
         mSocketManager.RegisterCallback(9, 33, new SocketCallback(ReportCallback), true);
     }
 
@@ -21,9 +22,10 @@ public class ReportModel : Model
 
     private void ReportCallback(ASObject response, ASObject request)
     {
-        if (ActionResult.Check(response["actionResult"], true))
+        BattleFightValue fight = (BattleFightValue)response["data"];
+        if (ActionResult.Check(fight.actionResult, true))
         {
-            NotifyAnObserver("Get_report", response);
+            ModuleManager.Show("Battle", fight, false);
         }
     }
 }

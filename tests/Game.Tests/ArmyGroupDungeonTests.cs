@@ -150,7 +150,13 @@ public class ArmyGroupDungeonTests : ArmyGroupTestBase
         Assert.Equal("head_203", Find(STANDINGS + "Item1/Boss/Icon").GetComponents<UISprite>()[0].spriteName);
         Assert.Equal("lose", Find(STANDINGS + "Item1/State").GetComponents<UISprite>()[0].spriteName);
 
+        Reply(33, "{\"$protobuf\": \"BattleFightValue\", \"actionResult\": {\"result\": 1}, \"win\": 0}");
         Click(STANDINGS + "Item1/CheckBtn");
         AwaitRequest(33, "\"battleKey\":\"k-2\"");
+        // A lost fight without silver or lucky rewards shows only its outcome, over the standings.
+        Until(() => Player.Find("Modules/Battle/Result") != null && Player.Find("Modules/Battle/Result").GetComponent<UILabel>().text == "失败");
+        Assert.False(Player.Find("Modules/Battle/Silver").activeSelf);
+        Assert.False(Player.Find("Modules/Battle/Rewards").activeSelf);
+        Assert.True(Shown(STANDINGS + "Item1/CheckBtn"));
     }
 }

@@ -147,14 +147,18 @@ public class BattleTeamTests : ArmyGroupTestBase
         Player.Click(FINISH + "Report");
         Until(() => Player.Find(REPORT + "ScrollView/Layout/Item3/Defender/Name") != null);
         Assert.Null(Player.Find("Modules/BattleTeam"));
+        // With no other module left, the closed battle leaves the player in the city.
+        Assert.NotNull(Player.Find("Modules/Main"));
         Assert.Equal("win", Player.Find(REPORT + "ScrollView/Layout/Item0/Result").GetComponent<UISprite>().spriteName);
         Assert.Equal("lose", Player.Find(REPORT + "ScrollView/Layout/Item1/Result").GetComponent<UISprite>().spriteName);
         Assert.Equal("叶良辰", Text(Player.Find(REPORT + "ScrollView/Layout/Item1/Attacker/Name")));
         Assert.Equal("白虎乙", Text(Player.Find(REPORT + "ScrollView/Layout/Item3/Defender/Name")));
         Assert.Equal("hero_frame_4", Player.Find(REPORT + "ScrollView/Layout/Item1/Attacker/Border").GetComponent<UISprite>().spriteName);
 
+        Reply(33, "{\"$protobuf\": \"BattleFightValue\", \"actionResult\": {\"result\": 1}, \"win\": 1}");
         Player.Click(REPORT + "ScrollView/Layout/Item1/Check");
         AwaitRequest(33, "\"battleKey\":\"k2\"");
+        Until(() => Player.Find("Modules/Battle/Result") != null && Text(Player.Find("Modules/Battle/Result")) == "胜利");
     }
 
     [Fact]

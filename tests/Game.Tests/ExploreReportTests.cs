@@ -14,7 +14,9 @@ public class ExploreReportTests : ExploreTestBase
         Reply("35-7", "\"reportlist\": [" +
             "{\"btime\": 1700000000, \"etype\": 3, \"win\": 1, \"ak_hero_id\": 1001, \"ak_name\": \"李逍遥\", \"df_hero_id\": 1002, \"df_name\": \"林月如\"}, " +
             "{\"btime\": 1700003600, \"etype\": 4, \"win\": 0, \"ak_hero_id\": 1002, \"ak_name\": \"赵灵儿\", \"df_hero_id\": 1001, \"df_name\": \"李逍遥\"}]");
-        Reply("35-8", "");
+        File.WriteAllText(Path.Combine(mData, "35-8.json"), "{\"$protobuf\": \"BattleFightValue\", \"actionResult\": {\"result\": 1}, \"win\": 1, \"silver\": 500, " +
+            "\"luckyinfo\": [{\"bid\": 9, \"ctype\": \"resource\", \"id\": 99902, \"num\": 20}]}");
+        XmlModel.Parse("XmlResourceBaseCell", "<XmlResourceBaseCell><item id=\"99902\" name=\"元宝\"/></XmlResourceBaseCell>");
         Open();
         Assert.True(Player.RunUntil(() => Shown(Area() + "/Total")));
         Player.Click(Area() + "/Total");
@@ -35,9 +37,20 @@ public class ExploreReportTests : ExploreTestBase
 
         Player.Click(REPORT + "/Item1/Check");
         Assert.Contains("\"btime\":1700003600", Request("35-8"));
+        // The replay's fight shows over the reports; its close goes back to them.
+        Assert.True(Player.RunUntil(() => Shown("Modules/Battle/Result") && Text("Modules/Battle/Result") != ""));
+        Assert.Equal("胜利", Text("Modules/Battle/Result"));
+        Assert.Equal("银两 x500", Text("Modules/Battle/Silver"));
+        Assert.True(Player.RunUntil(() => Shown("Modules/Battle/Rewards/ListContent/Item0/Name")));
+        Assert.Equal("元宝 x20", Text("Modules/Battle/Rewards/ListContent/Item0/Name"));
+        Assert.True(Shown(REPORT));
+        Player.Click("Modules/Battle/Close");
+        Player.Frames(1);
+        Assert.Null(Player.Find("Modules/Battle"));
+        Assert.True(Shown(REPORT));
 
         // A replay the server refuses shows its message.
-        File.WriteAllText(Path.Combine(mData, "35-8.json"), "{\"actionResult\": {\"result\": 0, \"msg\": \"战报已过期\"}}");
+        File.WriteAllText(Path.Combine(mData, "35-8.json"), "{\"$protobuf\": \"BattleFightValue\", \"actionResult\": {\"result\": 0, \"msg\": \"战报已过期\"}}");
         Player.Click(REPORT + "/Item0/Check");
         Assert.True(Player.RunUntil(() => Player.Show().Contains("战报已过期")));
     }
