@@ -22,6 +22,7 @@ public class BoxPresentsTests : ActivitiesTestBase
     [Fact]
     public void TheBoxesLeftToTheRewardShowWithTheReward()
     {
+        Table("XmlResourceBaseCell", "<item id=\"99902\" name=\"元宝\"/><item id=\"99914\" name=\"二星龙珠\"/>");
         Open(7);
         Assert.Equal("[00FF00]活动时间: 12月1日-12月7日", Text(SCREEN + "/ActivityTime"));
         Assert.Equal("开启宝箱送好礼", Text(SCREEN + "/Description"));
@@ -29,7 +30,8 @@ public class BoxPresentsTests : ActivitiesTestBase
         Assert.Equal("[FF0000]7[-][00FF00]/10[-]", Text(SCREEN + "/ProgressBar/Label"));
         Assert.Equal(0.7f, Player.Find(SCREEN + "/ProgressBar").GetComponent<UIProgressBar>().value, 3);
         Assert.True(Player.Find(SCREEN + "/Reward").activeSelf);
-        Assert.NotNull(Player.Find(SCREEN + "/Reward/ScrollView/ListContent/Item1"));
+        Assert.Equal("元宝 x100", Text(SCREEN + "/Reward/ScrollView/ListContent/Item0/Name"));
+        Assert.Equal("二星龙珠 x1", Text(SCREEN + "/Reward/ScrollView/ListContent/Item1/Name"));
         Assert.False(Player.Find(SCREEN + "/CompleteLabel").activeSelf);
     }
 

@@ -56,6 +56,19 @@ public class RechargeRelaxTests : ActivitiesTestBase
     }
 
     [Fact]
+    public void APreviewRowShowsItsDayAndOpensThatDaysBox()
+    {
+        Table("XmlResourceBaseCell", "<item id=\"99902\" name=\"元宝\"/>");
+        Open(1);
+        string row = SCREEN + "/PreviewCanvas/ScrollView/ListContent/Item2";
+        Assert.Equal("第3天", Text(row + "/Day"));
+        Player.Click(row);
+        Assert.Equal("第3天宝箱", Text("Popups/RewardPreviewPopup/Title"));
+        Assert.True(Player.RunUntil(() => Player.Find("Popups/RewardPreviewPopup/ScrollView/ListContent/Item1/Name") != null));
+        Assert.Equal("元宝 x3", Text("Popups/RewardPreviewPopup/ScrollView/ListContent/Item0/Name"));
+    }
+
+    [Fact]
     public void TodaysGiftUnmetCannotBeClaimed()
     {
         Open(0);
