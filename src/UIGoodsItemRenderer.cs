@@ -71,8 +71,9 @@ public class UIGoodsItemRenderer : UIItemRenderer
         else if (data is ResourceValue)
         {
             ResourceValue resource = (ResourceValue)data;
-            name = TableName(XmlModel.Get<XmlResourceBaseCell>(resource.tid)) ?? TableName(XmlModel.Get<XmlResourceBaseCell>(resource.id));
-            num = resource.num;
+            object goods = resource.ToValue();
+            name = goods == null || goods == data ? TableName(XmlModel.Get<XmlResourceBaseCell>(resource.id)) : GetName(goods);
+            num = goods is DirectValue ? 0 : resource.num;
         }
         if (name == null)
         {

@@ -8,6 +8,7 @@ using Xunit;
 public class LuxuryDrawTests : ActivitiesTestBase
 {
     private const string SCREEN = "Modules/MoreActivity/Content/LuxuryDraw";
+    private const string GOODS = "{\"id\": 201, \"num\": 1, \"bid\": 6, \"ctype\": \"item_consume\"}";
 
     public LuxuryDrawTests()
     {
@@ -22,11 +23,11 @@ public class LuxuryDrawTests : ActivitiesTestBase
     }
 
     /// <summary>
-    /// A tier of eight prizes, the fifth from the end (position 5) being 99913.
+    /// A tier of eight prizes, the first a goods (item 201), the fifth from the end (position 5) being 99913.
     /// </summary>
     private static string Tier(int type, int point, int cost)
     {
-        string list = string.Join(", ", Prize(99901), Prize(99902), Prize(99914), Prize(99901), Prize(99902), Prize(99913), Prize(99914), Prize(99902));
+        string list = string.Join(", ", GOODS, Prize(99902), Prize(99914), Prize(99901), Prize(99902), Prize(99913), Prize(99914), Prize(99902));
         return "{\"type\": " + type + ", \"point\": " + point + ", \"consume\": {\"id\": 99902, \"num\": " + cost + ", \"bid\": 9, \"ctype\": \"resource\"}, \"list\": [" + list + "]}";
     }
 
@@ -40,6 +41,11 @@ public class LuxuryDrawTests : ActivitiesTestBase
         ModuleManager.Show("MoreActivity");
         Request("24-20");
         Assert.True(Player.RunUntil(() => Text(SCREEN + "/Canvas/LabelDesc") == "活动时间12月1日-12月7日"));
+    }
+
+    private static string Name(LuxuryDrawItemRenderer cell)
+    {
+        return cell.GetComponentInChildren<UIGoodsItemRenderer>().transform.Find("Name").GetComponent<UILabel>().text;
     }
 
     private static void Tab(string tab)
@@ -84,6 +90,25 @@ public class LuxuryDrawTests : ActivitiesTestBase
         Request("24-22");
         Assert.True(Player.RunUntil(() => Player.Find("Popups/RewardPopup/ScrollView/ListContent/Item1") != null));
         Assert.True(Player.RunUntil(() => mServer.Log.FindAll(e => e.StartsWith("24-20")).Count == 2));
+    }
+
+    [Fact]
+    public void PrizesShowTheirOwnNamesDuringTheSpinAndInTheRewardPopup()
+    {
+        Table("XmlResourceBaseCell", "<item id=\"1\" name=\"银两\"/><item id=\"99902\" name=\"元宝\" head_icon=\"gold\"/>");
+        Table("XmlItemDirect", "<item id=\"201\" name=\"大还丹\"/>");
+        Reply("24-21", "{\"actionResult\": {\"result\": 1}, \"item\": " + GOODS + "}");
+        Open(80, 0);
+        Tab("TabFir");
+        Player.Click(SCREEN + "/Canvas/Bg/BtnDraw");
+        Assert.True(Player.RunUntil(() => Player.Find(SCREEN + "/Box").activeSelf));
+        LuxuryDrawItemRenderer[] cells = Player.Find(SCREEN + "/Canvas/Bg/Grid").GetComponentsInChildren<LuxuryDrawItemRenderer>();
+        Assert.Contains(cells, cell => ((ResourceValue)cell.Data).tid == 1);
+        Assert.Equal("大还丹 x1", Name(cells[0]));
+        Assert.All(new[] { cells[1], cells[4], cells[7] }, cell => Assert.Equal("元宝 x1", Name(cell)));
+
+        Assert.True(Player.RunUntil(() => Player.Find("Popups/RewardPopup/ScrollView/ListContent/Item0/Name") != null));
+        Assert.Equal("大还丹 x1", Text("Popups/RewardPopup/ScrollView/ListContent/Item0/Name"));
     }
 
     [Theory]
