@@ -76,7 +76,7 @@ public static class ModuleManager
         }
         foreach (GameObject other in mModules.Values)
         {
-            if (other != null && other != module && other.activeSelf)
+            if (other != null && other.activeSelf)
             {
                 return;
             }
