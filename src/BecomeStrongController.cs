@@ -53,6 +53,7 @@ public class BecomeStrongController : Controller
             mModel.RemoveObserver("Get_strong_succ", OnGetStrong);
             mModel.RemoveObserver("Active_general_award_succ", OnActiveGeneralAward);
         }
+        StopTalkTimer();
         base.OnDestroy();
     }
 

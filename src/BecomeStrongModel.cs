@@ -83,9 +83,9 @@ public class BecomeStrongModel:Model
 			// A claimed chest changes the chest states, so the task info is requested again to
 			// refresh them.
 			DoGetTaskInfo();
-			// mScore_id holds the id of the last chest requested; a second claim sent before the
-			// first reply overwrites it.
-			NotifyAnObserver("Active_receive_award_succ",mScore_id);
+			// The chest id comes from this reply's own request, so a second claim sent before the
+			// first reply does not mark the wrong chest.
+			NotifyAnObserver("Active_receive_award_succ",(int)request["score_id"]);
 		}
 		else if(vo.status == 0)
 		{
@@ -158,11 +158,10 @@ public class BecomeStrongModel:Model
 					{
 						sint = -1;
 					}
-					// This returns -1 when y's id is larger but never +1 when it is smaller, so
-					// equal-state pairs are ordered by which side each one is on.
-					if(sint == 0 && (y as List_taskValue).id > (x as List_taskValue).id)
+					// Within the same state, lower id first.
+					if(sint == 0)
 					{
-						sint = -1;
+						sint = (x as List_taskValue).id.CompareTo((y as List_taskValue).id);
 					}
 					
 					return sint;
@@ -269,7 +268,7 @@ public class BecomeStrongModel:Model
 			break;
 		case 6:
 			//判断装备格子是否能成长
-			for(int i = 0;i<6;i++)
+			for(int i = 1;i<7;i++)
 				{
 					if(_global.GetHeroByHPos(i) != null)
 					{

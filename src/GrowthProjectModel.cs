@@ -20,7 +20,7 @@ public class GrowthProjectModel : Model
 
 	private void OnGrowOpenTreasureCallback(ASObject response, ASObject request)
 	{
-		// The whole response is passed to the check here, not its actionResult field.
+		// The result sits under actionResult, beside the plan's fields read below.
 		if (!ActionResult.Check (response["actionResult"]))
 				return;
 		

@@ -105,6 +105,7 @@ public class LuxuryDrawController : UIScriptBehaviour {
 			mLuxuryDrawModel.RemoveObserver (LuxuryDrawModel.LUXURY_DRAW_AWARD_RESULT, OnLuxuryDrawAwardResult);
 			mLuxuryDrawModel = null;
 		}
+		UpdateManager.GetInstance().RemoveTimerHandler(OnPlay);
 	}
 
 	// 打开豪华抽奖UI

@@ -180,7 +180,7 @@ public class RechargeRelaxController : Controller
                 break;
             case 1://满足
                 mReceiveLabel.text = "领取";
-                mReceiveBtn.isEnabled = true;
+                mReceiveBtn.isEnabled = data.day == mData.curDay;
                 break;
             case 2://已领取
                 mReceiveLabel.text = "已领取";

@@ -26,9 +26,9 @@ public class WelfareActivityModel : Model
             value.time = (string)response["time_str"];
             value.title = (string)response["aname"];
             value.description = (string)response["desc"];
-            // Dictionary.Add throws if the id is already cached, e.g. when two requests for one id
-            // were sent before the first reply.
-            mMap.Add(id, value);
+            // A second reply for an id already cached (two requests sent before the first reply)
+            // replaces the cached text.
+            mMap[id] = value;
             NotifyAnObserver(WelfareActivityEventType.INIT_SUCCEED, value);
         }
     }
