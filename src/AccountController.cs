@@ -57,7 +57,7 @@ public class AccountController : MonoBehaviour
     {
         AccountValue value = data as AccountValue;
         PlayerPrefs.SetString("username", value.username);
-        PlayerPrefs.SetString("password", value.password);
+        PlayerPrefs.SetString("password", string.Empty);
 
         OnClose();
     }

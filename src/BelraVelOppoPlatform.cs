@@ -228,7 +228,8 @@ public class BelraVelOppoPlatform : MonoBehaviour, IPlatform
     }
     /// <summary>
     /// Needs a loaded user and channel. It sends user id, nickname, level, channel id and channel
-    /// name, comma separated; a comma in a name shifts the fields after it.
+    /// name, comma separated; a comma in the nickname goes as a full-width one, so the fields after
+    /// it keep their places.
     /// </summary>
     public void U3DSDKExtraFuntion(string arg = "")
     {
@@ -236,7 +237,7 @@ public class BelraVelOppoPlatform : MonoBehaviour, IPlatform
         ChannelValue channel = ModelManager.GetModel<LoginModel>().ChannelValue;
 
         string[] args = new string[1];
-        args[0] = user.id + "," + user.nickname + "," + user.level + "," + channel.id + "," + channel.name;
+        args[0] = user.id + "," + user.nickname.Replace(",", "，") + "," + user.level + "," + channel.id + "," + channel.name;
         activity.Call("U3DSDKExtraFuntion", args);
     }
 

@@ -24,6 +24,11 @@ public class BelraVelQihoo360Platform : MonoBehaviour, IPlatform
     private ASObject loginArgs;
 
     /// <summary>
+    /// Set while the game waits for a login that the store has not answered yet.
+    /// </summary>
+    private bool isLoginAsked = false;
+
+    /// <summary>
     /// Makes the single bridge object. DontDestroyOnLoad keeps it and the held login across scene
     /// loads.
     /// </summary>
@@ -98,8 +103,8 @@ public class BelraVelQihoo360Platform : MonoBehaviour, IPlatform
         }
     }
     /// <summary>
-    /// Only stores the login, with the session id from field 2. No event is raised here; the game
-    /// gets it when it calls U3DSDKLogin.
+    /// Stores the login, with the session id from field 2. If the game is waiting for it, it is
+    /// handed on at once; else the game gets it when it calls U3DSDKLogin.
     /// </summary>
     private void U3D_loginCallBack(string data)
     {
@@ -118,6 +123,12 @@ public class BelraVelQihoo360Platform : MonoBehaviour, IPlatform
             loginArgs["deviceversion"] = deviceversion;
             loginArgs["mac"] = mac;
             loginArgs["channel_id"] = Config.Channel;
+
+            if (isLoginAsked)
+            {
+                isLoginAsked = false;
+                U3DSDKLogin();
+            }
 
             Logger.Log("U3D_loginCallBack---" + array[1]);
         }
@@ -188,14 +199,15 @@ public class BelraVelQihoo360Platform : MonoBehaviour, IPlatform
     }
 
     /// <summary>
-    /// If a login is held, it is replayed to the handler and the store is not called. Calling this
-    /// twice sends the same session twice. With no handler set, nothing is sent and the login stays
-    /// held.
+    /// If a login is held, it is replayed to the handler and the store is not called; else the store
+    /// is asked and its answer is handed on when it comes. Calling this twice sends the same session
+    /// twice. With no handler set, nothing is sent and the login stays held.
     /// </summary>
     public void U3DSDKLogin(string loginType = "")
     {
         if (loginArgs == null)
         {
+            isLoginAsked = true;
             activity.Call("U3DSDKLogin");
         }
         else

@@ -39,6 +39,7 @@ public class LoginController : Controller
 			mModel.RemoveObserver("EnterSucceed", OnEnterSucceed);
 			mModel.RemoveObserver("EnterFailed", OnEnterFailed);
 			mModel.RemoveObserver("CreateCharacter", OnCreateCharacter);
+			mModel.RemoveObserver("SetChannel", OnSetChannel);
 		}
 		base.OnDestroy();
 	}
@@ -155,8 +156,14 @@ public class LoginController : Controller
 		float delayTime = Mathf.Min((float)mRecount, 2.0f) * 5.0f;
 		UIDelayCall delayCall = UIDelayCall.Begin(gameObject, delayTime, LoadTimeout);
 		
-		mLoader = new WWW(path);
-		yield return mLoader;
+		WWW loader = mLoader = new WWW(path);
+		yield return loader;
+		
+		// 超时后已放弃的加载（LoadTimeout 已释放它）
+		if(loader != mLoader)
+		{
+			yield break;
+		}
 		
 		if(mLoader.error == null)
 		{
@@ -212,8 +219,8 @@ public class LoginController : Controller
 	private void ShowProtocol()
 	{
 		GameObject obj = Load ("ProtocolWindow");
-		mChannelWindow = Instantiate(obj) as GameObject;
-		PopupManager.AddPopup(mChannelWindow, true, true, transform);
+		GameObject protocol = Instantiate(obj) as GameObject;
+		PopupManager.AddPopup(protocol, true, true, transform);
 		
 		mModel.AddOnceObserver("ContinueGame",OnContinueGame);
 	}

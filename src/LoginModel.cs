@@ -436,7 +436,7 @@ public class LoginModel : Model
 		dic.Add("password",password);
 		dic.Add("token",MD5.Sum(username+"REGISTER_SALT_PLACEHOLDER"));
 		
-		string url = "http://"+mChannelValue.host+"/api/appstore/register.php ";
+		string url = "http://"+mChannelValue.host+"/api/appstore/register.php";
 		HttpHelper.CreatePostHttpResponse(url,dic,RegisterCallback,10000);
 	}
 	

@@ -43,9 +43,9 @@ public class PreAnnouncementModel : Model
                 }
             }
             NotifyAnObserver("Open_pre_announcement", data);
-            if (int.Parse((string)data["is_update_flag"]) == 1)
+            if ((string)data["is_update_flag"] == "1")
             {
-                if (data.ContainsKey("is_update_sdk") && data.ContainsKey("real_download_url"))
+                if ((string)data["is_force_update_flag"] != string.Empty && (string)data["is_update_sdk"] != string.Empty)
                 {
                     //渠道自更新
                     AppUpdate(data);

@@ -72,4 +72,18 @@ public class ChannelSdkLoginTests : IDisposable
         Assert.Null(ChannelStandIn.LastRequest("99-1 "));
         Assert.True(LoginStandIn.Shown("Modules/Login/Bottom/EnterButton"));
     }
+
+    [Fact]
+    public void AfterTheAppStoreProtocolTheChannelButtonOpensTheServerList()
+    {
+        ChannelStandIn.Use(PlatformTarget.AppStore);
+        LoginStandIn.OpenLogin();
+        Player.Click("Modules/Login/Bottom/EnterButton");
+        Assert.True(LoginStandIn.Shown("Modules/Login/ProtocolWindow(Clone)"));
+
+        Player.Click("Modules/Login/Bottom/ChannelButton");
+        Player.Frames(2);
+
+        Assert.Equal("二服 白虎", LoginStandIn.Label("Modules/Login/ChannelWindow(Clone)/ScrollView/Content/Item1/label"));
+    }
 }

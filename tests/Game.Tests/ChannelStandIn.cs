@@ -40,7 +40,8 @@ public static class ChannelStandIn
     public static string Use(PlatformTarget target)
     {
         string data = LoginStandIn.Use();
-        LoginStandIn.Write(data, "android/" + Store(target) + "/1.0.0/channel.xml", File.ReadAllText(Path.Combine(data, "pc/temp/1.0.0/channel.xml")));
+        string folder = target == PlatformTarget.AppStore ? "iosappstore/dev" : "android/" + Store(target);
+        LoginStandIn.Write(data, folder + "/1.0.0/channel.xml", File.ReadAllText(Path.Combine(data, "pc/temp/1.0.0/channel.xml")));
         LoginStandIn.Write(data, "ios_http.php", "ok");
         mSettings = Directory.CreateTempSubdirectory("channel-").FullName;
         string config = File.ReadAllText(Path.Combine(mShipped, "Channel/Config.xml"));

@@ -31,6 +31,7 @@ public class LoginAccountTests : IDisposable
         Assert.Contains("99-1 {\"userName\":\"hero\",\"passWord\":\"secret\",\"domin_name\":\"127.0.0.1\",\"platform_id\":\"pc\"}", LoginStandIn.Requests());
         Assert.False(LoginStandIn.Shown(WINDOW));
         Assert.Equal("hero", PlayerPrefs.GetString("username"));
+        Assert.Equal(string.Empty, PlayerPrefs.GetString("password"));
     }
 
     [Fact]

@@ -39,6 +39,18 @@ public class Qihoo360LoginTests : IDisposable
     }
 
     [Fact]
+    public void ALoginAskedForBeforeTheSdkAnswersIsHandedOnWhenItComes()
+    {
+        Player.Send(BRIDGE, "U3D_initCallBack", ChannelStandIn.Init);
+        Player.Click("Modules/Login/Bottom/EnterButton");
+
+        Player.Send(BRIDGE, "U3D_loginCallBack", "1,ok,sess-360");
+
+        Assert.True(Player.RunUntil(() => LoginStandIn.Shown("Modules/Main/Name")));
+        Assert.Equal("sess-360", ChannelStandIn.LastRequest("99-1 ")["sessionId"]);
+    }
+
+    [Fact]
     public void ALogoutDropsTheKeptLoginSoEnterAsksTheSdkAgain()
     {
         ChannelStandIn.EnterMain(PlatformTarget.BelraVelQihoo360, "1,ok,sess-360");
