@@ -226,8 +226,8 @@ public class BelraVelAnzhiPlatform : MonoBehaviour, IPlatform
         UserValue user = GlobalModel.GetUser();
         ChannelValue channel = ModelManager.GetModel<LoginModel>().ChannelValue;
         // Four fields: the fixed leading tag, channel id, nickname, level. A comma in the nickname
-        // shifts the level.
-        activity.Call("U3DSDKExtraFuntion", "HSL," + channel.id + "," + user.nickname + "," + user.level);
+        // goes as a full-width one, so the level keeps its place.
+        activity.Call("U3DSDKExtraFuntion", "HSL," + channel.id + "," + user.nickname.Replace(",", "，") + "," + user.level);
     }
 
     //==================================================

@@ -229,9 +229,9 @@ public class BelraVelBaiduPlatform : MonoBehaviour, IPlatform
     {
         UserValue user = GlobalModel.GetUser();
         ChannelValue channel = ModelManager.GetModel<LoginModel>().ChannelValue;
-        // Five fields: user id, nickname, level, channel id, channel name. A comma in a name
-        // shifts the fields after it.
-        activity.Call("U3DSDKExtraFuntion", user.id + "," + user.nickname + "," + user.level + "," + channel.id + "," + channel.name);
+        // Five fields: user id, nickname, level, channel id, channel name. A comma in the nickname
+        // goes as a full-width one, so the fields after it keep their places.
+        activity.Call("U3DSDKExtraFuntion", user.id + "," + user.nickname.Replace(",", "，") + "," + user.level + "," + channel.id + "," + channel.name);
     }
 
     private void OnApplicationPause(bool pauseStatus)

@@ -222,9 +222,9 @@ public class BelraVelLenovoPlatform : MonoBehaviour, IPlatform
         ChannelValue channel = ModelManager.GetModel<LoginModel>().ChannelValue;
 
         string[] args = new string[1];
-        // Fixed tag "HSL" followed by channel id, nickname and level, comma separated. A nickname
-        // holding a comma adds a field.
-        args[0] = "HSL," + channel.id + "," + user.nickname + "," + user.level;
+        // Fixed tag "HSL" followed by channel id, nickname and level, comma separated. A comma in
+        // the nickname goes as a full-width one, so it adds no field.
+        args[0] = "HSL," + channel.id + "," + user.nickname.Replace(",", "，") + "," + user.level;
         activity.Call("U3DSDKExtraFuntion", args);
     }
 

@@ -243,9 +243,9 @@ public class BelraVelPlatform : MonoBehaviour, IPlatform
             LoginModel login = ModelManager.GetModel<LoginModel>();
             ChannelValue channel = login.ChannelValue;
             UserValue user = GlobalModel.GetUser();
-            // Seven fields: 0, server_id, channel name, user id, nickname, level, then 进入游戏. A
-            // comma in a name shifts the later fields.
-            activity.Call("U3DSDKExtraFuntion", "0," + login.Parameter.server_id + "," + channel.name + "," + user.id + "," + user.nickname + "," + user.level + ",进入游戏");
+            // Seven fields: 0, server_id, channel name, user id, nickname, level, then 进入游戏. A comma
+            // in the nickname goes as a full-width one; a comma in the channel name shifts the later fields.
+            activity.Call("U3DSDKExtraFuntion", "0," + login.Parameter.server_id + "," + channel.name + "," + user.id + "," + user.nickname.Replace(",", "，") + "," + user.level + ",进入游戏");
         }
     }
 

@@ -81,7 +81,7 @@ public class PreAnnouncementController : Controller
     private void OnOpen(object data)
     {
         mData = data as ASObject;
-        if(int.Parse((string)mData["stop_server"]) == 0 && int.Parse((string)mData["is_update_flag"])==0)
+        if(int.Parse((string)mData["stop_server"]) == 0 && (string)mData["is_update_flag"] != "1")
         {
             PopupManager.RemovePopup(gameObject, true);
             return;
@@ -125,7 +125,7 @@ public class PreAnnouncementController : Controller
             mInfoLabel.text+="[-]";
         }
 
-        if (int.Parse((string)mData["is_update_flag"]) == 1)
+        if ((string)mData["is_update_flag"] == "1")
         {
             mConfirm.gameObject.SetActive(false);
             mUpdateCanvas.gameObject.SetActive(true);
@@ -157,7 +157,7 @@ public class PreAnnouncementController : Controller
             if ((string)mData["is_update_url"] != string.Empty)
             {
                 mUpdateBtn.gameObject.SetActive(true);
-                if (mData.ContainsKey("is_update_sdk") && mData.ContainsKey("real_download_url"))
+                if ((string)mData["is_update_sdk"] != string.Empty)
                 {
                     if (int.Parse((string)mData["is_update_sdk"]) == 1)
                     {
@@ -181,7 +181,7 @@ public class PreAnnouncementController : Controller
                 mUpdateBtn.gameObject.SetActive(false);
                 mOnlineBtn.gameObject.SetActive(false);
             }
-            if (int.Parse((string)mData["is_force_update_flag"]) == 1)
+            if ((string)mData["is_force_update_flag"] == "1")
             {
                 mCloseBtn.gameObject.SetActive(false);
             }
@@ -251,9 +251,9 @@ public class PreAnnouncementController : Controller
 
     private void OnOnline()
     {
-        if (int.Parse((string)mData["is_update_flag"]) == 1)
+        if ((string)mData["is_update_flag"] == "1")
         {
-            if (mData.ContainsKey("is_update_sdk") && mData.ContainsKey("real_download_url"))
+            if ((string)mData["is_force_update_flag"] != string.Empty && (string)mData["is_update_sdk"] != string.Empty)
             {
                 //渠道自更新
                 mModel.AppUpdate(mData);
