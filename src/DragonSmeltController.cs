@@ -397,8 +397,8 @@ public class DragonSmeltController : Controller
 				mSelectItems.Add(items[i]);
 			}
 			mMajorType = (int)sender;
-			// Enabled even when the picker returns an empty list.
-			mBtnSmelt.isEnabled = true ;
+			// Enabled only when the picker returns items.
+			mBtnSmelt.isEnabled = items.Count > 0 ;
 			
 			if(mMajorType == (int)ItemMajorType.MT_HERO_BACKUP)
 			{

@@ -165,7 +165,7 @@ public class MailController : Controller
 	//更新Beadgle
 	private void OnUpdateMail(object data)
 	{
-		if(mTabFight.value)
+		if(mTabAll.value || mTabFight.value)
 		{
 			mMailList.DataProvider.UpdateItem(data);
 		}else if(mTabFriends.value){

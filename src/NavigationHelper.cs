@@ -171,12 +171,12 @@ public class NavigationHelper
             XmlFormationFragment conf = XmlModel.Get<XmlFormationFragment>(list[j].item_id);
             if (conf == null)
             {
-                break;
+                continue;
             }
             XmlFormation fConf = XmlModel.Get<XmlFormation>(conf.formation_id);
             if (fConf == null)
             {
-                break;
+                continue;
             }
             TacticsValue tactics = global.GetTacticsByID(conf.formation_id);//检测阵法是否已拥有
             if (tactics != null && tactics.combine == 0 && list[j].num >= fConf.fragment_nums)

@@ -169,6 +169,10 @@ public class TacticsModel : Model {
         if(ActionResult.Check(response["actionResult"], ActionResult.Type.LABEL)) {
             List<StoneValue> temp = new List<StoneValue>();
             ObjectHelper.SetValue(temp, response["stoneList"]);
+            for(int index = 0; index < temp.Count; index++) {
+                StoneValue sv = mGlobalModel.UpdateStone(temp[index]);
+                UpdateStone(sv);
+            }
             // The stones go out as an ArrayList because TacticsStoneController hands that list to
             // RewardPopup.
             ArrayList results = new ArrayList(temp);

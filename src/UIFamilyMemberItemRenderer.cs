@@ -115,6 +115,7 @@ public class UIFamilyMemberItemRenderer : UIItemRenderer
             else
             {
                 mBackground.spriteName = "rankings_cellbg";
+                mLaveLabel.gameObject.SetActive(false);
                 mBlueBtnLabel.text = "找他";
             }
 

@@ -116,12 +116,12 @@ public class UITacticsBodyRender : UIItemRenderer
         GameObject copy1 = Instantiate(body) as GameObject;
         copy1.transform.parent = body.transform;
         copy1.transform.localScale = Vector3.zero;
-        copy1.transform.localPosition = body.transform.localPosition;
+        copy1.transform.localPosition = Vector3.zero;
 
         GameObject copy2 = Instantiate(body) as GameObject;
         copy2.transform.parent = body.transform;
         copy2.transform.localScale = Vector3.zero;
-        copy2.transform.localPosition = body.transform.localPosition;
+        copy2.transform.localPosition = Vector3.zero;
 
         TweenAlpha.Begin(copy1.gameObject, 1f, 0.8f);
         TweenScale end1 = TweenScale.Begin(copy1, 1f, new Vector3(1.3f, 1.3f, 1f));

@@ -259,9 +259,13 @@ public class UITacticsStrengthen : UIScriptBehaviour
 			int addLevel = TacticsHelper.CalculateLevelIncrease(cur, exp);
 			int level = cur.level + addLevel;
 			int curExp = cur.exp + exp;
-			// The next-level requirement is taken at the current level even when the preview
-			// crosses levels.
-			int nextExp = levelUp.lv[cur.level - 1];
+			// The progress and the next-level requirement are taken at the projected level: each
+			// level crossed costs its lv entry.
+			for ( int i = cur.level; i < level; ++i )
+			{
+				curExp -= levelUp.lv[i - 1];
+			}
+			int nextExp = levelUp.lv[level - 1];
 
 			string text = level >= formation.max_level ? "Max" : curExp + "/" + nextExp;
 			float value = level >= formation.max_level ? 1 : ((float)curExp / nextExp);

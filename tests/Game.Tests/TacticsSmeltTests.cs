@@ -50,4 +50,29 @@ public class TacticsSmeltTests : IDisposable
         Assert.True(Player.RunUntil(() => Player.Find(STONE + "ScrollView/Layout/Item1") == null));
         Assert.Equal("+2", TacticsStandIn.Label(STONE + "ScrollView/Layout/Item0/Level/Label"));
     }
+
+    [Fact]
+    public void TheRepliedStoneJoinsTheListsWhenThePushCarriesOnlyTheSmeltedOnes()
+    {
+        mWorld.AddStones();
+        mWorld.Write("31-9.json", "{\"$push\": [{\"dest\": 31, \"cmd\": 12, \"body\": {\"stoneList\": [" + TacticsStandIn.StoneJson(34, 5003, 1, 0, 0, 300) + ", " +
+            TacticsStandIn.StoneJson(35, 5003, 1, 0, 0, 300) + ", " + TacticsStandIn.StoneJson(36, 5003, 1, 0, 0, 300) + "]}}], " +
+            "\"$reply\": {\"actionResult\": {\"result\": 1}, \"stoneList\": [" + TacticsStandIn.StoneJson(37, 5003, 2, 0, 1, 600) + "]}}");
+        mWorld.Open();
+        Player.Click("Modules/Tactics/Menu/TabStone");
+        Player.Click(STONE + "Menu/Type3");
+        Assert.True(Player.RunUntil(() => TacticsStandIn.Label(STONE + "ScrollView/Layout/Item2/Name") == "朱雀石"));
+        Player.Click(STONE + "ScrollView/Layout/Item0/Smelt");
+        Player.Wait(2.1f);
+        Player.Click(SMELT + "AutoPutOn");
+        Player.Click(SMELT + "Smelt");
+        Assert.True(Player.RunUntil(() => TacticsStandIn.Shown("Popups/RewardPopup")));
+        // The push leaves none of the three, the reply brings the new one.
+        Assert.True(Player.RunUntil(() => TacticsStandIn.Label(STONE + "ScrollView/Layout/Item0/Level/Label") == "+2"));
+        Assert.Null(Player.Find(STONE + "ScrollView/Layout/Item1"));
+        // The sale list, built from the player's stones, holds it too.
+        Player.Click("Modules/Tactics/Menu/BtnSell");
+        Assert.True(Player.RunUntil(() => TacticsStandIn.Label("Modules/Tactics/Sell/ScrollView/Layout/Item1/Name") == "青龙石"));
+        Assert.Equal("朱雀石", TacticsStandIn.Label("Modules/Tactics/Sell/ScrollView/Layout/Item0/Name"));
+    }
 }

@@ -90,9 +90,9 @@ public class TacticsStrengthenTests : IDisposable
         Player.Click(INFO + "Strengthen/Absorption/Confirm");
         Assert.Equal("是否确定吸收该阵法的所有经验？\n被吸收的阵法不会消失！", TacticsStandIn.Label("Popups/Alert/Message"));
         Player.Click("Popups/Alert/YesButton");
-        Assert.True(Player.RunUntil(() => TacticsStandIn.Label(INFO + "Strengthen/ProgressBar/Label") == "50/500"));
+        Assert.True(Player.RunUntil(() => TacticsStandIn.Label(INFO + "Strengthen/Absorption/Cost") == "0"));
         Assert.Equal("5", TacticsStandIn.Label(INFO + "Strengthen/Level/Label"));
-        Assert.Equal("0", TacticsStandIn.Label(INFO + "Strengthen/Absorption/Cost"));
+        Assert.Equal("50/500", TacticsStandIn.Label(INFO + "Strengthen/ProgressBar/Label"));
         Assert.Equal(new[] { "获得经验+310", "阵法等级+1" }, Gains());
         Assert.Equal(1, ModelManager.GetModel<GlobalModel>().GetTacticsByTID(12).level);
 
