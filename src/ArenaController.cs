@@ -238,8 +238,8 @@ public class ArenaController : MonoBehaviour
         UpdateManager.GetInstance().RemoveTimerHandler(TimerHander);
         UpdateManager.GetInstance().AddTimerHandler(TimerHander, 1);
         // When the challenge list is already shown, rows are updated in place to keep the scroll
-        // position. This assumes the new list is at least as long as the old one.
-        if (arenaInfo.gameObject.activeSelf && mListContent.DataProvider != null)
+        // position; a reply of another length replaces the list.
+        if (arenaInfo.gameObject.activeSelf && mListContent.DataProvider != null && mListContent.DataProvider.Count == ((ListCollection)data).Count)
         {
             for (int i = 0; i < mListContent.DataProvider.Count; i++)
             {
@@ -327,6 +327,15 @@ public class ArenaController : MonoBehaviour
 
     private void TimerHander()
     {
+        // The local clock moves on every tick, the cooldown's too, so the countdown to 22:00 that
+        // follows it starts from the right time.
+        mNowTime = mNowTime.AddSeconds(1);
+        // When the clock reaches 22:00 the target moves forward a day. Matching is by
+        // time-of-day text, so it works only if the tick lands on that exact second.
+        if (mNowTime.ToLongTimeString() == mToTime.ToLongTimeString())
+        {
+            mToTime = mToTime.AddDays(1);
+        }
         // While the server cooldown ctime is above zero it counts down by one second. After that
         // the label shows time left until the next 22:00.
         if (mModel.ctime > 0)
@@ -336,13 +345,6 @@ public class ArenaController : MonoBehaviour
         }
         else
         {
-            mNowTime = mNowTime.AddSeconds(1);
-            // When the clock reaches 22:00 the target moves forward a day. Matching is by
-            // time-of-day text, so it works only if the tick lands on that exact second.
-            if (mNowTime.ToLongTimeString() == mToTime.ToLongTimeString())
-            {
-                mToTime = mToTime.AddDays(1);
-            }
             TimeSpan t1 = new TimeSpan(mNowTime.Ticks);
             TimeSpan t2 = new TimeSpan(mToTime.Ticks);
             TimeSpan t3 = t1.Subtract(t2).Duration();

@@ -135,9 +135,9 @@ public class ArenaModel : Model
             obj["exid"] = (int)request["exid"];
             obj["num"] = (int)request["num"];
             int num = (int)obj["num"];
-            // The reward is looked up with mExid, the id of the last exchange sent, not the id
-            // echoed in the reply; overlapping exchanges show the later item.
-            XmlRankingExchange xml = XmlModel.Get<XmlRankingExchange>(mExid);
+            // The reward is looked up with the id of the request this reply answers, so overlapping
+            // exchanges each show their own item.
+            XmlRankingExchange xml = XmlModel.Get<XmlRankingExchange>((int)obj["exid"]);
             if (xml.exchage_things == string.Empty)
             {
                 return;
@@ -220,7 +220,7 @@ public class ArenaModel : Model
     }
 
     /// <summary>
-    /// mExid must be stored before sending because the reply handler reads it.
+    /// mExid keeps the id of the last exchange sent.
     /// </summary>
     public void DoExchangeGoods(int exid, int num)
     {

@@ -288,8 +288,10 @@ public class BattleTeamController : UIScriptBehaviour {
 				if (Config.IsDebugVersion) {
 					Alert.Show("战斗出错, 提前结束战斗...");
 				}
-				// The already scheduled next round still runs after this, and ends in another
-				// CreateReward once every lane is empty.
+				// The already scheduled next round is cancelled, so playback ends at this reward screen.
+				foreach (UIDelayCall call in GetComponents<UIDelayCall>()) {
+					Destroy(call);
+				}
 				CreateReward();
 			}
 			}, delay);

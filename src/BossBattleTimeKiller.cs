@@ -50,7 +50,7 @@ public class BossBattleTimeKiller : UIAutoCommitBehaviour {
 	void TimeHandler()
 	{
 		mData.left_time --;
-		lblNextTime.text = "下次开启时间："+SetLeftTime(mData.left_time);
+		lblNextTime.text = "下次开启时间："+SetLeftTime(Mathf.Max(mData.left_time, 0));
 		lblNextTime.MakePixelPerfect();
 		// Stops only once the count goes below zero, so the label shows 00:00:00 for one tick
 		// before the status re-fetch.

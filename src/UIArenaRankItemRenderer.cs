@@ -96,6 +96,8 @@ public class UIArenaRankItemRenderer : UIItemRenderer
                 }
                 lineUpBtn.gameObject.SetActive(true);
                 getReward.gameObject.SetActive(false);
+                // A row that showed the player's own entry before stops its countdown.
+                UpdateManager.GetInstance().RemoveTimerHandler(TimerHander);
             }
 
             if (data.family_name != string.Empty)
@@ -141,6 +143,14 @@ public class UIArenaRankItemRenderer : UIItemRenderer
     /// </summary>
     private void TimerHander()
     {
+        // The clock moves forward from the time saved at Start on every tick, while ctime runs
+        // too, rather than reading the system clock again.
+        mNowTime = mNowTime.AddSeconds(1);
+        // Only the time of day is compared, so reaching 22:00:00 moves the target a day ahead.
+        if (mNowTime.ToLongTimeString() == mToTime.ToLongTimeString())
+        {
+            mToTime = mToTime.AddDays(1);
+        }
         if (mModel.ctime > 0)
         {
             mModel.ctime--;
@@ -148,14 +158,6 @@ public class UIArenaRankItemRenderer : UIItemRenderer
         }
         else
         {
-            // After ctime runs out, the clock moves forward from the time saved at Start rather
-            // than reading the system clock again.
-            mNowTime = mNowTime.AddSeconds(1);
-            // Only the time of day is compared, so reaching 22:00:00 moves the target a day ahead.
-            if (mNowTime.ToLongTimeString() == mToTime.ToLongTimeString())
-            {
-                mToTime = mToTime.AddDays(1);
-            }
             TimeSpan timeSpan = new TimeSpan(mNowTime.Ticks);
             TimeSpan timeSpan0 = new TimeSpan(mToTime.Ticks);
             // Duration makes the gap positive in either direction.

@@ -56,7 +56,11 @@ public class UIBattleTeamHeroRender : UIScriptBehaviour
             }
             mNickname.transform.localPosition = position;
             mNickname.text = mName;
-            mNickname.color = ColorConfig.GetColor(hero.quality);
+            // A hero missing from the table keeps the label's colour.
+            if (hero != null)
+            {
+                mNickname.color = ColorConfig.GetColor(hero.quality);
+            }
             mMaxHP = value.hp;
             mCurrentHP = value.hp;
             mHPProgress.value = 1;
@@ -79,9 +83,9 @@ public class UIBattleTeamHeroRender : UIScriptBehaviour
         {
             WalkFinish();
             enabled = false;
-            // The pre-snap position is saved, so MoveToOriginal returns near the target rather
-            // than to the last channel slot.
-            mSavePosition = transform.localPosition;
+            // The target is saved, so MoveToOriginal and MoveToCenter use the slot the walk ended
+            // at, not the pre-snap point.
+            mSavePosition = mMoveTarget;
             transform.localPosition = mMoveTarget;
 
             if (onMoveFinish != null)

@@ -27,6 +27,15 @@ public class ArenaChallengeTests : IDisposable
             ", \"reward\": [{\"num\": 800}, {\"num\": 25}, {\"num\": 10}]}";
     }
 
+    /// <summary>
+    /// A list reply with the given top-level fields (each followed by ", ") and opponents.
+    /// </summary>
+    private static string List(string fields, params string[] opponents)
+    {
+        return "{\"actionResult\": {\"result\": 1}, " + fields + "\"athletics\": {\"score\": 250, \"order_num\": 5}, \"defianterList\": [" +
+            string.Join(", ", opponents) + "]}";
+    }
+
     private static string Label(string path)
     {
         return CityScreensStandIn.Label(path);
@@ -71,6 +80,49 @@ public class ArenaChallengeTests : IDisposable
         DateTime reward = now.Hour >= 22 ? now.Date.AddDays(1).AddHours(22) : now.Date.AddHours(22);
         TimeSpan left = TimeSpan.Parse(Label("Modules/Arena/getRewardTime"));
         Assert.InRange((reward - now - left).TotalSeconds, -60, 60);
+    }
+
+    /// <summary>
+    /// The time left until the reward at 22:00 for a clock that stands at now plus seconds.
+    /// </summary>
+    private static TimeSpan LeftAt(double seconds)
+    {
+        DateTime then = DateTime.Now.AddSeconds(seconds);
+        return (then.Hour >= 22 ? then.Date.AddDays(1).AddHours(22) : then.Date.AddHours(22)) - then;
+    }
+
+    [Fact]
+    public void PastTheServerCooldownTheScreenAndTheRankRowCountDownFromTheTimeThatPassed()
+    {
+        mStand.Write("14-1.json", List("\"ctime\": 300, ", Opponent(1, "青龙剑客", 5)));
+        mStand.Write("14-3.json", List("", Opponent(1, "青龙剑客", 5)));
+        ModuleManager.Show("Arena");
+        Assert.True(Player.RunUntil(() => Label("Modules/Arena/getRewardTime") == "00:05:00"));
+        Player.Click("Modules/Arena/tabArena");
+        Player.Click("Modules/Arena/tabRank");
+        Assert.True(Player.RunUntil(() => Label(Row + "0/getRewardTime") != null));
+
+        Player.Wait(310);
+
+        Assert.InRange((LeftAt(310) - TimeSpan.Parse(Label("Modules/Arena/getRewardTime"))).TotalSeconds, -60, 60);
+        Assert.InRange((LeftAt(310) - TimeSpan.Parse(Label(Row + "0/getRewardTime"))).TotalSeconds, -60, 60);
+    }
+
+    [Fact]
+    public void ARefreshedListOfAnotherLengthShowsEveryChallenger()
+    {
+        OpenArena();
+
+        mStand.Write("14-1.json", List("", Opponent(1, "青龙剑客", 5), Opponent(22, "朱雀仙子", 2)));
+        Player.Click(Row + "2/refreshBtn");
+        mStand.WaitFor("14-1 ", 2);
+        Assert.Equal("青龙剑客", Label(Row + "1/nickName"));
+        Assert.Null(Player.Find(Row + "2"));
+
+        mStand.Write("14-1.json", List("", Opponent(1, "青龙剑客", 5), Opponent(22, "朱雀仙子", 2), Opponent(24, "玄武真人", 6)));
+        Player.Click(Row + "1/refreshBtn");
+        mStand.WaitFor("14-1 ", 3);
+        Assert.Equal("玄武真人", Label(Row + "2/nickName"));
     }
 
     [Fact]

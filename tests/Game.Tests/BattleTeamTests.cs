@@ -185,6 +185,18 @@ public class BattleTeamTests : ArmyGroupTestBase
     }
 
     [Fact]
+    public void ACardWhoseHeroIsMissingFromTheTableStillTracksItsHealth()
+    {
+        XmlModel.Parse("XmlHero", "<XmlHero><item id=\"10002\" name=\"白虎刀客\" quality=\"4\"/><item id=\"10003\" name=\"朱雀\" quality=\"5\"/></XmlHero>");
+        Reply(38, FIGHT);
+        ModelManager.GetModel<BattleTeamModel>().StartDragonBattle(new ASObject());
+
+        Assert.True(Player.RunUntil(() => Player.Find(FINISH + "Label") != null, 600));
+        Player.Frames(30);
+        Assert.Equal(0.6f, Card("1001-10001").transform.Find("HPProgressBar").GetComponent<UIProgressBar>().value, 3);
+    }
+
+    [Fact]
     public void ARefusedFightOpensNoBattleAndShowsWhyOnlyForStatusZero()
     {
         Reply(38, """{"$protobuf": "BattleTeamFightValue", "actionResult": {"result": 0, "status": 0, "msg": "对方正处于保护期"}}""");
