@@ -124,7 +124,7 @@ public class DungeonModel : Model
 	private void DungeonFightNPCCallback(ASObject response, ASObject request)
 	{
 		// The battle data only fills mExtraReward. OnBattleFinish shows the extra-reward popup
-		// whenever this is non-null, and nothing here clears it.
+		// whenever this is non-null; ChallengeNpcCallback clears it before each fight.
 		BattleFightValue battleFightValue = response["data"] as BattleFightValue;
 		if (battleFightValue.luckyinfo != null)
 		{
@@ -188,8 +188,7 @@ public class DungeonModel : Model
 						{
 							ItemValue itemValue = (ItemValue)listCollection[k];
 							// A spoil with bid 1 and id at most 0 means an empty round and is only
-							// logged. This check runs only once the list already holds something,
-							// so the first spoil is added without it.
+							// logged. The first spoil skips it the same way below.
 							if (rewardInfoVO.spoils[j].bid == 1 && rewardInfoVO.spoils[j].id <= 0)
 							{
 								Logger.Log("第" + j + "次战斗没有获得任何奖励！");
@@ -224,7 +223,7 @@ public class DungeonModel : Model
 							}
 						}
 					}
-					else
+					else if (rewardInfoVO.spoils[j].bid != 1 || rewardInfoVO.spoils[j].id > 0)
 					{
 						listCollection.Add(this.GetRewardObject(rewardInfoVO.spoils[j]));
 					}
@@ -388,6 +387,7 @@ public class DungeonModel : Model
 			// The observer is added for each battle and removed in OnBattleFinish, so exactly one
 			// finish handler runs per challenge.
 			model.AddObserver("BattleFinish", new NotificationObserver(this.OnBattleFinish));
+			this.mExtraReward = null;
 			model.StartBattle(battleDungeonValue);
 		}
 	}
@@ -648,6 +648,7 @@ public class DungeonModel : Model
 		if (actionResult.result == 1)
 		{
 			this.mDungeonSweepNPCTime = (int)response["ctime"];
+			this.StarMopUpTimer();
 			this.mDungeonSweepNPCCleanCount = (int)response["clean_time"];
 		}
 		else
@@ -1230,8 +1231,9 @@ public class DungeonModel : Model
 
 	public void StarMopUpTimer()
 	{
-		// Each call adds a repeating one-second handler. Calling it while the timer is already
-		// running may register a second one.
+		// Each call replaces the repeating one-second handler, so one countdown runs however often
+		// it is called.
+		UpdateManager.GetInstance().RemoveTimerHandler(new VoidEventHandler(this.StarMopUpTimerHandler));
 		UpdateManager.GetInstance().AddTimerHandler(new VoidEventHandler(this.StarMopUpTimerHandler), 1f, -1);
 	}
 

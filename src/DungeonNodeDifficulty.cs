@@ -94,8 +94,8 @@ public class DungeonNodeDifficulty : MonoBehaviour {
 				if(mopUpFightButton.gameObject.activeSelf){
 					mopUpTime.gameObject.SetActive(true);
 					cdTime.text = TimeHelper.GetString(mopupTime);
-					// Registers a repeating one-second handler; calling CommitData again while
-					// cooling down adds the handler again.
+					// Registers the repeating one-second handler in place of any earlier one, so
+					// calling CommitData again while cooling down keeps one countdown.
 					StarMopUpTimer();
 					// Clearing costs 10 more per previous clear, capped at 50: 0 clears cost 10, 2
 					// clears cost 30, 4 or more cost 50.
@@ -116,6 +116,7 @@ public class DungeonNodeDifficulty : MonoBehaviour {
 	}
 
 	public void StarMopUpTimer() {
+		UpdateManager.GetInstance().RemoveTimerHandler(StarMopUpTimerHandler);
 		UpdateManager.GetInstance().AddTimerHandler(StarMopUpTimerHandler, 1.0f, -1);
 	}
 	void StarMopUpTimerHandler() {

@@ -209,10 +209,11 @@ public class HellBattleCopyController : UIScriptBehaviour
 
         int firstNature = 0;
 
-        // Counts floors forward from the current one until hell_level starts with 1. The count
-        // includes the floor that matches, so a match on the current floor gives 1. The guard
-        // compares against the last entry's id, so it assumes that ids are contiguous and sorted.
-        for (int i = 0; i < lstXml.Count; i++)
+        // Counts floors forward from the current one until hell_level starts with 1, or up to the
+        // last floor. The count includes the floor that matches, so a match on the current floor
+        // gives 1. The guard and the bound compare against the last entry's id, so they assume
+        // that ids are contiguous and sorted.
+        for (int i = 0; copy.id + i <= lstXml[lstXml.Count - 1].id; i++)
         {
             if (lstXml[lstXml.Count - 1].id > copy.id)
             {
@@ -231,7 +232,7 @@ public class HellBattleCopyController : UIScriptBehaviour
 
         // Same walk as above, but it stops when either field of hell_level equals 2. The && binds
         // tighter than ||, so arr[0] == 2 alone also ends the walk.
-        for (int i = 0; i < lstXml.Count; i++)
+        for (int i = 0; copy.id + i <= lstXml[lstXml.Count - 1].id; i++)
         {
             if (lstXml[lstXml.Count - 1].id > copy.id)
             {

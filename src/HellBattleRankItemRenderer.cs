@@ -161,9 +161,9 @@ public class HellBattleRankItemRenderer : UIItemRenderer
 
             HellBattleRankVO vo = (HellBattleRankVO)mData;
 
-            // Ranks below 3 use their own background and button sprites. Every other rank uses the
+            // Ranks 1 to 3 use their own background and button sprites. Every other rank uses the
             // shared "4" variants.
-            if (vo.order_num < 3)
+            if (vo.order_num <= 3)
             {
                 mBackground.spriteName = "rank_item_bg" + vo.order_num;
 

@@ -260,8 +260,8 @@ public class UIExploreArea : UIScriptBehaviour
 		if (this.mIsStart && exploreAreaValue != null)
 		{
 			this.mTime.text = "剩余冒险时间: " + TimeHelper.GetString(exploreAreaValue.ctime);
+			this.mDescription.text = this.mText + " （" + exploreAreaValue.nexttime + "）";
 		}
-		this.mDescription.text = this.mText + " （" + exploreAreaValue.nexttime + "）";
 	}
 
 	public void UpdateMeetCount()

@@ -93,12 +93,16 @@ public class UIExploreHeroRender : UIScriptBehaviour
 	}
 
 	/// <summary>
-	/// Requires an earlier Walk, since mTween is only created there.
+	/// Stops the tween of an earlier Walk; before any Walk there is none, since mTween is only
+	/// created there.
 	/// </summary>
 	public void Stand()
 	{
 		this.mBlade.SetActive(false);
-		this.mTween.enabled = false;
+		if (this.mTween != null)
+		{
+			this.mTween.enabled = false;
+		}
 	}
 
 	public void FadeOut(float duration)

@@ -56,6 +56,18 @@ public class ExploreAreaTests : ExploreTestBase
     }
 
     [Fact]
+    public void AFinishedExplorationIsRefreshedWithItsNewEvents()
+    {
+        Reply("35-1", NODES + ", " + Area(0, 0, Event(1, 1, 1, "银两x100")));
+        Reply("35-3", Area(0, 0, Event(1, 1, 1, "银两x100") + ", " + Event(2, 2, 1, "龙珠x1")));
+        Open();
+        Assert.True(Player.RunUntil(() => Shown(AREA + "/Map/Panel/Refresh")));
+        Player.Frames(2);
+        Player.Click(AREA + "/Map/Panel/Refresh");
+        Assert.True(Player.RunUntil(() => Text(AREA + "/Description/ScrollView/Label").Contains("龙珠x1")), mOutput.ToString());
+    }
+
+    [Fact]
     public void AStoryShowsAChestAndTheAreaClosesOnlyOnceItsTimeIsUp()
     {
         Reply("35-1", NODES + ", " + Area(30, 1, Event(1, 1, 1, "银两x100")));
