@@ -67,7 +67,7 @@ namespace Network
                 mConnectWaitTime = 0;
                 mStatus = ENetStatus.Connecting;
                 IPAddress[] addresses = Dns.GetHostAddresses(mHost);
-                mSocket.BeginConnect(addresses[0], mPort, new AsyncCallback(ConnectCallback), mSocket);
+                mSocket.BeginConnect(addresses, mPort, new AsyncCallback(ConnectCallback), mSocket);
             }
             catch
             {
@@ -77,17 +77,24 @@ namespace Network
 
         private void ConnectCallback(IAsyncResult result)
         {
-            try
+            lock (mLocker)
             {
-                result.AsyncWaitHandle.Close();
-                mSocket.EndConnect(result);
-                mSocket.Blocking = false;
-                OnConnected();
-                Receive();
-            }
-            catch
-            {
-                OnConnectFailed(-2);
+                if (result.AsyncState != mSocket)   //已超时或已停止的连接
+                {
+                    return;
+                }
+                try
+                {
+                    result.AsyncWaitHandle.Close();
+                    mSocket.EndConnect(result);
+                    mSocket.Blocking = false;
+                    OnConnected();
+                    Receive();
+                }
+                catch
+                {
+                    OnConnectFailed(-2);
+                }
             }
         }
 
@@ -102,7 +109,7 @@ namespace Network
                 mSendBuffer.Write(message.Cmd);             //命令ID
                 mSendBuffer.Write(message.Time);            //发送时间
                 mSendBuffer.Write(message.Request);         //消息体
-                IAsyncResult sending = mSocket.BeginSend(mSendBuffer.Data, 0, mSendBuffer.Length, SocketFlags.None, new AsyncCallback(SendCallback), null);
+                IAsyncResult sending = mSocket.BeginSend(mSendBuffer.Data, 0, mSendBuffer.Length, SocketFlags.None, new AsyncCallback(SendCallback), mSocket);
                 if (!sending.CompletedSynchronously)    //同步完成时SendCallback已执行
                 {
                     mSendAsyncResult = sending;
@@ -116,12 +123,16 @@ namespace Network
 
         private void SendCallback(IAsyncResult result)
         {
-            try
+            lock (mLocker)
             {
-                result.AsyncWaitHandle.Close();
-                mSocket.EndSend(result);
-                lock (mLocker)
+                if (result.AsyncState != mSocket)   //已停止的连接
                 {
+                    return;
+                }
+                try
+                {
+                    result.AsyncWaitHandle.Close();
+                    mSocket.EndSend(result);
                     mSendAsyncResult = null;
                     mSendBuffer.Clear();
 
@@ -130,10 +141,10 @@ namespace Network
                         Send(mSendQueue.Dequeue());
                     }
                 }
-            }
-            catch
-            {
-                OnDisconnected(-2);
+                catch
+                {
+                    OnDisconnected(-2);
+                }
             }
         }
 
@@ -142,7 +153,7 @@ namespace Network
             try
             {
                 Byte[] bytes = new Byte[MAX_READ_BUFFER_SIZE];
-                mSocket.BeginReceive(bytes, 0, MAX_READ_BUFFER_SIZE, SocketFlags.None, new AsyncCallback(ReceiveCallback), bytes);
+                mSocket.BeginReceive(bytes, 0, MAX_READ_BUFFER_SIZE, SocketFlags.None, new AsyncCallback(ReceiveCallback), new Object[] { mSocket, bytes });
             }
             catch
             {
@@ -152,34 +163,42 @@ namespace Network
 
         private void ReceiveCallback(IAsyncResult result)
         {
-            try
+            lock (mLocker)
             {
-                result.AsyncWaitHandle.Close();
-                Byte[] bytes = (Byte[])result.AsyncState;
-                int length = mSocket.EndReceive(result);
-                if (length == 0)    //对方关闭了连接
+                Object[] state = (Object[])result.AsyncState;   //{Socket, 读取缓存}
+                if (state[0] != mSocket)   //已停止的连接
                 {
-                    OnDisconnected(-5);
                     return;
                 }
-                if (length > 0)
+                try
                 {
-                    if (mRecvBuffer.BytesRemaining < length)
+                    result.AsyncWaitHandle.Close();
+                    Byte[] bytes = (Byte[])state[1];
+                    int length = mSocket.EndReceive(result);
+                    if (length == 0)    //对方关闭了连接
                     {
-                        mRecvBuffer.Compact();
+                        OnDisconnected(-5);
+                        return;
                     }
+                    if (length > 0)
+                    {
+                        if (mRecvBuffer.BytesRemaining < length)
+                        {
+                            mRecvBuffer.Compact();
+                        }
 
-                    int position = mRecvBuffer.Position;
-                    mRecvBuffer.Write(bytes, length, mRecvBuffer.BytesAvailable);
-                    mRecvBuffer.Position = position;
+                        int position = mRecvBuffer.Position;
+                        mRecvBuffer.Write(bytes, length, mRecvBuffer.BytesAvailable);
+                        mRecvBuffer.Position = position;
 
-                    ReceiveData();
+                        ReceiveData();
+                    }
+                    mSocket.BeginReceive(bytes, 0, MAX_READ_BUFFER_SIZE, SocketFlags.None, new AsyncCallback(ReceiveCallback), state);
                 }
-                mSocket.BeginReceive(bytes, 0, MAX_READ_BUFFER_SIZE, SocketFlags.None, new AsyncCallback(ReceiveCallback), bytes);
-            }
-            catch
-            {
-                OnDisconnected(-4);
+                catch
+                {
+                    OnDisconnected(-4);
+                }
             }
         }
 
@@ -259,6 +278,7 @@ namespace Network
                             if (!mProtocols.ContainsKey(key))
                             {
                                 OnReceiveFaild(-2);
+                                continue;
                             }
                             
                             object proto = ProtobufCoder.Decode(bytes, mProtocols[key]);
@@ -351,6 +371,11 @@ namespace Network
                     Stop();
                 }
 
+                if (mStatus == ENetStatus.ConnectFailed || mStatus == ENetStatus.Disconnected)
+                {
+                    Stop();
+                }
+
                 mHost = host;
                 mPort = port;
                 if (mStatus == ENetStatus.Uninitialized)
@@ -375,8 +400,8 @@ namespace Network
                     if (mSocket.Connected)
                     {
                         mSocket.Shutdown(SocketShutdown.Both);
-                        mSocket.Close();
                     }
+                    mSocket.Close();
                     mSocket = null;
                 }
 
@@ -395,6 +420,7 @@ namespace Network
             if (mSendAsyncResult != null)
             {
                 mSendAsyncResult.AsyncWaitHandle.Close();
+                mSendAsyncResult = null;
             }
         }
 
@@ -426,6 +452,7 @@ namespace Network
                     if (mConnectWaitTime > MAX_CONNECT_WAIT_TIME)
                     {
                         mListener.OnLog("连接超时!!");
+                        Stop();
                         OnConnectFailed(-3);
                     }
                 }

@@ -23,6 +23,7 @@ public class SocketTransportTests : IDisposable
         public readonly List<int> ReceiveFailures = new List<int>();
         public readonly List<int> ConnectFailures = new List<int>();
         public bool Connected;
+        public int Disconnects;
 
         public void OnLog(string message) { }
         public void OnSend(SocketProtocol protocol) { }
@@ -30,7 +31,7 @@ public class SocketTransportTests : IDisposable
         public void OnReceiveFailed(int error) { ReceiveFailures.Add(error); }
         public void OnConnectFailed(int error) { ConnectFailures.Add(error); }
         public void OnConnected() { Connected = true; }
-        public void OnDisconnected() { }
+        public void OnDisconnected() { Disconnects++; }
     }
 
     private readonly TcpListener mServer = new TcpListener(IPAddress.Loopback, 0);
@@ -65,10 +66,18 @@ public class SocketTransportTests : IDisposable
     private NetworkStream Connect()
     {
         mClient.Start("127.0.0.1", Port);
+        Pump(() => mListener.Connected);
         TcpClient peer = mServer.AcceptTcpClient();
         peer.NoDelay = true;
-        Pump(() => mListener.Connected);
         return peer.GetStream();
+    }
+
+    private static int ReadSn(NetworkStream stream)
+    {
+        byte[] head = new byte[12];
+        stream.ReadTimeout = 5000;
+        stream.ReadExactly(head);
+        return BinaryPrimitives.ReadInt32BigEndian(head.AsSpan(8));
     }
 
     private static byte[] Frame(int sn, int dest, int cmd, long time, int zip, byte[] body, int length = -1)
@@ -174,12 +183,63 @@ public class SocketTransportTests : IDisposable
     }
 
     [Fact]
-    public void ConnectingToAClosedPortIsAConnectFailure()
+    public void AConnectFailureAndAClosedConnectionAreReportedAndStartConnectsAgainAfterEach()
     {
         int port = Port;
         mServer.Stop();
         mClient.Start("127.0.0.1", port);
         Pump(() => mListener.ConnectFailures.Count > 0);
         Assert.False(mListener.Connected);
+
+        mServer.Start();
+        Connect().Close();
+        Pump(() => mListener.Disconnects > 0);
+
+        mListener.Connected = false;
+        NetworkStream stream = Connect();
+        mClient.PushMessage(new SocketProtocol { Sn = 9, Request = Amf("n", 1) });
+        Assert.Equal(9, ReadSn(stream));
+        Assert.Equal(1, mListener.Disconnects);
+    }
+
+    [Fact]
+    public void AConnectPastTheTimeoutFailsOnceAndDoesNotConnectLater()
+    {
+        // a full accept queue keeps the connect waiting
+        mServer.Stop();
+        mServer.Start(1);
+        TcpClient[] queued = { new TcpClient("127.0.0.1", Port), new TcpClient("127.0.0.1", Port) };
+        mClient.Start("127.0.0.1", Port);
+        mClient.Update(11f);
+        Assert.Equal(-3, Assert.Single(mListener.ConnectFailures));
+
+        mServer.AcceptTcpClient();
+        mServer.AcceptTcpClient();
+        DateTime end = DateTime.Now.AddSeconds(2);
+        while (DateTime.Now < end)
+        {
+            mClient.Update(0.05f);
+            Thread.Sleep(10);
+        }
+        Assert.False(mListener.Connected);
+        Assert.Single(mListener.ConnectFailures);
+    }
+
+    [Fact]
+    public void AfterAStopDuringASendTheNextConnectionSendsTheQueuedRequest()
+    {
+        Connect();   // its peer reads nothing, so the sends back up
+        byte[] big = new byte[40000];
+        for (int i = 0; i < 500; i++)
+        {
+            mClient.PushMessage(new SocketProtocol { Sn = i, Request = big });
+        }
+        Thread.Sleep(500);
+        mClient.Stop();
+
+        mClient.PushMessage(new SocketProtocol { Sn = 7, Request = Amf("n", 1) });
+        mListener.Connected = false;
+        Assert.Equal(7, ReadSn(Connect()));
+        Assert.Equal(0, mListener.Disconnects);
     }
 }
