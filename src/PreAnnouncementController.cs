@@ -93,7 +93,7 @@ public class PreAnnouncementController : Controller
 
         gameObject.SetActive(true);
 
-        if (int.Parse((string)mData["is_show_close"]) == 1)
+        if ((string)mData["is_show_close"] == "1")
         {
             mCloseBtn.gameObject.SetActive(true);
         }
@@ -208,7 +208,7 @@ public class PreAnnouncementController : Controller
 
         gameObject.SetActive(true);
 
-        if (int.Parse((string)mData["is_show_close"]) == 1)
+        if ((string)mData["is_show_close"] == "1")
         {
             mCloseBtn.gameObject.SetActive(true);
         }
