@@ -13,7 +13,6 @@ public class ArenaModel : Model
     private string mShowType;
     private SocketManager mSocketManager;
     public int ctime;
-    private int mExid;
 
     public ArenaModel()
     {
@@ -219,15 +218,11 @@ public class ArenaModel : Model
         }
     }
 
-    /// <summary>
-    /// mExid keeps the id of the last exchange sent.
-    /// </summary>
     public void DoExchangeGoods(int exid, int num)
     {
         ASObject obj = new ASObject();
         obj["exid"] = exid;
         obj["num"] = num;
-        mExid = exid;
         mSocketManager.PushMessage(14, 5, obj);
     }
 

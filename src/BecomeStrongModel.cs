@@ -93,12 +93,10 @@ public class BecomeStrongModel:Model
 		}
 	}
 	
-	private int mScore_id;
 	public void DoGetScoreAward(int sid)
 	{
 		ASObject aso = new ASObject();
 		aso["score_id"] = sid;
-		mScore_id = sid;
 		mSocketManager.PushMessage(32,3,aso);
 	}
 	
