@@ -16,7 +16,9 @@ public class BoxPresentsTests : ActivitiesTestBase
         ModuleManager.Show("MoreActivity");
         Request("24-18");
         Assert.True(Player.RunUntil(() => Player.Find(SCREEN + "/ProgressBar/Label") != null && !string.IsNullOrEmpty(Text(SCREEN + "/ProgressBar/Label"))));
-        Player.Frames(1);
+        // A reply in the frame of the request comes before the list has started: its rows are made
+        // the frame after, and named when they start in the next.
+        Player.Frames(2);
     }
 
     [Fact]
