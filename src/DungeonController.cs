@@ -490,13 +490,7 @@ public class DungeonController : Controller
 
     private void OnClickRank()
     {
-        if (mRank == null)
-        {
-            GameObject go = Instantiate(Load("RankController")) as GameObject;
-            go.transform.parent = transform;
-            go.transform.localScale = Vector3.one;
-            mRank = go.GetComponent<RankController>();
-        }
+        mRank = Open(mRank, "RankController");
         mModel.DoRankList();
     }
 

@@ -25,7 +25,6 @@ public class GlobalModel : Model
         Heroes = player != null && player.ContainsKey("heroes") ? ObjectHelper.Get<List<HeroValue>>(player["heroes"]) : new List<HeroValue>();
         InitRole(data);
         InitTactics(player);
-        InitEquipment(data);
     }
 
     /// <summary>
@@ -45,9 +44,10 @@ public class GlobalModel : Model
     public List<CollectInfoVO> TreasuresCollect = new List<CollectInfoVO>();
 
     /// <summary>
-    /// Fills the player's equipment, treasures, genuines, items (directs) and treasure collection from
-    /// the playerVO's lists "equipList", "treasureList", "genuineList", "directList" and
-    /// "treasureCollectList"; a missing list leaves its own.
+    /// Fills the player's equipment, treasures, genuines, items (directs), treasure collection and
+    /// costumes from the playerVO's lists "equipList", "treasureList", "genuineList", "directList",
+    /// "treasureCollectList" and "dressList", and the lineup's fate attributes from its
+    /// "fateAttribute"; a missing entry leaves its own.
     /// </summary>
     private void InitRole(object data)
     {
@@ -57,6 +57,11 @@ public class GlobalModel : Model
         Fill(Genuines, role, "genuineList");
         Fill(Directs, role, "directList");
         Fill(TreasuresCollect, role, "treasureCollectList");
+        Fill(Dresses, role, "dressList");
+        if (role.ContainsKey("fateAttribute"))
+        {
+            FateAttribute = ObjectHelper.Get<AttributeValue>(role["fateAttribute"]);
+        }
     }
 
     private static void Fill(System.Collections.IList list, ASObject role, string key)
@@ -136,20 +141,6 @@ public class GlobalModel : Model
     // Costumes, backup equipment and fate attributes (issue 14)
     public List<EquipDressValue> Dresses = new List<EquipDressValue>();
     public AttributeValue FateAttribute = new AttributeValue();
-
-    /// <summary>
-    /// Fills the costumes from the playerVO's list "dressList" and the lineup's fate attributes from
-    /// its "fateAttribute"; a missing entry leaves its own.
-    /// </summary>
-    private void InitEquipment(object data)
-    {
-        ASObject role = (ASObject)data;
-        Fill(Dresses, role, "dressList");
-        if (role.ContainsKey("fateAttribute"))
-        {
-            FateAttribute = ObjectHelper.Get<AttributeValue>(role["fateAttribute"]);
-        }
-    }
 
     /// <summary>
     /// The costume worn (is_on 1), or null.

@@ -2,10 +2,6 @@
 /// What buying a hell-battle attempt offers (33-8): its price, how many the player bought today of
 /// how many the VIP level allows.
 /// </summary>
-public class HellBattleBuyVO
+public class HellBattleBuyVO : VipPreBuyData
 {
-    public int gold;
-    public int has_buy;
-    public int max_buy;
-    public int vip_lv;
 }

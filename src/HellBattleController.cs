@@ -104,13 +104,7 @@ public class HellBattleController : Controller
 
     private void OnPreBuyHell(object data)
     {
-        HellBattleBuyVO vo = (HellBattleBuyVO)data;
-        VipPreBuyData buy = new VipPreBuyData();
-        buy.gold = vo.gold;
-        buy.has_buy = vo.has_buy;
-        buy.max_buy = vo.max_buy;
-        buy.vip_lv = vo.vip_lv;
-        GoldBuyWin.Show(buy, AlertType.YESNO, null, OnBuyHandler);
+        GoldBuyWin.Show((HellBattleBuyVO)data, AlertType.YESNO, null, OnBuyHandler);
     }
 
     private void OnBuyHandler(uint detail)

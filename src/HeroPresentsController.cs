@@ -23,7 +23,7 @@ public abstract class HeroPresentsController : Controller
         mProgressBar = UnityHelper.Get<UIProgressBar>(transform, "ProgressBar");
         mProgressLabel = UnityHelper.GetLabel(transform, "ProgressBar/Label");
         mCompleteLabel = UnityHelper.GetLabel(transform, "CompleteLabel");
-        mReward = UnityHelper.Get<Transform>(transform, "Reward").gameObject;
+        mReward = UnityHelper.GetObject(transform, "Reward");
         mRewardConditions = UnityHelper.GetLabel(transform, "Reward/Conditions");
         mListContent = UnityHelper.Get<UIListContent>(transform, "Reward/ScrollView/ListContent");
     }
