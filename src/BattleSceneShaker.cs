@@ -17,6 +17,14 @@ public class BattleSceneShaker : MonoBehaviour
     private float mTime;
     private float mSign = 1f;
 
+    /// <summary>
+    /// Idle until Shake, so the first frame does not move the object to the origin it has not taken yet.
+    /// </summary>
+    private void Awake()
+    {
+        enabled = false;
+    }
+
     public void Shake(float time, Type type)
     {
         if (mTime <= 0f)
