@@ -116,13 +116,12 @@ public class ArenaChallengeTests : IDisposable
         mStand.Write("14-1.json", List("", Opponent(1, "青龙剑客", 5), Opponent(22, "朱雀仙子", 2)));
         Player.Click(Row + "2/refreshBtn");
         mStand.WaitFor("14-1 ", 2);
-        Assert.Equal("青龙剑客", Label(Row + "1/nickName"));
-        Assert.Null(Player.Find(Row + "2"));
+        Assert.True(Player.RunUntil(() => Label(Row + "1/nickName") == "青龙剑客" && Player.Find(Row + "2") == null));
 
         mStand.Write("14-1.json", List("", Opponent(1, "青龙剑客", 5), Opponent(22, "朱雀仙子", 2), Opponent(24, "玄武真人", 6)));
         Player.Click(Row + "1/refreshBtn");
         mStand.WaitFor("14-1 ", 3);
-        Assert.Equal("玄武真人", Label(Row + "2/nickName"));
+        Assert.True(Player.RunUntil(() => Label(Row + "2/nickName") == "玄武真人"));
     }
 
     [Fact]

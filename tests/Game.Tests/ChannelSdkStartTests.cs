@@ -32,6 +32,7 @@ public class ChannelSdkStartTests : IDisposable
         ChannelStandIn.Use(target);
 
         LoginStandIn.OpenLogin();
+        Assert.True(Player.RunUntil(() => LoginStandIn.Requests().Any(entry => entry.StartsWith("POST /ios_http.php "))));
 
         Assert.Equal(target, Config.Target);
         Assert.Equal("U3DSDKInit()", ChannelStandIn.JavaCalls().First());

@@ -58,11 +58,12 @@ public class LoginAccountTests : IDisposable
 
         Player.Type(WINDOW + "Register/Form/Password2/Input", "abc");
         Player.Click(WINDOW + "Register/Register");
+        Assert.True(Player.RunUntil(() => Player.Find("Popups/LabelAlert") != null));
+        Assert.Contains("注册成功!", Player.Show("Popups"));
 
         Assert.True(Player.RunUntil(() => LoginStandIn.Label("Modules/Login/Bottom/AccountButton/Label") == "newbie"));
         Assert.Contains("POST /api/xy_dev/register.php username=newbie&password=abc&repassword=abc", LoginStandIn.Requests());
         Assert.Contains(LoginStandIn.Requests(), entry => entry.StartsWith("99-1 {\"userName\":\"newbie\",\"passWord\":\"abc\""));
-        Assert.Contains("注册成功!", Player.Show("Popups"));
     }
 
     [Fact]

@@ -83,7 +83,7 @@ public class MailTests : IDisposable
 
         Player.Click(Row + "3/More");
         mStand.WaitFor("50-1 {\"mtype\":5,\"page_id\":2}");
-        Assert.Equal(1, ModelManager.GetModel<MailModel>().friendsPage);
+        Assert.True(Player.RunUntil(() => ModelManager.GetModel<MailModel>().friendsPage == 1));
         Assert.Null(Player.Find(Row + "4"));
 
         Player.Click(Row + "2/Agree");

@@ -61,7 +61,7 @@ public class TacticsBrowserTests : IDisposable
         Assert.False(TacticsStandIn.Shown(CHECK + "Top/FragmentNumber"));
         Assert.False(TacticsStandIn.Shown(CHECK + "Top/Compose"));
         Assert.Equal(new[] { "气血:[ffff00]+10" }, TacticsStandIn.Labels(CHECK + "Bottom/Attribute"));
-        Assert.Null(ModelManager.GetModel<GlobalModel>().GetTacticsFragmentByID(3));
+        Assert.True(Player.RunUntil(() => ModelManager.GetModel<GlobalModel>().GetTacticsFragmentByID(3) == null));
 
         // Activating 地载阵 makes it the one compared against.
         Select(1, "地载阵");
