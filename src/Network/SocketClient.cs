@@ -220,7 +220,7 @@ namespace Network
                 {
                     //包长度非法,丢弃已接收数据
                     mRecvBuffer.Clear();
-                    OnReceiveFaild(-3);
+                    OnReceiveFailed(-3);
                     break;
                 }
                 if (mRecvBuffer.BytesAvailable < length)
@@ -277,20 +277,20 @@ namespace Network
                             string key = protocol.Dest + "-" + protocol.Cmd;
                             if (!mProtocols.ContainsKey(key))
                             {
-                                OnReceiveFaild(-2);
+                                OnReceiveFailed(-2);
                                 continue;
                             }
                             
                             object proto = ProtobufCoder.Decode(bytes, mProtocols[key]);
-                            ASObject asobj = new ASObject();
-                            asobj["data"] = proto;
-                            protocol.Response = asobj;
+                            ASObject response = new ASObject();
+                            response["data"] = proto;
+                            protocol.Response = response;
                         }
                         mRecvQueue.Enqueue(protocol);
                     }
                     catch
                     {
-                        OnReceiveFaild(-1);
+                        OnReceiveFailed(-1);
                     }
                 }
             }
@@ -337,7 +337,7 @@ namespace Network
             }
         }
 
-        private void OnReceiveFaild(Int32 error)
+        private void OnReceiveFailed(Int32 error)
         {
             lock (mLocker)
             {
