@@ -13,10 +13,10 @@ public class TimeHelper
     /// </summary>
     public static string GetString(int second)
     {
-        int num = second / 3600;
-        int num2 = second % 3600 / 60;
-        int num3 = second % 3600 % 60;
-        return string.Format("{0:00}:{1:00}:{2:00}", num, num2, num3);
+        int hours = second / 3600;
+        int minutes = second % 3600 / 60;
+        int seconds = second % 3600 % 60;
+        return string.Format("{0:00}:{1:00}:{2:00}", hours, minutes, seconds);
     }
 
     /// <summary>
@@ -24,39 +24,38 @@ public class TimeHelper
     /// </summary>
     public static string GetStringToChinese(int second)
     {
-        int num = second / 86400;
-        int num2 = second % 86400 / 3600;
-        int num3 = second % 86400 % 3600 / 60;
-        int num4 = second % 86400 % 3600 % 60;
-        string result = string.Concat(new object[]
+        int days = second / 86400;
+        int hours = second % 86400 / 3600;
+        int minutes = second % 86400 % 3600 / 60;
+        int seconds = second % 86400 % 3600 % 60;
+        return string.Concat(new object[]
         {
-            num,
+            days,
             "天",
-            num2,
+            hours,
             "时",
-            num3,
+            minutes,
             "分",
-            num4,
+            seconds,
             "秒"
         });
-        return result;
     }
 
     public static DateTime GetTime(long time)
     {
         // The epoch is shifted to local time, so results are local, not UTC.
-        DateTime dateTime = TimeZone.CurrentTimeZone.ToLocalTime(new DateTime(1970, 1, 1));
+        DateTime epoch = TimeZone.CurrentTimeZone.ToLocalTime(new DateTime(1970, 1, 1));
         // Appending seven zeros multiplies seconds by 10^7 to get ticks; a negative time makes the
         // parse produce a wrong value.
-        long num = long.Parse(time.ToString() + "0000000");
-        TimeSpan value = new TimeSpan(num);
-        return dateTime.Add(value);
+        long ticks = long.Parse(time.ToString() + "0000000");
+        TimeSpan value = new TimeSpan(ticks);
+        return epoch.Add(value);
     }
 
     public static long ConvertDateTimeInt(DateTime time)
     {
-        DateTime d = TimeZone.CurrentTimeZone.ToLocalTime(new DateTime(1970, 1, 1));
+        DateTime epoch = TimeZone.CurrentTimeZone.ToLocalTime(new DateTime(1970, 1, 1));
         // Fractional seconds are truncated toward zero.
-        return (long)(time - d).TotalSeconds;
+        return (long)(time - epoch).TotalSeconds;
     }
 }
