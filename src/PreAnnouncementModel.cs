@@ -9,11 +9,11 @@ public class PreAnnouncementModel : Model
 
     private void RequestCallback(object arg)
     {
-        string str = arg.ToString();
-        if (str != "error")
+        string result = arg.ToString();
+        if (result != "error")
         {
-            Logger.Log("检查更新返回:" + str);
-            string[] values = str.Split('*');
+            Logger.Log("检查更新返回:" + result);
+            string[] values = result.Split('*');
             string[] keys = new string[14]{
 				"stop_server",
 				"is_update_flag",
@@ -77,11 +77,11 @@ public class PreAnnouncementModel : Model
 
     private void FrontRequestCallback(object arg)
     {
-        string str = arg.ToString();
-        if (str != "error")
+        string result = arg.ToString();
+        if (result != "error")
         {
-            Logger.Log("检查前置公告返回:" + str);
-            string[] values = str.Split('*');
+            Logger.Log("检查前置公告返回:" + result);
+            string[] values = result.Split('*');
             string[] keys = new string[14]{
 				"stop_server",
 				"is_update_flag",
