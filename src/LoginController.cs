@@ -153,7 +153,7 @@ public class LoginController : Controller
 		path += "?rnd=" + random;
 		Logger.Log("Load Channel XML:" + path);
 		
-		float delayTime = Mathf.Min((float)mRecount, 2.0f) * 5.0f;
+		float delayTime = Mathf.Min(mRecount, 2.0f) * 5.0f;
 		UIDelayCall delayCall = UIDelayCall.Begin(gameObject, delayTime, LoadTimeout);
 		
 		WWW loader = mLoader = new WWW(path);
@@ -199,8 +199,7 @@ public class LoginController : Controller
 			mLoader.Dispose();
 			mLoader = null;
 			
-			Alert alert = null;
-			alert = Alert.Show("加载服务器列表超时!", string.Empty, Alert.Style.Single, null, ReloadChannel);
+			Alert alert = Alert.Show("加载服务器列表超时!", string.Empty, Alert.Style.Single, null, ReloadChannel);
 			alert.LabelYes = "重新加载";
 		}
 	}
@@ -218,8 +217,8 @@ public class LoginController : Controller
 
 	private void ShowProtocol()
 	{
-		GameObject obj = Load ("ProtocolWindow");
-		GameObject protocol = Instantiate(obj) as GameObject;
+		GameObject prefab = Load ("ProtocolWindow");
+		GameObject protocol = Instantiate(prefab) as GameObject;
 		PopupManager.AddPopup(protocol, true, true, transform);
 		
 		mModel.AddOnceObserver("ContinueGame",OnContinueGame);
@@ -229,8 +228,8 @@ public class LoginController : Controller
 	{
 		if(mAccountWindow == null)
 		{
-			GameObject obj = Load ("AccountWindow");
-			mAccountWindow = Instantiate(obj) as GameObject;
+			GameObject prefab = Load ("AccountWindow");
+			mAccountWindow = Instantiate(prefab) as GameObject;
 			PopupManager.AddPopup(mAccountWindow, true, true, transform);
 		}
 		mAccountWindow.SetActive(true);
@@ -240,8 +239,8 @@ public class LoginController : Controller
 	{
 		if(mChannelWindow == null)
 		{
-			GameObject obj = Load ("ChannelWindow");
-			mChannelWindow = Instantiate(obj) as GameObject;
+			GameObject prefab = Load ("ChannelWindow");
+			mChannelWindow = Instantiate(prefab) as GameObject;
 			PopupManager.AddPopup(mChannelWindow, true, true, transform);
 		}
 		mChannelWindow.SetActive(true);
