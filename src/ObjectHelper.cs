@@ -110,11 +110,11 @@ public class ObjectHelper
         FieldInfo field = type.GetField(fieldName);
         try
         {
-            object v = field.GetValue(instance);
+            object current = field.GetValue(instance);
             // Both the field and value must be boxed ints, or the unboxing throws. The field is
             // then left unchanged.
-            int v1 = (int)v + (int)value;
-            field.SetValue(instance, v1);
+            int sum = (int)current + (int)value;
+            field.SetValue(instance, sum);
         }
         catch
         {
