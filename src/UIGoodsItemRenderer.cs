@@ -41,7 +41,7 @@ public class UIGoodsItemRenderer : UIItemRenderer
             return string.Empty;
         }
         string name = null;
-        int num = 0;
+        int count = 0;
         if (data is EquipValue)
         {
             name = TableName(XmlModel.Get<XmlItemArm>(((EquipValue)data).item_id));
@@ -57,7 +57,7 @@ public class UIGoodsItemRenderer : UIItemRenderer
         else if (data is DirectValue)
         {
             name = TableName(XmlModel.Get<XmlItemDirect>(((DirectValue)data).item_id));
-            num = ((DirectValue)data).num;
+            count = ((DirectValue)data).num;
         }
         else if (data is HeroValue)
         {
@@ -73,13 +73,13 @@ public class UIGoodsItemRenderer : UIItemRenderer
             ResourceValue resource = (ResourceValue)data;
             object goods = resource.ToValue();
             name = goods == null || goods == data ? TableName(XmlModel.Get<XmlResourceBaseCell>(resource.id)) : GetName(goods);
-            num = goods is DirectValue ? 0 : resource.num;
+            count = goods is DirectValue ? 0 : resource.num;
         }
         if (name == null)
         {
             name = TableName(data) ?? data.ToString();
         }
-        return num > 0 ? name + " x" + num : name;
+        return count > 0 ? name + " x" + count : name;
     }
 
     private static string TableName(object row)
