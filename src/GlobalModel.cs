@@ -36,7 +36,7 @@ public class GlobalModel : Model
         return Heroes.Find(hero => hero.hero_id == User.hero_id);
     }
 
-    // get stronger, treasure collection (issue 15)
+    // get stronger, treasure collection
     public List<EquipValue> Equips = new List<EquipValue>();
     public List<TreasureValue> Treasures = new List<TreasureValue>();
     public List<GenuineValue> Genuines = new List<GenuineValue>();
@@ -138,7 +138,7 @@ public class GlobalModel : Model
         return Tactics.Find(tactics => tactics.fid == formationId);
     }
 
-    // Costumes, backup equipment and fate attributes (issue 14)
+    // Costumes, backup equipment and fate attributes
     public List<EquipDressValue> Dresses = new List<EquipDressValue>();
     public AttributeValue FateAttribute = new AttributeValue();
 
@@ -323,7 +323,6 @@ public class GlobalModel : Model
         return Stones.FindAll(s => s.suit != 0);
     }
 
-    // Tactics, part 2: stones (issue 8)
     // The server pushes 31/12 with the stones that changed ("stoneList", num 0 for those gone) when a
     // smelt or a sale uses them, before its reply.
     private const int STONE_PUSH = 12;
