@@ -213,11 +213,11 @@ public class GlobalModel : Model
 
     private void FragmentCallback(ASObject response, ASObject request)
     {
-        List<TacticsFragmentValue> temp = new List<TacticsFragmentValue>();
-        ObjectHelper.SetValue(temp, response["fragmentList"]);
-        for (int index = 0; index < temp.Count; index++)
+        List<TacticsFragmentValue> fragments = new List<TacticsFragmentValue>();
+        ObjectHelper.SetValue(fragments, response["fragmentList"]);
+        for (int index = 0; index < fragments.Count; index++)
         {
-            NotifyAnObserver("UpdateTacticsFragment", UpdateTacticsFragment(temp[index]));
+            NotifyAnObserver("UpdateTacticsFragment", UpdateTacticsFragment(fragments[index]));
         }
     }
 
@@ -329,11 +329,11 @@ public class GlobalModel : Model
 
     private void StoneCallback(ASObject response, ASObject request)
     {
-        List<StoneValue> temp = new List<StoneValue>();
-        ObjectHelper.SetValue(temp, response["stoneList"]);
-        for (int index = 0; index < temp.Count; index++)
+        List<StoneValue> stones = new List<StoneValue>();
+        ObjectHelper.SetValue(stones, response["stoneList"]);
+        for (int index = 0; index < stones.Count; index++)
         {
-            NotifyAnObserver("UpdateStone", UpdateStone(temp[index]));
+            NotifyAnObserver("UpdateStone", UpdateStone(stones[index]));
         }
     }
 }
