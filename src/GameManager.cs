@@ -17,7 +17,7 @@ public class GameManager
     /// <summary>
     /// Back to the login screen: the connection closes, every model is dropped, Login shows again.
     /// </summary>
-    public void RetrunLogin()
+    public void ReturnLogin()
     {
         SocketManager.GetInstance().Stop();
         ModelManager.Clear();

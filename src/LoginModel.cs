@@ -247,7 +247,7 @@ public class LoginModel : Model
 		else if(type == "Sdk_Logout")
 		{	
 			// 回到登陆界面。
-			GameManager.GetInstance().RetrunLogin();
+			GameManager.GetInstance().ReturnLogin();
 		}
 		else if(type == "Sdk_Pay")
 		{

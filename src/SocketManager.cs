@@ -48,7 +48,7 @@ public class SocketManager : ISocketListener
 
     /// <summary>
     /// Closes the connection and forgets the requests waiting for replies, the callbacks and protocols: the
-    /// models that registered them are dropped with it (GameManager.RetrunLogin) and register again when
+    /// models that registered them are dropped with it (GameManager.ReturnLogin) and register again when
     /// made. A new client takes over, so what the closed socket still reports goes nowhere.
     /// </summary>
     public void Stop()
