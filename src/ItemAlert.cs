@@ -1,11 +1,11 @@
 using UnityEngine;
 
 /// <summary>
-/// Tells the player an item is short (ENDURACE: endurance); its close button closes it.
+/// Tells the player an item is short (ENDURANCE: endurance); its close button closes it.
 /// </summary>
 public class ItemAlert : MonoBehaviour
 {
-    public const int ENDURACE = 0;
+    public const int ENDURANCE = 0;
 
     private static readonly string[] MESSAGES = { "耐力不足" };
 

@@ -45,7 +45,7 @@ public class UIArenaItemRenderer : UIItemRenderer
         // is sent.
         if (GlobalModel .GetUser().endurace < 2)
         {
-            ItemAlert.Show(ItemAlert.ENDURACE);
+            ItemAlert.Show(ItemAlert.ENDURANCE);
         }
         else
         {
