@@ -74,20 +74,20 @@ public class BelraVelLenovoPlatform : MonoBehaviour, IPlatform
     /// </summary>
     private void U3D_initCallBack(string data)
     {
-        string[] array = data.Split(',');
+        string[] dataArr = data.Split(',');
         // int.Parse throws on a non-numeric status, so a bad string raises instead of taking the
         // else branch.
-        if (int.Parse(array[0]) == 1)
+        if (int.Parse(dataArr[0]) == 1)
         {
-            udid = array[2];
-            appid = array[3];
-            versionid = array[4];
-            apptype = array[5];
-            devicetype = array[6];
-            deviceversion = array[7];
-            mac = array[8];
+            udid = dataArr[2];
+            appid = dataArr[3];
+            versionid = dataArr[4];
+            apptype = dataArr[5];
+            devicetype = dataArr[6];
+            deviceversion = dataArr[7];
+            mac = dataArr[8];
 
-            Logger.Log("U3D_initCallBack---" + array[1]);
+            Logger.Log("U3D_initCallBack---" + dataArr[1]);
         }
         else
         {
@@ -100,11 +100,11 @@ public class BelraVelLenovoPlatform : MonoBehaviour, IPlatform
     /// </summary>
     private void U3D_loginCallBack(string data)
     {
-        string[] array = data.Split(',');
-        if (int.Parse(array[0]) == 1)
+        string[] dataArr = data.Split(',');
+        if (int.Parse(dataArr[0]) == 1)
         {
             ASObject args = new ASObject();
-            args["sessionId"] = array[2];
+            args["sessionId"] = dataArr[2];
             args["platform_id"] = Config.Platform;
             args["userId"] = string.Empty;
             args["udid"] = udid;
@@ -122,7 +122,7 @@ public class BelraVelLenovoPlatform : MonoBehaviour, IPlatform
                 mHandler("Sdk_Login", args);
             }
 
-            Logger.Log("U3D_loginCallBack---" + array[1]);
+            Logger.Log("U3D_loginCallBack---" + dataArr[1]);
         }
         else
         {
@@ -146,8 +146,8 @@ public class BelraVelLenovoPlatform : MonoBehaviour, IPlatform
     }
     private void U3D_logoutCallBack(string data)
     {
-        string[] array = data.Split(',');
-        if (int.Parse(array[0]) == 1)
+        string[] dataArr = data.Split(',');
+        if (int.Parse(dataArr[0]) == 1)
         {
             if (mHandler != null)
             {
@@ -155,7 +155,7 @@ public class BelraVelLenovoPlatform : MonoBehaviour, IPlatform
                 mHandler("Sdk_Logout", data);
             }
 
-            Logger.Log("U3D_logoutCallBack---" + array[1]);
+            Logger.Log("U3D_logoutCallBack---" + dataArr[1]);
         }
         else
         {

@@ -68,19 +68,19 @@ public class BelraVelMuzhiwanPlatform : MonoBehaviour, IPlatform
     /// </summary>
     private void U3D_initCallBack(string data)
     {
-        string[] array = data.Split(',');
+        string[] dataArr = data.Split(',');
         // int.Parse throws on a non-numeric status.
-        if (int.Parse(array[0]) == 1)
+        if (int.Parse(dataArr[0]) == 1)
         {
-            udid = array[2];
-            appid = array[3];
-            versionid = array[4];
-            apptype = array[5];
-            devicetype = array[6];
-            deviceversion = array[7];
-            mac = array[8];
+            udid = dataArr[2];
+            appid = dataArr[3];
+            versionid = dataArr[4];
+            apptype = dataArr[5];
+            devicetype = dataArr[6];
+            deviceversion = dataArr[7];
+            mac = dataArr[8];
 
-            Logger.Log("U3D_initCallBack---" + array[1]);
+            Logger.Log("U3D_initCallBack---" + dataArr[1]);
         }
         else
         {
@@ -93,11 +93,11 @@ public class BelraVelMuzhiwanPlatform : MonoBehaviour, IPlatform
     /// </summary>
     private void U3D_loginCallBack(string data)
     {
-        string[] array = data.Split(',');
-        if (int.Parse(array[0]) == 1)
+        string[] dataArr = data.Split(',');
+        if (int.Parse(dataArr[0]) == 1)
         {
             ASObject args = new ASObject();
-            args["sessionId"] = array[2];
+            args["sessionId"] = dataArr[2];
             args["platform_id"] = Config.Platform;
             args["udid"] = udid;
             args["appid"] = appid;
@@ -114,7 +114,7 @@ public class BelraVelMuzhiwanPlatform : MonoBehaviour, IPlatform
                 mHandler("Sdk_Login", args);
             }
 
-            Logger.Log("U3D_loginCallBack---" + array[1]);
+            Logger.Log("U3D_loginCallBack---" + dataArr[1]);
         }
         else
         {
@@ -138,8 +138,8 @@ public class BelraVelMuzhiwanPlatform : MonoBehaviour, IPlatform
     }
     private void U3D_logoutCallBack(string data)
     {
-        string[] array = data.Split(',');
-        if (int.Parse(array[0]) == 1)
+        string[] dataArr = data.Split(',');
+        if (int.Parse(dataArr[0]) == 1)
         {
             if (mHandler != null)
             {
@@ -147,7 +147,7 @@ public class BelraVelMuzhiwanPlatform : MonoBehaviour, IPlatform
                 mHandler("Sdk_Logout", data);
             }
 
-            Logger.Log("U3D_logoutCallBack---" + array[1]);
+            Logger.Log("U3D_logoutCallBack---" + dataArr[1]);
         }
         else
         {

@@ -80,22 +80,22 @@ public class BelraVelQihoo360Platform : MonoBehaviour, IPlatform
     /// </summary>
     private void U3D_initCallBack(string data)
     {
-        string[] array = data.Split(',');
-        if (int.Parse(array[0]) == 1)
+        string[] dataArr = data.Split(',');
+        if (int.Parse(dataArr[0]) == 1)
         {
-            udid = array[2];
-            appid = array[3];
-            versionid = array[4];
-            apptype = array[5];
-            devicetype = array[6];
-            deviceversion = array[7];
-            mac = array[8];
+            udid = dataArr[2];
+            appid = dataArr[3];
+            versionid = dataArr[4];
+            apptype = dataArr[5];
+            devicetype = dataArr[6];
+            deviceversion = dataArr[7];
+            mac = dataArr[8];
 
             // The store's login starts right after a good init, before the game asks. The device
             // fields are stored first so the login result can use them.
             activity.Call("U3DSDKLogin");
 
-            Logger.Log("U3D_initCallBack---" + array[1]);
+            Logger.Log("U3D_initCallBack---" + dataArr[1]);
         }
         else
         {
@@ -108,12 +108,12 @@ public class BelraVelQihoo360Platform : MonoBehaviour, IPlatform
     /// </summary>
     private void U3D_loginCallBack(string data)
     {
-        string[] array = data.Split(',');
+        string[] dataArr = data.Split(',');
         // int.Parse throws on a non-numeric status.
-        if (int.Parse(array[0]) == 1)
+        if (int.Parse(dataArr[0]) == 1)
         {
             loginArgs = new ASObject();
-            loginArgs["sessionId"] = array[2];
+            loginArgs["sessionId"] = dataArr[2];
             loginArgs["platform_id"] = Config.Platform;
             loginArgs["udid"] = udid;
             loginArgs["appid"] = appid;
@@ -130,7 +130,7 @@ public class BelraVelQihoo360Platform : MonoBehaviour, IPlatform
                 U3DSDKLogin();
             }
 
-            Logger.Log("U3D_loginCallBack---" + array[1]);
+            Logger.Log("U3D_loginCallBack---" + dataArr[1]);
         }
         else
         {
@@ -154,8 +154,8 @@ public class BelraVelQihoo360Platform : MonoBehaviour, IPlatform
     }
     private void U3D_logoutCallBack(string data)
     {
-        string[] array = data.Split(',');
-        if (int.Parse(array[0]) == 1)
+        string[] dataArr = data.Split(',');
+        if (int.Parse(dataArr[0]) == 1)
         {
             // The held login is cleared first, so a later U3DSDKLogin asks the store again instead
             // of replaying the old session.
@@ -166,7 +166,7 @@ public class BelraVelQihoo360Platform : MonoBehaviour, IPlatform
                 mHandler("Sdk_Logout", data);
             }
 
-            Logger.Log("U3D_logoutCallBack---" + array[1]);
+            Logger.Log("U3D_logoutCallBack---" + dataArr[1]);
         }
         else
         {
