@@ -26,11 +26,11 @@ public class BelraVelAnzhiPlatform : MonoBehaviour, IPlatform
 
     public static BelraVelAnzhiPlatform Create()
     {
-        GameObject obj = new GameObject();
-        obj.name = NAME;
+        GameObject go = new GameObject();
+        go.name = NAME;
         // Survives scene loads so callbacks keep arriving after scene changes.
-        DontDestroyOnLoad(obj);
-        BelraVelAnzhiPlatform platform = obj.AddComponent<BelraVelAnzhiPlatform>();
+        DontDestroyOnLoad(go);
+        BelraVelAnzhiPlatform platform = go.AddComponent<BelraVelAnzhiPlatform>();
         return platform;
     }
 

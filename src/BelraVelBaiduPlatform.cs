@@ -29,11 +29,11 @@ public class BelraVelBaiduPlatform : MonoBehaviour, IPlatform
 
     public static BelraVelBaiduPlatform Create()
     {
-        GameObject obj = new GameObject();
-        obj.name = NAME;
+        GameObject go = new GameObject();
+        go.name = NAME;
         // Kept across scene loads so SDK callbacks and lifecycle calls keep working.
-        DontDestroyOnLoad(obj);
-        BelraVelBaiduPlatform platform = obj.AddComponent<BelraVelBaiduPlatform>();
+        DontDestroyOnLoad(go);
+        BelraVelBaiduPlatform platform = go.AddComponent<BelraVelBaiduPlatform>();
         return platform;
     }
 

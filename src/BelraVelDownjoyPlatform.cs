@@ -29,11 +29,11 @@ public class BelraVelDownjoyPlatform : MonoBehaviour, IPlatform
 
     public static BelraVelDownjoyPlatform Create()
     {
-        GameObject obj = new GameObject();
-        obj.name = NAME;
+        GameObject go = new GameObject();
+        go.name = NAME;
         // Kept across scene loads so SDK callbacks and pause forwarding survive scene changes.
-        DontDestroyOnLoad(obj);
-        BelraVelDownjoyPlatform platform = obj.AddComponent<BelraVelDownjoyPlatform>();
+        DontDestroyOnLoad(go);
+        BelraVelDownjoyPlatform platform = go.AddComponent<BelraVelDownjoyPlatform>();
         return platform;
     }
 

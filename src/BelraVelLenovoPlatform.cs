@@ -22,11 +22,11 @@ public class BelraVelLenovoPlatform : MonoBehaviour, IPlatform
     /// </summary>
     public static BelraVelLenovoPlatform Create()
     {
-        GameObject obj = new GameObject();
-        obj.name = NAME;
-        DontDestroyOnLoad(obj);
+        GameObject go = new GameObject();
+        go.name = NAME;
+        DontDestroyOnLoad(go);
 
-        BelraVelLenovoPlatform platform = obj.AddComponent<BelraVelLenovoPlatform>();
+        BelraVelLenovoPlatform platform = go.AddComponent<BelraVelLenovoPlatform>();
 
         return platform;
     }

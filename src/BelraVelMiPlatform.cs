@@ -22,11 +22,11 @@ public class BelraVelMiPlatform : MonoBehaviour, IPlatform
     /// </summary>
     public static BelraVelMiPlatform Create()
     {
-        GameObject obj = new GameObject();
-        obj.name = NAME;
-        DontDestroyOnLoad(obj);
+        GameObject go = new GameObject();
+        go.name = NAME;
+        DontDestroyOnLoad(go);
 
-        BelraVelMiPlatform platform = obj.AddComponent<BelraVelMiPlatform>();
+        BelraVelMiPlatform platform = go.AddComponent<BelraVelMiPlatform>();
 
         return platform;
     }

@@ -21,11 +21,11 @@ public class BelraVelMuzhiwanPlatform : MonoBehaviour, IPlatform
     /// </summary>
     public static BelraVelMuzhiwanPlatform Create()
     {
-        GameObject obj = new GameObject();
-        obj.name = NAME;
-        DontDestroyOnLoad(obj);
+        GameObject go = new GameObject();
+        go.name = NAME;
+        DontDestroyOnLoad(go);
 
-        BelraVelMuzhiwanPlatform platform = obj.AddComponent<BelraVelMuzhiwanPlatform>();
+        BelraVelMuzhiwanPlatform platform = go.AddComponent<BelraVelMuzhiwanPlatform>();
 
         return platform;
     }

@@ -21,11 +21,11 @@ public class BelraVelOppoPlatform : MonoBehaviour, IPlatform
     /// </summary>
     public static BelraVelOppoPlatform Create()
     {
-        GameObject obj = new GameObject();
-        obj.name = NAME;
-        DontDestroyOnLoad(obj);
+        GameObject go = new GameObject();
+        go.name = NAME;
+        DontDestroyOnLoad(go);
 
-        BelraVelOppoPlatform platform = obj.AddComponent<BelraVelOppoPlatform>();
+        BelraVelOppoPlatform platform = go.AddComponent<BelraVelOppoPlatform>();
 
         return platform;
     }

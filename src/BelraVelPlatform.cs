@@ -29,12 +29,12 @@ public class BelraVelPlatform : MonoBehaviour, IPlatform
 
     public static BelraVelPlatform Create()
     {
-        GameObject obj = new GameObject();
-        obj.name = NAME;
+        GameObject go = new GameObject();
+        go.name = NAME;
         // Kept across scene loads so SDK callbacks and the back-key check still work after the
         // scene changes.
-        DontDestroyOnLoad(obj);
-        BelraVelPlatform platform = obj.AddComponent<BelraVelPlatform>();
+        DontDestroyOnLoad(go);
+        BelraVelPlatform platform = go.AddComponent<BelraVelPlatform>();
         return platform;
     }
 

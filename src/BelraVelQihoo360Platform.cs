@@ -34,11 +34,11 @@ public class BelraVelQihoo360Platform : MonoBehaviour, IPlatform
     /// </summary>
     public static BelraVelQihoo360Platform Create()
     {
-        GameObject obj = new GameObject();
-        obj.name = NAME;
-        DontDestroyOnLoad(obj);
+        GameObject go = new GameObject();
+        go.name = NAME;
+        DontDestroyOnLoad(go);
 
-        BelraVelQihoo360Platform platform = obj.AddComponent<BelraVelQihoo360Platform>();
+        BelraVelQihoo360Platform platform = go.AddComponent<BelraVelQihoo360Platform>();
 
         return platform;
     }
