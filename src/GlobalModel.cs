@@ -36,7 +36,7 @@ public class GlobalModel : Model
         return Heroes.Find(hero => hero.hero_id == User.hero_id);
     }
 
-    // get stronger, treasure collection (issue 15)
+    // get stronger, treasure collection
     public List<EquipValue> Equips = new List<EquipValue>();
     public List<TreasureValue> Treasures = new List<TreasureValue>();
     public List<GenuineValue> Genuines = new List<GenuineValue>();
@@ -138,7 +138,7 @@ public class GlobalModel : Model
         return Tactics.Find(tactics => tactics.fid == formationId);
     }
 
-    // Costumes, backup equipment and fate attributes (issue 14)
+    // Costumes, backup equipment and fate attributes
     public List<EquipDressValue> Dresses = new List<EquipDressValue>();
     public AttributeValue FateAttribute = new AttributeValue();
 
@@ -188,7 +188,7 @@ public class GlobalModel : Model
     private const int TACTICS_MODULE = 31;
     private const int FRAGMENT_PUSH = 11;
 
-    public List<TacticsFragmentValue> TacticsFragmenets = new List<TacticsFragmentValue>();
+    public List<TacticsFragmentValue> TacticsFragments = new List<TacticsFragmentValue>();
     public List<StoneValue> Stones = new List<StoneValue>();
 
     public GlobalModel()
@@ -204,20 +204,20 @@ public class GlobalModel : Model
     private void InitTactics(ASObject player)
     {
         Tactics = new List<TacticsValue>();
-        TacticsFragmenets = new List<TacticsFragmentValue>();
+        TacticsFragments = new List<TacticsFragmentValue>();
         Stones = new List<StoneValue>();
         Fill(Tactics, player, "formList");
-        Fill(TacticsFragmenets, player, "fragmentList");
+        Fill(TacticsFragments, player, "fragmentList");
         Fill(Stones, player, "stoneList");
     }
 
     private void FragmentCallback(ASObject response, ASObject request)
     {
-        List<TacticsFragmentValue> temp = new List<TacticsFragmentValue>();
-        ObjectHelper.SetValue(temp, response["fragmentList"]);
-        for (int index = 0; index < temp.Count; index++)
+        List<TacticsFragmentValue> fragments = new List<TacticsFragmentValue>();
+        ObjectHelper.SetValue(fragments, response["fragmentList"]);
+        for (int index = 0; index < fragments.Count; index++)
         {
-            NotifyAnObserver("UpdateTacticsFragment", UpdateTacticsFragment(temp[index]));
+            NotifyAnObserver("UpdateTacticsFragment", UpdateTacticsFragment(fragments[index]));
         }
     }
 
@@ -227,16 +227,16 @@ public class GlobalModel : Model
     /// </summary>
     private TacticsFragmentValue UpdateTacticsFragment(TacticsFragmentValue value)
     {
-        TacticsFragmentValue fragment = TacticsFragmenets.Find(f => f.etid == value.etid);
+        TacticsFragmentValue fragment = TacticsFragments.Find(f => f.etid == value.etid);
         if (fragment == null)
         {
             fragment = value;
-            TacticsFragmenets.Add(fragment);
+            TacticsFragments.Add(fragment);
         }
         fragment.num = value.num;
         if (fragment.num <= 0)
         {
-            TacticsFragmenets.Remove(fragment);
+            TacticsFragments.Remove(fragment);
         }
         return fragment;
     }
@@ -275,7 +275,7 @@ public class GlobalModel : Model
     /// </summary>
     public TacticsFragmentValue GetTacticsFragmentByID(int fid)
     {
-        return TacticsFragmenets.Find(f =>
+        return TacticsFragments.Find(f =>
         {
             XmlFormationFragment xff = XmlModel.Get<XmlFormationFragment>(f.item_id);
             return xff != null && xff.formation_id == fid;
@@ -323,18 +323,17 @@ public class GlobalModel : Model
         return Stones.FindAll(s => s.suit != 0);
     }
 
-    // Tactics, part 2: stones (issue 8)
     // The server pushes 31/12 with the stones that changed ("stoneList", num 0 for those gone) when a
     // smelt or a sale uses them, before its reply.
     private const int STONE_PUSH = 12;
 
     private void StoneCallback(ASObject response, ASObject request)
     {
-        List<StoneValue> temp = new List<StoneValue>();
-        ObjectHelper.SetValue(temp, response["stoneList"]);
-        for (int index = 0; index < temp.Count; index++)
+        List<StoneValue> stones = new List<StoneValue>();
+        ObjectHelper.SetValue(stones, response["stoneList"]);
+        for (int index = 0; index < stones.Count; index++)
         {
-            NotifyAnObserver("UpdateStone", UpdateStone(temp[index]));
+            NotifyAnObserver("UpdateStone", UpdateStone(stones[index]));
         }
     }
 }
