@@ -188,7 +188,7 @@ public class GlobalModel : Model
     private const int TACTICS_MODULE = 31;
     private const int FRAGMENT_PUSH = 11;
 
-    public List<TacticsFragmentValue> TacticsFragmenets = new List<TacticsFragmentValue>();
+    public List<TacticsFragmentValue> TacticsFragments = new List<TacticsFragmentValue>();
     public List<StoneValue> Stones = new List<StoneValue>();
 
     public GlobalModel()
@@ -204,10 +204,10 @@ public class GlobalModel : Model
     private void InitTactics(ASObject player)
     {
         Tactics = new List<TacticsValue>();
-        TacticsFragmenets = new List<TacticsFragmentValue>();
+        TacticsFragments = new List<TacticsFragmentValue>();
         Stones = new List<StoneValue>();
         Fill(Tactics, player, "formList");
-        Fill(TacticsFragmenets, player, "fragmentList");
+        Fill(TacticsFragments, player, "fragmentList");
         Fill(Stones, player, "stoneList");
     }
 
@@ -227,16 +227,16 @@ public class GlobalModel : Model
     /// </summary>
     private TacticsFragmentValue UpdateTacticsFragment(TacticsFragmentValue value)
     {
-        TacticsFragmentValue fragment = TacticsFragmenets.Find(f => f.etid == value.etid);
+        TacticsFragmentValue fragment = TacticsFragments.Find(f => f.etid == value.etid);
         if (fragment == null)
         {
             fragment = value;
-            TacticsFragmenets.Add(fragment);
+            TacticsFragments.Add(fragment);
         }
         fragment.num = value.num;
         if (fragment.num <= 0)
         {
-            TacticsFragmenets.Remove(fragment);
+            TacticsFragments.Remove(fragment);
         }
         return fragment;
     }
@@ -275,7 +275,7 @@ public class GlobalModel : Model
     /// </summary>
     public TacticsFragmentValue GetTacticsFragmentByID(int fid)
     {
-        return TacticsFragmenets.Find(f =>
+        return TacticsFragments.Find(f =>
         {
             XmlFormationFragment xff = XmlModel.Get<XmlFormationFragment>(f.item_id);
             return xff != null && xff.formation_id == fid;

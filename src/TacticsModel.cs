@@ -348,7 +348,7 @@ public class TacticsModel : Model {
     public ListCollection GetAllFragments() {
         if(mFragments == null) {
             mFragments = new ListCollection();
-            List<TacticsFragmentValue> temp = mGlobalModel.TacticsFragmenets;
+            List<TacticsFragmentValue> temp = mGlobalModel.TacticsFragments;
             for(int index = 0; index < temp.Count; index++) {
                 XmlFormationFragment xff = XmlModel.Get<XmlFormationFragment>(temp[index].item_id);
                 TacticsValue tacticsValue = mGlobalModel.GetTacticsByID(xff.formation_id);
