@@ -21,7 +21,7 @@ public class ArmyGroupModel : Model
     /// <summary>
     /// The player's guild, as the last "Get_my_family" reply gave it.
     /// </summary>
-    public Unnamed_MyFamilyData MyFamilyData;
+    public MyFamilyData MyFamilyData;
 
     /// <summary>
     /// The founding costs, one per payment type, sent with the guild list.
@@ -80,7 +80,7 @@ public class ArmyGroupModel : Model
     {
         if (ActionResult.Check(response["actionResult"], true))
         {
-            MyFamilyData = ObjectHelper.Get<Unnamed_MyFamilyData>(response["familyData"]);
+            MyFamilyData = ObjectHelper.Get<MyFamilyData>(response["familyData"]);
             NotifyAnObserver("Get_my_family", MyFamilyData);
         }
     }

@@ -8,6 +8,6 @@ public class BattleTeamFightValue
 {
     public ActionResult actionResult;
     public ResourceValue[] rewardinfo;
-    public Unnamed_TeamInfo teamInfo;
+    public TeamInfo teamInfo;
     public int win;
 }

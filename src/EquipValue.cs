@@ -4,5 +4,5 @@ public class EquipValue
     public int item_id;
     public int level;
     public int hpos;                        //slot of the hero wearing it, 0 when none
-    public Unnamed_PropertyAdd property_add;
+    public PropertyAdd property_add;
 }

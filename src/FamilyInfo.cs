@@ -1,7 +1,7 @@
 /// <summary>
-/// The guild's own data in the player's guild data (Unnamed_MyFamilyData.familyInfo).
+/// The guild's own data in the player's guild data (MyFamilyData.familyInfo).
 /// </summary>
-public class Unnamed_FamilyInfo
+public class FamilyInfo
 {
     public int allscore;
 }

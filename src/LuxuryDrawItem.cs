@@ -4,7 +4,7 @@ using System.Collections.Generic;
 /// One draw kind of the luxury draw (LuxuryDrawVO.item): its cost, the points it gives and its cells,
 /// each a goods value whose tid marks it as drawn.
 /// </summary>
-public class Unnamed_LuxuryDrawItem
+public class LuxuryDrawItem
 {
     public int type;
     public int point;

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 
 public class LuxuryDrawVO
 {
-    public List<Unnamed_LuxuryDrawItem> item;
+    public List<LuxuryDrawItem> item;
     public List<ResourceValue> item_reward;
     public int levelFirCur;
     public int levelFirMax;

@@ -4,9 +4,9 @@ using System.Collections.Generic;
 /// The player's guild data (ArmyGroupModel.MyFamilyData): the guild, the player's contribution (pcon),
 /// the worship flag (temple 1 once worshipped today) and the guild-dungeon progress.
 /// </summary>
-public class Unnamed_MyFamilyData
+public class MyFamilyData
 {
-    public Unnamed_FamilyInfo familyInfo;
+    public FamilyInfo familyInfo;
     public int pcon;
     public int temple;
     public List<FamilyTeachInfoValue> teachInfo;

@@ -1,7 +1,7 @@
 /// <summary>
 /// The attributes an equipment adds (EquipValue.property_add).
 /// </summary>
-public class Unnamed_PropertyAdd
+public class PropertyAdd
 {
     public int attack_add;
     public int attack_area;

@@ -5,7 +5,7 @@ using ProtoBuf;
 /// and the rounds.
 /// </summary>
 [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
-public class Unnamed_TeamInfo
+public class TeamInfo
 {
     public BattleTeamUserValue[] akinfo;
     public BattleTeamUserValue[] dfinfo;
