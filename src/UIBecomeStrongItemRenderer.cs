@@ -18,7 +18,7 @@ public class UIBecomeStrongItemRenderer:UIAdaptiveItemRenderer
 	private UIDragScrollView mDrag;
 	private List<GameObject> mGame;
 	
-	private UISprite mBackgrounp;
+	private UISprite mBackground;
 	private UIAutoSize mAutoSize;
 	
 	private Transform mCenter;
@@ -27,7 +27,7 @@ public class UIBecomeStrongItemRenderer:UIAdaptiveItemRenderer
 	{
 		mCenter = UnityHelper.Get<Transform>(transform,"Center");
 		
-		mBackgrounp = UnityHelper.GetSprite(transform,"From/Background");
+		mBackground = UnityHelper.GetSprite(transform,"From/Background");
 		mTextCanvas = UnityHelper.Get<Transform>(mCenter,"TextCanvas");
 		mInfoLabel = UnityHelper.GetLabel(mTextCanvas,"InfoLabel");
 		mCanvas = UnityHelper.GetSprite(transform,"Canvas");
@@ -77,7 +77,7 @@ public class UIBecomeStrongItemRenderer:UIAdaptiveItemRenderer
 				mScrollView.ResetPosition();
 				mTextCanvas.localPosition = new Vector3(-14,-31,0);
 				mCanvas.gameObject.SetActive(true);
-				mBackgrounp.height = 181;
+				mBackground.height = 181;
 				mAutoSize.Resize();
 				mCenter.localPosition = Vector3.one;
 				GameObject GoodsItemRenderer = AssetManager.LoadAtControls("GoodsItemRenderer");
@@ -120,7 +120,7 @@ public class UIBecomeStrongItemRenderer:UIAdaptiveItemRenderer
 			{
 				mTextCanvas.localPosition = new Vector3(-14,-93,0);
 				mCanvas.gameObject.SetActive(false);
-				mBackgrounp.height = 141;
+				mBackground.height = 141;
 				mCenter.localPosition = new Vector3(0,19,0);
 			}
 			

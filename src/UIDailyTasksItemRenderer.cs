@@ -18,7 +18,7 @@ public class UIDailyTasksItemRenderer:UIAdaptiveItemRenderer
 	private UIButton mReceiveBtn;
 	private UISprite mCarryout;
 	
-	private UISprite mBackgrounp;
+	private UISprite mBackground;
 	private UIAutoSize mAutoSize;
 	
 	private UIGrid mGrid;
@@ -28,7 +28,7 @@ public class UIDailyTasksItemRenderer:UIAdaptiveItemRenderer
 	protected override void Start()
 	{
 		mCenter = UnityHelper.Get<Transform>(transform,"Center");
-		mBackgrounp = UnityHelper.GetSprite(transform,"From/Background");
+		mBackground = UnityHelper.GetSprite(transform,"From/Background");
 		mTextCanvas = UnityHelper.Get<Transform>(mCenter,"TextCanvas");
 		mInfoLabel = UnityHelper.GetLabel(mTextCanvas,"InfoLabel");
 		mVitalityLabel = UnityHelper.GetLabel(mCenter,"VitalityLabel");
@@ -110,7 +110,7 @@ public class UIDailyTasksItemRenderer:UIAdaptiveItemRenderer
 				mScrollView.ResetPosition();
 				mTextCanvas.localPosition = new Vector3(-14,-31,0);
 				mCanvas.gameObject.SetActive(true);
-				mBackgrounp.height = 181;
+				mBackground.height = 181;
 				mAutoSize.Resize();
 				mCenter.localPosition = Vector3.one;
 				GameObject GoodsItemRenderer = AssetManager.LoadAtControls("GoodsItemRenderer");
@@ -149,7 +149,7 @@ public class UIDailyTasksItemRenderer:UIAdaptiveItemRenderer
 			{
 				mTextCanvas.localPosition = new Vector3(-14,-94,0);
 mCanvas.gameObject.SetActive(false);
-				mBackgrounp.height = 141;
+				mBackground.height = 141;
 mAutoSize.Resize();
 mCenter.localPosition = new Vector3(0,19,0);
 			}

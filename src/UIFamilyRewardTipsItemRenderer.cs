@@ -29,7 +29,7 @@ public class UIFamilyRewardTipsItemRenderer : UIItemRenderer
             GameObject goodsItemRenderer = AssetManager.LoadAtControls("GoodsItemRenderer");
             // Old icons are removed before the new ones are added, so the list is always rebuilt
             // from scratch.
-            ChearGrid();
+            ClearGrid();
             for (int i = 0; i < list.Count; i++)
             {
                 GameObject data = GameObject.Instantiate(goodsItemRenderer) as GameObject;
@@ -46,7 +46,7 @@ public class UIFamilyRewardTipsItemRenderer : UIItemRenderer
 
     }
 
-    private void ChearGrid()
+    private void ClearGrid()
     {
         if (itemGrid.GetChildList().Count > 0)
         {

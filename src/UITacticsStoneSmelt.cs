@@ -17,7 +17,7 @@ public class UITacticsStoneSmelt : UIScriptBehaviour
 	private List<GameObject> mAnimations;
 	private UITacticsListPopup mListPopup;
 	private bool mIsSmelting;
-	private string mSeleted;
+	private string mSelected;
 
 	private TacticsModel mModel;
 
@@ -122,9 +122,9 @@ public class UITacticsStoneSmelt : UIScriptBehaviour
 			CloseListPopup();
 
 			StoneValue value = data as StoneValue;
-			// mSeleted holds the name of the clicked frame; any name other than "ItemFrame1" fills
+			// mSelected holds the name of the clicked frame; any name other than "ItemFrame1" fills
 			// the second slot.
-			UITacticsStoneIconRender render = mSeleted == "ItemFrame1" ? mIconRender1 : mIconRender2;
+			UITacticsStoneIconRender render = mSelected == "ItemFrame1" ? mIconRender1 : mIconRender2;
 			render.gameObject.SetActive(true);
 			render.Data = value;
 		}
@@ -144,7 +144,7 @@ public class UITacticsStoneSmelt : UIScriptBehaviour
 	/// </summary>
 	private void OnClickItem(GameObject go)
 	{
-		mSeleted = go.name;
+		mSelected = go.name;
 		StoneValue data = mData as StoneValue;
 		StoneValue data1 = mIconRender1.Data as StoneValue;
 		StoneValue data2 = mIconRender2.Data as StoneValue;

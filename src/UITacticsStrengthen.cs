@@ -18,7 +18,7 @@ public class UITacticsStrengthen : UIScriptBehaviour
 	private UIProgressBar mExpProgress;
 	private UIProgressBar mExpProgressLight;
 	private UIButton mBtnAbsorb;
-	private UIScrollView mAttScollView;
+	private UIScrollView mAttScrollView;
 	private UIListLayout mLayout;
 	
 	private UITacticsIconRender mIconRender1;
@@ -52,7 +52,7 @@ public class UITacticsStrengthen : UIScriptBehaviour
 		mName = UnityHelper.GetLabel(info, "Name");
 		mDescription = UnityHelper.GetLabel(info, "Description");
 		mAttribute = UnityHelper.GetLabel(info, "Attribute/Label");
-		mAttScollView = UnityHelper.Get<UIScrollView>(info, "Attribute");
+		mAttScrollView = UnityHelper.Get<UIScrollView>(info, "Attribute");
 		mBtnAbsorb = UnityHelper.GetButton(info, "Absorption");
 		mIconRender1 = UnityHelper.Get<UITacticsIconRender>(info, "IconRender");
 
@@ -198,13 +198,13 @@ public class UITacticsStrengthen : UIScriptBehaviour
 
 			if (isLevelUp)
 			{
-				mAttScollView.ResetPosition();
-				Vector3 pos = mAttScollView.transform.localPosition;
+				mAttScrollView.ResetPosition();
+				Vector3 pos = mAttScrollView.transform.localPosition;
 				// Each line is taken as about 30 units tall, and the offset is clamped between 0
 				// and the label height minus 134, so for example index 4 scrolls 90 when the text
 				// is long enough.
 				pos.y += Mathf.Max(0f, Mathf.Min(30f * (index - 1), mAttribute.height - 134));
-				SpringPanel.Begin( mAttScollView.gameObject, pos, 10f);
+				SpringPanel.Begin( mAttScrollView.gameObject, pos, 10f);
 			}
 		}
 	}
@@ -355,7 +355,7 @@ public class UITacticsStrengthen : UIScriptBehaviour
 
 	private void OnCloseStrengthenAlert(uint detail)
 	{
-		if ( detail == 1u )
+		if ( detail == AlertButton.YES )
 		{
 			TacticsValue tactics = mData as TacticsValue;
 			if ( tactics != null )
@@ -368,7 +368,7 @@ public class UITacticsStrengthen : UIScriptBehaviour
 
 	private void OnCloseAbsorbAlert(uint detail)
 	{
-		if ( detail == 1u )
+		if ( detail == AlertButton.YES )
 		{
 			TacticsValue cur = mData as TacticsValue;
 			TacticsValue data = mIconRender2.Data as TacticsValue;

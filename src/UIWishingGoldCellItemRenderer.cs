@@ -12,7 +12,7 @@ public class UIWishingGoldCellItemRenderer : UIItemRenderer
     /// </summary>
     private int mMaxCount = 5;
 
-    private TweenPosition mTweenPostion;
+    private TweenPosition mTweenPosition;
 
     Vector3 mVec1;
     Vector3 mVec2;
@@ -95,23 +95,23 @@ public class UIWishingGoldCellItemRenderer : UIItemRenderer
     public void BeginTweenPosition()
     {
         // Roll lasts 0.2 * 5 = 1 second.
-        mTweenPostion = TweenPosition.Begin(mGrid.gameObject, 0.2f*mMaxCount, mVec1);
-        mTweenPostion.method = UITweener.Method.EaseInOut;
+        mTweenPosition = TweenPosition.Begin(mGrid.gameObject, 0.2f*mMaxCount, mVec1);
+        mTweenPosition.method = UITweener.Method.EaseInOut;
 
         // Cells before the last report finished halfway through, at 0.5 s; only the last cell
         // waits for its tween to end.
         if (index < mMaxCount - 1)
         {
-            UpdateManager.GetInstance().DelayCall(OnfinishTweenPostion, 0.2f * mMaxCount / 2);
+            UpdateManager.GetInstance().DelayCall(OnFinishTweenPosition, 0.2f * mMaxCount / 2);
         }
         else
         {
-            mTweenPostion.AddOnFinished(OnfinishTweenPostion);
+            mTweenPosition.AddOnFinished(OnFinishTweenPosition);
         }
        
     }
 
-    void OnfinishTweenPostion()
+    void OnFinishTweenPosition()
     {
         eventHandler("finish_one_wishing_rolling", index);
     }
