@@ -63,9 +63,9 @@ public class VipWelfareController : UIScriptBehaviour
 
     void OnGetVipWelfareDataSuccess(object data)
     {
-        // rewardStatue 2 means today's reward is already taken, so the button is disabled; any
+        // rewardStatus 2 means today's reward is already taken, so the button is disabled; any
         // other value enables it.
-        mGetWelfare.isEnabled = mVipWelfareModel.rewardStatue == 2 ? false : true;
+        mGetWelfare.isEnabled = mVipWelfareModel.rewardStatus == 2 ? false : true;
         mListContent.DataProvider = mVipWelfareModel.vipWelfareRewardCollection;
         UserValue user = GlobalModel.GetUser();
         // Players below VIP1 see the VIP1 reward list and title, matching the level
@@ -78,7 +78,7 @@ public class VipWelfareController : UIScriptBehaviour
 
     void OnGetVipWelfareSuccess(object data)
     {
-        mGetWelfare.isEnabled = mVipWelfareModel.rewardStatue == 2 ? false : true;
+        mGetWelfare.isEnabled = mVipWelfareModel.rewardStatus == 2 ? false : true;
     }
 
     void OnClickGetWelfareReward()

@@ -8,7 +8,7 @@ public class VipWelfareModel : Model
 
     public ListCollection vipWelfareRewardCollection;
 
-    public int rewardStatue;
+    public int rewardStatus;
 
     public VipWelfareModel()
     {
@@ -21,24 +21,24 @@ public class VipWelfareModel : Model
     /// Data reply stores cold_time as the reward status; 2 is the value the reward reply sets once
     /// claimed.
     /// </summary>
-    void GetVipWelfareDataCallback(ASObject response, ASObject reques)
+    void GetVipWelfareDataCallback(ASObject response, ASObject request)
     {
         ActionResult result = ObjectHelper.Get<ActionResult>(response);
         if (ActionResult.Check(response, true))
         {
-            rewardStatue = result.cold_time;
+            rewardStatus = result.cold_time;
             VipWelfareReward();
             NotifyAnObserver("get_vip_welfare_data_success", null);
         }
     }
 
-    void GetVipWelfareRewardCallback(ASObject response, ASObject reques)
+    void GetVipWelfareRewardCallback(ASObject response, ASObject request)
     {
         ActionResult result = ObjectHelper.Get<ActionResult>(response);
         // Status is set to 2 before observers run so the controller disables the button.
         if (ActionResult.Check(response, false))
         {
-            rewardStatue = 2;
+            rewardStatus = 2;
             NotifyAnObserver("get_vip_welfare_reward_success", null);
             ShowRewardGet();
         }
