@@ -11,7 +11,7 @@ public class TrainingController : MonoBehaviour
 
     private UIListContent mListContent;
 
-    private bool mInvaliMapDate = false;
+    private bool mInvalidMapData = false;
 
     private GlobalModel mGlobalModel;
 
@@ -25,13 +25,13 @@ public class TrainingController : MonoBehaviour
         shadow.transform.localPosition = new Vector3(0, 0, 0);
 
         Vector4 region = new Vector4();
-        Vector4 list = scrollView.baseClipRegion;
-        region.x = list.x;
+        Vector4 clipRegion = scrollView.baseClipRegion;
+        region.x = clipRegion.x;
         // Clip region is laid out for a 1136-high screen and shifted by half the height
         // difference; at RealHeight 960 the centre y is 461 - 88 = 373 and the height is 922 - 176
         // = 746.
         region.y = 461 - (1136 - Config.RealHeight) / 2;
-        region.z = list.z;
+        region.z = clipRegion.z;
         region.w = 922 - (1136 - Config.RealHeight);
         scrollView.baseClipRegion = region;
         scrollView.transform.localPosition = new Vector3(0, -(Config.RealHeight - 117), 0);
@@ -52,7 +52,7 @@ public class TrainingController : MonoBehaviour
 
     void Update()
     {
-        if (mInvaliMapDate)
+        if (mInvalidMapData)
         {
         }
     }
@@ -90,14 +90,14 @@ public class TrainingController : MonoBehaviour
         string name = data.ToString();
 
         // An activity with no open condition entry opens at any level.
-        XmlOpenConditions conditon = XmlModel.Get<XmlOpenConditions>(name);
-        if (conditon != null)
+        XmlOpenConditions condition = XmlModel.Get<XmlOpenConditions>(name);
+        if (condition != null)
         {
             // Blocked only when the player's level is strictly below open_point; equal level opens
             // the module.
-            if (conditon.open_point > GlobalModel.GetUser().level)
+            if (condition.open_point > GlobalModel.GetUser().level)
             {
-                LabelAlert.Show(conditon.point_out);
+                LabelAlert.Show(condition.point_out);
                 return;
             }
         }
