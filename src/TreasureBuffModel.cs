@@ -29,8 +29,8 @@ public class TreasureBuffModel : Model
         }
     }
 
-    public void DoGetActivationTreasureRequest(ASObject obj)
+    public void DoGetActivationTreasureRequest(ASObject request)
     {
-        mSocketManager.PushMessage(36, 5,obj);
+        mSocketManager.PushMessage(36, 5,request);
     }
   }

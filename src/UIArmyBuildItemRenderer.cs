@@ -67,8 +67,8 @@ public class UIArmyBuildItemRenderer : UIItemRenderer
             {
                 if (trans == null)
                 {
-                    GameObject obj = AssetManager.LoadAtModule("NumberFlag", "City");
-                    GameObject tmp = GameObject.Instantiate(obj) as GameObject;
+                    GameObject prefab = AssetManager.LoadAtModule("NumberFlag", "City");
+                    GameObject tmp = GameObject.Instantiate(prefab) as GameObject;
 
                     tmp.name = "NumberFlag";
 

@@ -19,11 +19,11 @@ public class UIGrabPageItemRenderer : UIItemRenderer {
 		// any guild past the ninth is not shown.
 		for(int i = 0 ;i < 9;i++)
 		{
-			GameObject obj = Instantiate(prefab) as GameObject;
-			obj.transform.parent = mGrid.transform;
-			obj.transform.localScale = Vector3.one;
-			obj.transform.localPosition = Vector3.zero;
-			UIMountainsItemRenderer item = obj.GetComponent<UIMountainsItemRenderer>();
+			GameObject mountain = Instantiate(prefab) as GameObject;
+			mountain.transform.parent = mGrid.transform;
+			mountain.transform.localScale = Vector3.one;
+			mountain.transform.localPosition = Vector3.zero;
+			UIMountainsItemRenderer item = mountain.GetComponent<UIMountainsItemRenderer>();
 			item.eventHandler = Event;
 			mRenderList.Add(item);
 		}

@@ -53,9 +53,9 @@ public class WelfareActivityModel : Model
         }
         else
         {
-            ASObject obj = new ASObject();
-            obj["active_id"] = id;
-            mSocketManager.PushMessage(24, 17, obj);
+            ASObject request = new ASObject();
+            request["active_id"] = id;
+            mSocketManager.PushMessage(24, 17, request);
         }
     }
 }
