@@ -73,14 +73,14 @@ public class UITacticsStoneIdentify : UIScriptBehaviour
                 int type = value.wash_add[i].type;
                 // Each rolled value is divided by its unit field cu before display, and a cu of
                 // zero cannot be shown.
-                float bit = value.wash_add[i].value / value.wash_add[i].cu;
+                float amount = value.wash_add[i].value / value.wash_add[i].cu;
 
                 XmlNumericBaseCell xmlNumericBase = XmlModel.Get<XmlNumericBaseCell>(value.wash_add[i].type);
                 if (xmlNumericBase == null) { continue; }
 
                 if (att != string.Empty) { att += "\n"; }
 
-                att += xmlNumericBase.display + "+" + bit;
+                att += xmlNumericBase.display + "+" + amount;
                 // num_type 2 shows the stat as a percentage.
                 if (xmlNumericBase.num_type == 2)
                 {

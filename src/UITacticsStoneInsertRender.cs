@@ -59,15 +59,15 @@ public class UITacticsStoneInsertRender : UIItemRenderer
 
                 // The first three attributes go in the first column and any further ones in the
                 // second.
-                UILabel lable = (i < 3) ? mAttribute1 : mAttribute2;
-                if (lable.text != string.Empty) { lable.text += "\n"; }
+                UILabel label = (i < 3) ? mAttribute1 : mAttribute2;
+                if (label.text != string.Empty) { label.text += "\n"; }
 
                 // Values are divided by cu, as in the other stone views.
-                float bit = value.wash_add[i].value / value.wash_add[i].cu;
-                lable.text += xmlNumericBase.display +": +"+ bit;
+                float amount = value.wash_add[i].value / value.wash_add[i].cu;
+                label.text += xmlNumericBase.display +": +"+ amount;
                 if (xmlNumericBase.num_type == 2)
                 {
-                    lable.text += "%";
+                    label.text += "%";
                 }
             }
         }

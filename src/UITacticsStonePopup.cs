@@ -60,14 +60,14 @@ public class UITacticsStonePopup : UIScriptBehaviour
             {
                 int type = value.wash_add[i].type;
                 // Each rolled value is divided by its unit field cu before display.
-                float bit = value.wash_add[i].value / value.wash_add[i].cu;
+                float amount = value.wash_add[i].value / value.wash_add[i].cu;
 
                 XmlNumericBaseCell xmlNumericBase = XmlModel.Get<XmlNumericBaseCell>(type);
                 if (xmlNumericBase == null) { continue; }
 
                 if (att != string.Empty) { att += "\n"; }
 
-                att += xmlNumericBase.display + "+" + bit;
+                att += xmlNumericBase.display + "+" + amount;
                 if (xmlNumericBase.num_type == 2)
                 {
                     att += "%";

@@ -59,8 +59,7 @@ public class UITacticsStonePutOnRender : UIItemRenderer
 			// otherwise keep the previous stone's lines.
 			mAttribute1.text = string.Empty;
 			mAttribute2.text = string.Empty;
-			int num = value.wash_add.Length;
-			for ( int i = 0; i < num; ++i )
+			for ( int i = 0; i < value.wash_add.Length; ++i )
 			{
 				XmlNumericBaseCell att = XmlModel.Get<XmlNumericBaseCell>(value.wash_add[i].type);
 				if ( att == null )
@@ -75,8 +74,8 @@ public class UITacticsStonePutOnRender : UIItemRenderer
 					label.text += "\n";
 				}
 				// The shown value is value divided by cu, so value 150 with cu 10 reads "+15".
-				float address = value.wash_add[i].value / value.wash_add[i].cu;
-				label.text += att.display + ": +" + address;  
+				float amount = value.wash_add[i].value / value.wash_add[i].cu;
+				label.text += att.display + ": +" + amount;  
 				// An attribute with num_type 2 gets a trailing percent sign.
 				if ( att.num_type == 2 )
 				{

@@ -55,8 +55,7 @@ public class UITacticsStoneRender : UIItemRenderer
 			// can be reused for other stones.
 			mAttribute1.text = string.Empty;
 			mAttribute2.text = string.Empty;
-			int num = value.wash_add.Length;
-			for ( int i = 0; i < num; ++i )
+			for ( int i = 0; i < value.wash_add.Length; ++i )
 			{
 				XmlNumericBaseCell att = XmlModel.Get<XmlNumericBaseCell>(value.wash_add[i].type);
 				if ( att == null )
@@ -72,8 +71,8 @@ public class UITacticsStoneRender : UIItemRenderer
 				}
 				// The displayed number is value divided by cu; for example 150 and 10 give "+15",
 				// with "%" added when num_type is 2.
-				float address = value.wash_add[i].value / value.wash_add[i].cu;
-				label.text += att.display + ": +" + address;  
+				float amount = value.wash_add[i].value / value.wash_add[i].cu;
+				label.text += att.display + ": +" + amount;  
 				if ( att.num_type == 2 )
 				{
 					label.text += "%";

@@ -52,8 +52,7 @@ public class UITacticsStoneSellRender : UIItemRenderer
 			mCheckBox.value = value.isSelected;
 			mAttribute1.text = string.Empty;
 			mAttribute2.text = string.Empty;
-			int num = value.stone.wash_add.Length;
-			for ( int i = 0; i < num; ++i )
+			for ( int i = 0; i < value.stone.wash_add.Length; ++i )
 			{
 				XmlNumericBaseCell att = XmlModel.Get<XmlNumericBaseCell>(value.stone.wash_add[i].type);
 				if ( att == null )
@@ -68,8 +67,8 @@ public class UITacticsStoneSellRender : UIItemRenderer
 					label.text += "\n";
 				}
 				// Shown as value divided by cu, for example 150 and 10 give 15.
-				float address = value.stone.wash_add[i].value / value.stone.wash_add[i].cu;
-				label.text += att.display + ": +" + address;  
+				float amount = value.stone.wash_add[i].value / value.stone.wash_add[i].cu;
+				label.text += att.display + ": +" + amount;  
 				if ( att.num_type == 2 )
 				{
 					label.text += "%";
