@@ -160,7 +160,7 @@ public class TacticsMachineController : UIScriptBehaviour
         if (xml != null)
         {
             //设置属性
-            System.Collections.Generic.List<StoneValue> list = mGlobalModel.GetStoneBySuit(suit);
+            System.Collections.Generic.List<StoneValue> stones = mGlobalModel.GetStoneBySuit(suit);
             string[] suitlevels = xml.suit.Split('|');
             string[] suitdescs = xml.suit_desc.Split('|');
             int highest = 0;
@@ -186,7 +186,7 @@ public class TacticsMachineController : UIScriptBehaviour
                 int levelnum = int.Parse(needAndKey[0]);
                 // A bonus counts as reached when the suit holds at least its stone count. Highest
                 // ends up as the largest reached count only if the entries are in ascending order.
-                if (levelnum <= list.Count)
+                if (levelnum <= stones.Count)
                 {
                     highest = levelnum;
                     attText += "[00ff00]" + suitdescs[i] + "[-]";
@@ -207,9 +207,9 @@ public class TacticsMachineController : UIScriptBehaviour
                 mStoneInsertParts[i].icon.alpha = 0.005f;
                 mStoneInsertParts[i].value = null;
             }
-            for (int i = 0; i < list.Count; i++)
+            for (int i = 0; i < stones.Count; i++)
             {
-                XmlFushi xmlValue = XmlModel.Get<XmlFushi>(list[i].item_id);
+                XmlFushi xmlValue = XmlModel.Get<XmlFushi>(stones[i].item_id);
                 if (xmlValue == null)
                 {
                     continue;
@@ -225,7 +225,7 @@ public class TacticsMachineController : UIScriptBehaviour
                     // 3 get the suffixed icon.
                     string head = (i < highest) ? xmlValue.head_icon + "a" : xmlValue.head_icon;
                     mStoneInsertParts[index].icon.spriteName = head;
-                    mStoneInsertParts[index].value = list[i];
+                    mStoneInsertParts[index].value = stones[i];
                 }
             }
         }
@@ -388,9 +388,9 @@ public class TacticsMachineController : UIScriptBehaviour
                 // 1. Toggling back to the current suit undoes the change when the previous tier is
                 // not yet full.
                 int index = (mSelectSuit / 10) - 1;
-                System.Collections.Generic.List<StoneValue> list = mGlobalModel.GetStoneBySuit(level - 10);
+                System.Collections.Generic.List<StoneValue> stones = mGlobalModel.GetStoneBySuit(level - 10);
                 // A tier only opens once the tier below it, at level - 10, holds all six stones.
-                if (list.Count < 6 && index < mLevelToggles.Length)
+                if (stones.Count < 6 && index < mLevelToggles.Length)
                 {
                     LabelAlert.Show("需要镶嵌满上一重符石", null);
                     mLevelToggles[index].value = true;

@@ -140,16 +140,16 @@ public class TacticsModel : Model {
         if(ActionResult.Check(response["actionResult"], ActionResult.Type.LABEL)) {
             List<StoneValue> temp = new List<StoneValue>();
             ObjectHelper.SetValue(temp, response["stoneList"]);
-            StoneValue temp1 = null;
+            StoneValue lastStone = null;
             for(int index = 0; index < temp.Count; index++) {
-                temp1 = mGlobalModel.UpdateStone(temp[index]);
-                UpdateStone(temp1);
+                lastStone = mGlobalModel.UpdateStone(temp[index]);
+                UpdateStone(lastStone);
             }
             // Dropping the sell list makes GetSellStones rebuild it, because an inserted stone
             // (suit != 0) must no longer appear there.
             mSellStones = null;
             // Observers receive only the last stone of the list, or null if the list is empty.
-            NotifyAnObserver("InsertSucceed", temp1);
+            NotifyAnObserver("InsertSucceed", lastStone);
         }
     }
 
@@ -195,8 +195,8 @@ public class TacticsModel : Model {
             // empty and the loop stops before it; "12:3|15:1|" gives three elements, of which two
             // are used.
             string[] items = istr.Split('|');
-            for(int outter = 0; outter < items.Length - 1; outter++) {
-                string[] item = items[outter].Split(':');
+            for(int index = 0; index < items.Length - 1; index++) {
+                string[] item = items[index].Split(':');
                 int etid = int.Parse(item[0]);
                 // Both caches are checked against the num already held on their entries; an entry
                 // is dropped only once it reaches 0.

@@ -32,11 +32,11 @@ public class UIFamilyRewardTipsItemRenderer : UIItemRenderer
             ClearGrid();
             for (int i = 0; i < list.Count; i++)
             {
-                GameObject data = GameObject.Instantiate(goodsItemRenderer) as GameObject;
-                data.transform.parent = itemGrid.transform;
-                data.transform.localScale = Vector3.one;
+                GameObject icon = GameObject.Instantiate(goodsItemRenderer) as GameObject;
+                icon.transform.parent = itemGrid.transform;
+                icon.transform.localScale = Vector3.one;
 
-                UIGoodsItemRenderer renderer = data.GetComponent<UIGoodsItemRenderer>();
+                UIGoodsItemRenderer renderer = icon.GetComponent<UIGoodsItemRenderer>();
                 renderer.eventHandler = OnShowItem;
                 renderer.Data = list[i];
             }

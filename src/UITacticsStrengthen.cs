@@ -247,14 +247,14 @@ public class UITacticsStrengthen : UIScriptBehaviour
 			mIconRender2.gameObject.SetActive(true);
 
 			TacticsValue cur = mData as TacticsValue;
-			TacticsValue data2 = data as TacticsValue;
+			TacticsValue absorbed = data as TacticsValue;
 
 			XmlFormation formation = XmlModel.Get<XmlFormation>(cur.fid);
 			XmlHeroLevelUp levelUp = XmlModel.Get<XmlHeroLevelUp>(formation.levelup_exp);
 
 			// This is a preview only: the projected level and exp are drawn on the light bar and
 			// nothing is sent until Confirm.
-			int exp = TacticsHelper.CalculateExperience(data2);
+			int exp = TacticsHelper.CalculateExperience(absorbed);
 
 			int addLevel = TacticsHelper.CalculateLevelIncrease(cur, exp);
 			int level = cur.level + addLevel;

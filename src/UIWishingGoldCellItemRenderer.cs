@@ -14,8 +14,8 @@ public class UIWishingGoldCellItemRenderer : UIItemRenderer
 
     private TweenPosition mTweenPosition;
 
-    Vector3 mVec1;
-    Vector3 mVec2;
+    Vector3 mRollEnd;
+    Vector3 mRollStart;
 
     private List<UISprite> mNumbers;
 
@@ -25,8 +25,8 @@ public class UIWishingGoldCellItemRenderer : UIItemRenderer
         mNumbers = new List<UISprite>();
         // End point of the roll shifts the grid up by 68 * 4 = 272, so the last sprite takes the
         // first one's place.
-        mVec1 = new Vector3(0, -68*(mMaxCount-1), 0);
-        mVec2 = new Vector3(0, 0, 0);
+        mRollEnd = new Vector3(0, -68*(mMaxCount-1), 0);
+        mRollStart = new Vector3(0, 0, 0);
         InitView();
         base.Start();       
 	}
@@ -56,7 +56,7 @@ public class UIWishingGoldCellItemRenderer : UIItemRenderer
         WishingItemRendererValue value = (WishingItemRendererValue)mData;
         if (value != null)
         {
-            mGrid.transform.localPosition = mVec2;
+            mGrid.transform.localPosition = mRollStart;
             if (value.gold != "-")
             {
                 mNumbers[0].spriteName = value.gold.ToString();
@@ -95,7 +95,7 @@ public class UIWishingGoldCellItemRenderer : UIItemRenderer
     public void BeginTweenPosition()
     {
         // Roll lasts 0.2 * 5 = 1 second.
-        mTweenPosition = TweenPosition.Begin(mGrid.gameObject, 0.2f*mMaxCount, mVec1);
+        mTweenPosition = TweenPosition.Begin(mGrid.gameObject, 0.2f*mMaxCount, mRollEnd);
         mTweenPosition.method = UITweener.Method.EaseInOut;
 
         // Cells before the last report finished halfway through, at 0.5 s; only the last cell
