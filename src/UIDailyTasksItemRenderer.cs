@@ -176,11 +176,11 @@ mCenter.localPosition = new Vector3(0,19,0);
 	/// </summary>
 	private ListCollection GetRewardList(string listStr)
 	{
-		string[] list = listStr.Split('|');
+		string[] entries = listStr.Split('|');
 		ListCollection rewardList = new ListCollection();
-		for(int i = 0;i<list.Length;i ++)
+		for(int i = 0;i<entries.Length;i ++)
 		{
-			string[] reward = list[i].Split(',');
+			string[] reward = entries[i].Split(',');
 			ResourceValue vo = new ResourceValue();
 			
 			vo.id = int.Parse(reward[1]);

@@ -24,13 +24,13 @@ public class UIFamilyRewardTipsItemRenderer : UIItemRenderer
             {
                 titleLabel.text = ((ASObject)mData)["lv"] + "级奖励";
             }
-            ArrayList list = ((ASObject)mData)["rewardList"] as ArrayList;
+            ArrayList rewards = ((ASObject)mData)["rewardList"] as ArrayList;
 
             GameObject goodsItemRenderer = AssetManager.LoadAtControls("GoodsItemRenderer");
             // Old icons are removed before the new ones are added, so the list is always rebuilt
             // from scratch.
             ClearGrid();
-            for (int i = 0; i < list.Count; i++)
+            for (int i = 0; i < rewards.Count; i++)
             {
                 GameObject icon = GameObject.Instantiate(goodsItemRenderer) as GameObject;
                 icon.transform.parent = itemGrid.transform;
@@ -38,7 +38,7 @@ public class UIFamilyRewardTipsItemRenderer : UIItemRenderer
 
                 UIGoodsItemRenderer renderer = icon.GetComponent<UIGoodsItemRenderer>();
                 renderer.eventHandler = OnShowItem;
-                renderer.Data = list[i];
+                renderer.Data = rewards[i];
             }
             // The grid lays out the new children on its next update.
             itemGrid.repositionNow = true;

@@ -36,13 +36,13 @@ public class UIGrabPageItemRenderer : UIItemRenderer {
 	protected override void CommitData()
 	{
 		if (mData != null) {
-			List<FamilyDragonInfValue> mDataList = mData as List<FamilyDragonInfValue>;
+			List<FamilyDragonInfValue> guilds = mData as List<FamilyDragonInfValue>;
 			for(int i = 0;i < mRenderList.Count;i++)
 			{
-				if(mDataList.Count > i)
+				if(guilds.Count > i)
 				{
 					mRenderList[i].gameObject.SetActive(true);
-					mRenderList[i].Data = mDataList[i];
+					mRenderList[i].Data = guilds[i];
 				}
 				else
 				{
