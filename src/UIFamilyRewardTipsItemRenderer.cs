@@ -24,21 +24,21 @@ public class UIFamilyRewardTipsItemRenderer : UIItemRenderer
             {
                 titleLabel.text = ((ASObject)mData)["lv"] + "级奖励";
             }
-            ArrayList list = ((ASObject)mData)["rewardList"] as ArrayList;
+            ArrayList rewards = ((ASObject)mData)["rewardList"] as ArrayList;
 
             GameObject goodsItemRenderer = AssetManager.LoadAtControls("GoodsItemRenderer");
             // Old icons are removed before the new ones are added, so the list is always rebuilt
             // from scratch.
-            ChearGrid();
-            for (int i = 0; i < list.Count; i++)
+            ClearGrid();
+            for (int i = 0; i < rewards.Count; i++)
             {
-                GameObject data = GameObject.Instantiate(goodsItemRenderer) as GameObject;
-                data.transform.parent = itemGrid.transform;
-                data.transform.localScale = Vector3.one;
+                GameObject icon = GameObject.Instantiate(goodsItemRenderer) as GameObject;
+                icon.transform.parent = itemGrid.transform;
+                icon.transform.localScale = Vector3.one;
 
-                UIGoodsItemRenderer renderer = data.GetComponent<UIGoodsItemRenderer>();
+                UIGoodsItemRenderer renderer = icon.GetComponent<UIGoodsItemRenderer>();
                 renderer.eventHandler = OnShowItem;
-                renderer.Data = list[i];
+                renderer.Data = rewards[i];
             }
             // The grid lays out the new children on its next update.
             itemGrid.repositionNow = true;
@@ -46,7 +46,7 @@ public class UIFamilyRewardTipsItemRenderer : UIItemRenderer
 
     }
 
-    private void ChearGrid()
+    private void ClearGrid()
     {
         if (itemGrid.GetChildList().Count > 0)
         {
