@@ -6,5 +6,5 @@ using ProtoBuf;
 [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
 public class BattleTeamChannelValue
 {
-    public Unnamed_BattleInfo battleInfo;
+    public BattleInfo battleInfo;
 }

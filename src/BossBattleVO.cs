@@ -1,6 +1,6 @@
 public class BossBattleVO
 {
-    public Unnamed_LastWinInfo last_win_name;
+    public LastWinInfo last_win_name;
     public int left_time;
     public string time_list;
 }

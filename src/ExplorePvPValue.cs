@@ -1,5 +1,5 @@
 public class ExplorePvPValue
 {
-    public Unnamed_PvPRecord lost;
-    public Unnamed_PvPRecord win;
+    public PvPRecord lost;
+    public PvPRecord win;
 }

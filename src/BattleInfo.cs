@@ -5,7 +5,7 @@ using ProtoBuf;
 /// course of the fight.
 /// </summary>
 [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
-public class Unnamed_BattleInfo
+public class BattleInfo
 {
     public BattleCardValue[] akArmy;
     public BattleCardValue[] dfArmy;

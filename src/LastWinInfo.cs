@@ -1,7 +1,7 @@
 /// <summary>
 /// The winner of the last boss battle (BossBattleVO.last_win_name): kname is the killer's name.
 /// </summary>
-public class Unnamed_LastWinInfo
+public class LastWinInfo
 {
     public string kname;
 }
