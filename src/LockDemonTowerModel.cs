@@ -44,8 +44,8 @@ public class LockDemonTowerModel : Model
         mSpecialRewards = new Dictionary<int, TowerSpecialRewardData>();
         // Special rewards are built once from the tower table, one entry per floor; a floor listed
         // twice would throw on Add.
-        List<XmlTower> array = XmlModel.GetAll<XmlTower>();
-        foreach (XmlTower item in array)
+        List<XmlTower> towers = XmlModel.GetAll<XmlTower>();
+        foreach (XmlTower item in towers)
         {
             if (item.special > 0)
             {
@@ -394,11 +394,11 @@ public class LockDemonTowerModel : Model
         ItemValue[] items = new ItemValue[length];
 		for (int i = 0; i < length; i++)
 		{
-			string[] str = itemStrs[i].Split(',');
+			string[] fields = itemStrs[i].Split(',');
 			ItemValue itemValue = new ItemValue();
-			itemValue.type = (int)(int.Parse(str[0]));
-			itemValue.id = (int)(int.Parse(str[1]));
-			itemValue.count = (int)(int.Parse(str[2]));
+			itemValue.type = int.Parse(fields[0]);
+			itemValue.id = int.Parse(fields[1]);
+			itemValue.count = int.Parse(fields[2]);
 			items[i] = itemValue;
 		}
 		return items;
