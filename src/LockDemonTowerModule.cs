@@ -63,7 +63,7 @@ public class LockDemonTowerModule : MonoBehaviour
 
     GameObject rankListGO; //查看排行榜
 
-    bool mInvaliMapDate = false;
+    bool mInvalidMapData = false;
 
     LockDemonTowerData mData; //锁妖数据模型
 
@@ -108,9 +108,9 @@ public class LockDemonTowerModule : MonoBehaviour
 
     void Update()
     {
-        if (mInvaliMapDate)
+        if (mInvalidMapData)
         {
-            mInvaliMapDate = false;
+            mInvalidMapData = false;
             CommitData();
         }
     }
@@ -176,7 +176,7 @@ public class LockDemonTowerModule : MonoBehaviour
         else
         {
             mData = mModel.mLockDemonTowerData;
-            mInvaliMapDate = true;
+            mInvalidMapData = true;
             if (mModel.mLockDemonTowerData.reset_num <= 0)
             {
                 mModel.DoPreBuyTower();
@@ -201,7 +201,7 @@ public class LockDemonTowerModule : MonoBehaviour
             }
             if (background.mainTexture == null || xmlData.bg_show != background.mainTexture.name)
             {
-                starBackgroundTween();
+                startBackgroundTween();
             }
             else
             {
@@ -236,7 +236,7 @@ public class LockDemonTowerModule : MonoBehaviour
             {
                 StopMopUpTimer();
                 mopUpTimeLabel.text = "本层倒计时：" + TimeHelper.GetString(mData.left_time);
-                StarMopUpTimer();
+                StartMopUpTimer();
                 mopUpLabel.text = "取消扫荡";
                 mopUpTimeLabel.gameObject.SetActive(true);
             }
@@ -261,7 +261,7 @@ public class LockDemonTowerModule : MonoBehaviour
         }
     }
 
-    void starBackgroundTween()
+    void startBackgroundTween()
     {
         backgroundTween.mainTexture = AssetManager.Load<Texture>(AssetURI.GetTowerPath(xmlData.bg_show));
         TweenAlpha tweenAlpha = backgroundTween.gameObject.GetComponent<TweenAlpha>();
@@ -287,7 +287,7 @@ public class LockDemonTowerModule : MonoBehaviour
     private void GetTowerListResult(object data = null)
     {
         mData = mModel.mLockDemonTowerData;
-        mInvaliMapDate = true;
+        mInvalidMapData = true;
     }
 
     private string setDifficultyReward(string reward)
@@ -430,11 +430,11 @@ public class LockDemonTowerModule : MonoBehaviour
                 return;
             }
             Alert.Show("扫荡至" + mData.max + "层时自动结束，是否开始扫荡？", string.Empty, AlertType.YESNO, null,
-                ComfirmMopUp);
+                ConfirmMopUp);
         }
     }
 
-    private void ComfirmMopUp(uint detail)
+    private void ConfirmMopUp(uint detail)
     {
         if (detail == AlertButton.YES)
         {
@@ -545,16 +545,16 @@ public class LockDemonTowerModule : MonoBehaviour
             EventDelegate.Remove(fightButton.onClick, OnFight);
         }
         GameObject prefab = AssetManager.LoadAtModule("TowerDeadEffect", "LockDemonTower");
-        GameObject res = Instantiate(prefab) as GameObject;
-        res.transform.parent = towerTi.transform;
-        res.transform.localScale = Vector3.one;
-        res.transform.localPosition = new Vector3(0f, (harfBodyRender.transform.localPosition.y) / 2 + 25f, 0f);
-        UIAnimation panel = res.GetComponent<UIAnimation>();
-        panel.RebuildSpriteList();
+        GameObject deadEffect = Instantiate(prefab) as GameObject;
+        deadEffect.transform.parent = towerTi.transform;
+        deadEffect.transform.localScale = Vector3.one;
+        deadEffect.transform.localPosition = new Vector3(0f, (harfBodyRender.transform.localPosition.y) / 2 + 25f, 0f);
+        UIAnimation deadAnimation = deadEffect.GetComponent<UIAnimation>();
+        deadAnimation.RebuildSpriteList();
         //播放死亡动画
-        panel.AddEvent(3, OnCardDeadCallback);
-        panel.ResetToBeginning();
-        panel.Play();
+        deadAnimation.AddEvent(3, OnCardDeadCallback);
+        deadAnimation.ResetToBeginning();
+        deadAnimation.Play();
     }
 
     private void OnCardDeadCallback()
@@ -620,12 +620,12 @@ public class LockDemonTowerModule : MonoBehaviour
     /// <summary>
     /// 开始扫荡计时
     /// </summary>
-    public void StarMopUpTimer()
+    public void StartMopUpTimer()
     {
-        UpdateManager.GetInstance().AddTimerHandler(StarMopUpTimerHandler, 1f, -1);
+        UpdateManager.GetInstance().AddTimerHandler(StartMopUpTimerHandler, 1f, -1);
     }
 
-    private void StarMopUpTimerHandler()
+    private void StartMopUpTimerHandler()
     {
         if (mData.left_time > 0)
         {
@@ -646,7 +646,7 @@ public class LockDemonTowerModule : MonoBehaviour
 
     public void StopMopUpTimer()
     {
-        UpdateManager.GetInstance().RemoveTimerHandler(StarMopUpTimerHandler);
+        UpdateManager.GetInstance().RemoveTimerHandler(StartMopUpTimerHandler);
         if (mData != null)
             mopUpTimeLabel.text = "本层倒计时：" + TimeHelper.GetString(mData.left_time);
     }
