@@ -52,10 +52,10 @@ public class UIExploreHeroRender : UIScriptBehaviour
 		{
 			this.mShakeTime -= 0.05f;
 			Vector3 localPosition = base.transform.localPosition;
-			int num = NGUITools.RandomRange(2, 5);
-			num *= this.mShakeDirection;
+			int offset = NGUITools.RandomRange(2, 5);
+			offset *= this.mShakeDirection;
 			this.mShakeDirection *= -1;
-			localPosition.x += (float)num;
+			localPosition.x += offset;
 			base.transform.localPosition = localPosition;
 		}
 		else if (this.mShakeDuration < 0f)

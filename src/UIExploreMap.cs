@@ -31,9 +31,9 @@ public class UIExploreMap : UIScriptBehaviour
 		{
 			// Scrolls at 50 units per second. Part1 wraps back to 0 after moving one full width,
 			// and Part2 follows directly behind it so the strip appears seamless.
-			float num = 50f * Time.deltaTime;
+			float distance = SPEED * Time.deltaTime;
 			Vector3 localPosition = this.mPart1.transform.localPosition;
-			localPosition.x -= num;
+			localPosition.x -= distance;
 			if (localPosition.x <= -this.mPart1.width)
 			{
 				localPosition.x = 0f;
@@ -75,25 +75,25 @@ public class UIExploreMap : UIScriptBehaviour
 	{
 		Vector3 localPosition = hero.transform.localPosition;
 		localPosition.y = -20f;
-		string uIEffectsPath = AssetURI.GetUIEffectsPath("TowerDead");
-		UIAtlas uIAtlas = AssetManager.Load<UIAtlas>(uIEffectsPath);
+		string effectsPath = AssetURI.GetUIEffectsPath("TowerDead");
+		UIAtlas atlas = AssetManager.Load<UIAtlas>(effectsPath);
 		GameObject gameObject = new GameObject();
 		gameObject.layer = LayerMask.NameToLayer("Module");
 		gameObject.transform.parent = base.transform;
 		gameObject.transform.localScale = new Vector3(0.8f, 0.8f, 1f);
 		gameObject.transform.localPosition = localPosition;
 		gameObject.name = "Animation";
-		UISprite uISprite = gameObject.AddComponent<UISprite>();
-		uISprite.atlas = uIAtlas;
-		uISprite.depth = 10;
-		uISprite.width = 382;
-		uISprite.height = 382;
-		UIAnimation uIAnimation = gameObject.AddComponent<UIAnimation>();
-		uIAnimation.loop = false;
-		uIAnimation.framerate = 9;
-		uIAnimation.destroyOnFinish = true;
-		uIAnimation.onFinished = onFinish;
-		uIAnimation.Play();
+		UISprite sprite = gameObject.AddComponent<UISprite>();
+		sprite.atlas = atlas;
+		sprite.depth = 10;
+		sprite.width = 382;
+		sprite.height = 382;
+		UIAnimation deadAnimation = gameObject.AddComponent<UIAnimation>();
+		deadAnimation.loop = false;
+		deadAnimation.framerate = 9;
+		deadAnimation.destroyOnFinish = true;
+		deadAnimation.onFinished = onFinish;
+		deadAnimation.Play();
 		hero.FadeOut(1f);
 	}
 
@@ -217,12 +217,12 @@ public class UIExploreMap : UIScriptBehaviour
 	{
 		// The chest is shown 3 seconds before the next event; if nexttime is 3 or less, nothing is
 		// shown.
-		int num = value.nexttime - 3;
-		if (num <= 0)
+		int delay = value.nexttime - 3;
+		if (delay <= 0)
 		{
 			return;
 		}
-		UIDelayCall.Begin(base.gameObject, (float)num, delegate
+		UIDelayCall.Begin(base.gameObject, delay, delegate
 		{
 			this.mIsPause = true;
 			this.mOwner.Stand();
