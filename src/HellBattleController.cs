@@ -99,7 +99,7 @@ public class HellBattleController : Controller
 
     private void OnInitBreakHellFalse(object data)
     {
-        mModel.DoPreBuyHellResquest();
+        mModel.DoPreBuyHellRequest();
     }
 
     private void OnPreBuyHell(object data)
@@ -111,7 +111,7 @@ public class HellBattleController : Controller
     {
         if (detail == AlertButton.YES)
         {
-            mModel.DoBuyHellReseResquest();
+            mModel.DoBuyHellResetRequest();
         }
     }
 

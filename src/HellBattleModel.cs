@@ -52,7 +52,7 @@ public class HellBattleModel : Model
         }
     }
 
-    public void DoPreBuyHellResquest()
+    public void DoPreBuyHellRequest()
     {
         mSocketManager.PushMessage(33, 8, null);
     }
@@ -71,7 +71,7 @@ public class HellBattleModel : Model
         }
     }
 
-    public void DoBuyHellReseResquest()
+    public void DoBuyHellResetRequest()
     {
         mSocketManager.PushMessage(33, 9, null);
     }
