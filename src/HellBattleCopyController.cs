@@ -44,31 +44,31 @@ public class HellBattleCopyController : UIScriptBehaviour
 
     protected override void Start()
     {
-        UILabel mLblImpression = UnityHelper.GetLabel(transform,"Canvas/LabelTittle");
+        UILabel lblTitle = UnityHelper.GetLabel(transform,"Canvas/LabelTittle");
 
-        mLblImpression.text = "[f8e406]闯关状态";
+        lblTitle.text = "[f8e406]闯关状态";
 
-        mLblImpression.MakePixelPerfect();
+        lblTitle.MakePixelPerfect();
 
         mLblCopy = UnityHelper.GetLabel(transform, "CopyCanvas/Tittle/LabelCopy");
         
         mLblCopy.text = string.Empty;
 
-        UILabel mLblGoodsNum = UnityHelper.GetLabel(transform, "Canvas/LabelSum");
+        UILabel lblSum = UnityHelper.GetLabel(transform, "Canvas/LabelSum");
 
-        mLblGoodsNum.text = "[f8e406]共得";
+        lblSum.text = "[f8e406]共得";
 
-        mLblGoodsNum.MakePixelPerfect();
+        lblSum.MakePixelPerfect();
 
         mLblSum = UnityHelper.GetLabel(transform, "Canvas/LabelSum/Sprite/Label");
 
         mLblSum.text = string.Empty;
 
-        UILabel mLblBackResource = UnityHelper.GetLabel(transform, "Canvas/LabelLeft");
+        UILabel lblLeft = UnityHelper.GetLabel(transform, "Canvas/LabelLeft");
         
-        mLblBackResource.text = "[f8e406]剩余";
+        lblLeft.text = "[f8e406]剩余";
 
-        mLblBackResource.MakePixelPerfect();
+        lblLeft.MakePixelPerfect();
 
         mLblLeft = UnityHelper.GetLabel(transform, "Canvas/LabelLeft/Sprite/Label");
 
@@ -84,19 +84,19 @@ public class HellBattleCopyController : UIScriptBehaviour
 
         mGrid = UnityHelper.Get<UIGrid>(transform, "Canvas/Grid");
 
-        UISprite Sprite = UnityHelper.GetSprite(transform, "Canvas");
+        UISprite canvas = UnityHelper.GetSprite(transform, "Canvas");
 
-        Sprite.transform.localPosition = new Vector3(0, -140);
+        canvas.transform.localPosition = new Vector3(0, -140);
 
-        UISprite centerOnChild = UnityHelper.GetSprite(transform, "CopyCanvas");
+        UISprite copyCanvas = UnityHelper.GetSprite(transform, "CopyCanvas");
 
         // Half of the screen height left after taking off 50 and 120. With RealHeight 960 this
         // gives (960 - 170) / 2 = 395.
-        centerOnChild.height = (int)(Config.RealHeight - 50f - 120f) / 2;
+        copyCanvas.height = (int)(Config.RealHeight - 50f - 120f) / 2;
 
         // Places the difficulty panel 25 units below the bottom edge of the stats canvas, so it
         // follows the canvas height.
-        centerOnChild.transform.localPosition = new Vector3(0, Sprite.transform.localPosition.y - Sprite.height - 25f);
+        copyCanvas.transform.localPosition = new Vector3(0, canvas.transform.localPosition.y - canvas.height - 25f);
 
         mPnlReward = UnityHelper.Get<UIPanel>(transform, "CopyCanvas/ScrollView");
 
@@ -105,7 +105,7 @@ public class HellBattleCopyController : UIScriptBehaviour
         // The clip region is kept 50 shorter than its container, and y is set to minus half its
         // height so the top of the clip stays at the panel origin. For a height of 395 this gives
         // w = 345 and y = -172.5.
-        baseClipRegion.w = centerOnChild.height - 50;
+        baseClipRegion.w = copyCanvas.height - 50;
 
         baseClipRegion.y = -baseClipRegion.w / 2f;
         
@@ -127,26 +127,26 @@ public class HellBattleCopyController : UIScriptBehaviour
 
         mGameObj = new List<GameObject>();
 
-        Transform Border = UnityHelper.Get<Transform>(transform, "Border");
+        Transform border = UnityHelper.Get<Transform>(transform, "Border");
 
-        Border.localPosition = new Vector3(0, -90f);
+        border.localPosition = new Vector3(0, -90f);
         
-        GameObject Label = UnityHelper.GetObject(Border, "Label/Grid");
+        GameObject lifeGrid = UnityHelper.GetObject(border, "Label/Grid");
 
         // Passing true also picks up inactive sprites, so every life icon is found even when the
         // prefab hides some of them.
-        mLife = Label.GetComponentsInChildren<UISprite>(true);
+        mLife = lifeGrid.GetComponentsInChildren<UISprite>(true);
 
         for (int i = 0; i < mLife.Length; i++)
         {
             mLife[i].gameObject.SetActive(false);
         }
 
-        mBtnRes = UnityHelper.GetButton(Border, "Btn");
+        mBtnRes = UnityHelper.GetButton(border, "Btn");
 
         EventDelegate.Add(mBtnRes.onClick, OnClickRes);
 
-        mLblDesc = UnityHelper.GetLabel(Border, "LabelDesc");
+        mLblDesc = UnityHelper.GetLabel(border, "LabelDesc");
 
         base.Start();
     }
@@ -158,15 +158,15 @@ public class HellBattleCopyController : UIScriptBehaviour
         {
             HellBattleCopyVO copy = (HellBattleCopyVO)data;
 
-            ASObject ret = new ASObject();
+            ASObject request = new ASObject();
 
             // type_level is the 1-based difficulty index set in CommitData, and the model passes
             // it on as the battle's group id.
-            ret["type_level"] = copy.type_level;
+            request["type_level"] = copy.type_level;
             
             HellBattleModel model = ModelManager.GetModel<HellBattleModel>();
 
-            model.DoStartBreakHellRequest(ret);
+            model.DoStartBreakHellRequest(request);
 
             HellBattleVO vo = (HellBattleVO)mData;
 
@@ -185,11 +185,11 @@ public class HellBattleCopyController : UIScriptBehaviour
 
     private void OnClickResYes(uint detail)
     {
-        if (detail == 1u)
+        if (detail == AlertButton.YES)
         {
-            HellBattleModel result = ModelManager.GetModel<HellBattleModel>();
+            HellBattleModel model = ModelManager.GetModel<HellBattleModel>();
 
-            result.DoResetHellStatusRequest();
+            model.DoResetHellStatusRequest();
         }
     }
 
@@ -331,7 +331,7 @@ public class HellBattleCopyController : UIScriptBehaviour
 
             go.transform.localPosition = Vector3.zero;
 
-            HellBattleLabel arm = go.GetComponent<HellBattleLabel>();
+            HellBattleLabel label = go.GetComponent<HellBattleLabel>();
 
             HellBattleProperty property = new HellBattleProperty();
 
@@ -365,7 +365,7 @@ public class HellBattleCopyController : UIScriptBehaviour
                 }
             }
             
-            arm.Data = property;
+            label.Data = property;
 
             mGameObj.Add(go);
         }
