@@ -32,13 +32,13 @@ public class HellBattleCopyItemRenderer :UIItemRenderer
 
     protected override void Start()
     {
-        Transform Item = UnityHelper.Get<Transform>(transform, "GoodsItemRenderer");
+        Transform item = UnityHelper.Get<Transform>(transform, "GoodsItemRenderer");
 
-        mFrameColor = UnityHelper.GetSprite(Item, "Color");
+        mFrameColor = UnityHelper.GetSprite(item, "Color");
 
-        mFrameBorder = UnityHelper.GetSprite(Item, "Border");
+        mFrameBorder = UnityHelper.GetSprite(item, "Border");
 
-        mIcon = UnityHelper.GetSprite(Item, "Icon");
+        mIcon = UnityHelper.GetSprite(item, "Icon");
 
         mLblName = UnityHelper.GetLabel(transform, "LabelName");
 

@@ -25,9 +25,9 @@ public class HellBattleRankController : UIScriptBehaviour
 
     protected override void Start()
     {
-        UISprite Sprite = UnityHelper.GetSprite(transform, "Background");
+        UISprite background = UnityHelper.GetSprite(transform, "Background");
 
-        Sprite.height = (int)Config.RealHeight;
+        background.height = (int)Config.RealHeight;
 
         mBtnClose = UnityHelper.Get<UIButton>(transform, "Popup/BtnClose");
 
@@ -78,12 +78,12 @@ public class HellBattleRankController : UIScriptBehaviour
 
         mListContent.DataProvider = mListCollection;
 
-        int num = (int)vo["self_order"];
+        int selfOrder = (int)vo["self_order"];
 
         // A self_order of zero or less is shown as not ranked.
-        if (num > 0)
+        if (selfOrder > 0)
         {
-            mLblName.text = "您的排名：" + num;
+            mLblName.text = "您的排名：" + selfOrder;
         }
         else
         {

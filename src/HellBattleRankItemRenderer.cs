@@ -69,9 +69,9 @@ public class HellBattleRankItemRenderer : UIItemRenderer
 
         mLblSum.text = string.Empty;
 
-        GameObject Item = AssetManager.LoadAtControls("GoodsItemRenderer");
+        GameObject prefab = AssetManager.LoadAtControls("GoodsItemRenderer");
 
-        GameObject go = Instantiate(Item) as GameObject;
+        GameObject go = Instantiate(prefab) as GameObject;
 
         go.transform.parent = mRank.gameObject.transform;
 
@@ -186,15 +186,15 @@ public class HellBattleRankItemRenderer : UIItemRenderer
 
             mBackground.height = 140;
 
-            ResourceValue result = new ResourceValue();
+            ResourceValue hero = new ResourceValue();
 
-            result.id = vo.hero_id;
+            hero.id = vo.hero_id;
 
-            result.num = 1;
+            hero.num = 1;
 
-            result.ctype = "hero";
+            hero.ctype = "hero";
 
-            mItem.Data = result.ToValue();
+            mItem.Data = hero.ToValue();
 
             mLblLevel.text = "Lv." + vo.level;
 
@@ -221,9 +221,9 @@ public class HellBattleRankItemRenderer : UIItemRenderer
             
             // The reward string has the form "bid,id,num|bid,id,num". XmlHellReward is keyed by
             // rank.
-            string rewardArray = XmlModel.Get<XmlHellReward>(vo.order_num).reward;
+            string rewardText = XmlModel.Get<XmlHellReward>(vo.order_num).reward;
 
-            string[] arrMain = rewardArray.Split('|');
+            string[] arrMain = rewardText.Split('|');
 
             // Reward icons from the last row this renderer showed are destroyed first, because
             // list renderers are reused for different rows.
@@ -287,9 +287,9 @@ public class HellBattleRankItemRenderer : UIItemRenderer
                         break;
                 }
 
-                GameObject item = AssetManager.LoadAtControls("GoodsItemRenderer");
+                GameObject prefab = AssetManager.LoadAtControls("GoodsItemRenderer");
 
-                GameObject goMat = Instantiate(item) as GameObject;
+                GameObject goMat = Instantiate(prefab) as GameObject;
 
                 goMat.transform.parent = mGrid.transform;
 
