@@ -17,7 +17,7 @@ public class NavigationHelper
         // Only quality above 3 raises the flag. Lower qualities leave it as it is.
         if (conf != null && conf.quality > 3)
         {
-            CityModel model = ModelManager.GetModel<CityModel>() as CityModel;
+            CityModel model = ModelManager.GetModel<CityModel>();
             model.UpdateFlag("Hero", true);
         }
     }
@@ -30,7 +30,7 @@ public class NavigationHelper
         XmlHerosDebris conf = XmlModel.Get<XmlHerosDebris>(value.id);
         if (conf != null && value.num >= conf.compose_num)
         {
-            CityModel model = ModelManager.GetModel<CityModel>() as CityModel;
+            CityModel model = ModelManager.GetModel<CityModel>();
             model.UpdateFlag("Hero", true);
         }
     }
@@ -47,7 +47,7 @@ public class NavigationHelper
             XmlHerosDebris conf = XmlModel.Get<XmlHerosDebris>(list[k].id);
             if (conf != null && list[k].num >= conf.compose_num)
             {
-                CityModel model = ModelManager.GetModel<CityModel>() as CityModel;
+                CityModel model = ModelManager.GetModel<CityModel>();
                 model.UpdateFlag("Hero", true);
                 break;
             }
@@ -62,7 +62,7 @@ public class NavigationHelper
         XmlItemArm conf = XmlModel.Get<XmlItemArm>(value.item_id);
         if (conf != null && conf.quality > 3)
         {
-            CityModel model = ModelManager.GetModel<CityModel>() as CityModel;
+            CityModel model = ModelManager.GetModel<CityModel>();
             model.UpdateFlag("Equip", true);
         }
     }
@@ -75,7 +75,7 @@ public class NavigationHelper
         XmlItemFragment conf = XmlModel.Get<XmlItemFragment>(value.item_id);
         if (conf != null && value.num >= conf.need_part)
         {
-            CityModel model = ModelManager.GetModel<CityModel>() as CityModel;
+            CityModel model = ModelManager.GetModel<CityModel>();
             model.UpdateFlag("Equip", true);
         }
     }
@@ -90,7 +90,7 @@ public class NavigationHelper
             XmlItemFragment conf = XmlModel.Get<XmlItemFragment>(list[k].item_id);
             if (conf != null && list[k].num >= conf.need_part)
             {
-                CityModel model = ModelManager.GetModel<CityModel>() as CityModel;
+                CityModel model = ModelManager.GetModel<CityModel>();
                 model.UpdateFlag("Equip", true);
                 break;
             }
@@ -106,7 +106,7 @@ public class NavigationHelper
         // Only items whose minor_type is below 4 raise the Bag flag.
         if (conf != null && conf.minor_type < 4)
         {
-            CityModel model = ModelManager.GetModel<CityModel>() as CityModel;
+            CityModel model = ModelManager.GetModel<CityModel>();
             model.UpdateFlag("Bag", true);
         }
     }
@@ -119,7 +119,7 @@ public class NavigationHelper
         XmlItemTreasure conf = XmlModel.Get<XmlItemTreasure>(value.item_id);
         if (conf != null && conf.quality > 3)
         {
-            CityModel model = ModelManager.GetModel<CityModel>() as CityModel;
+            CityModel model = ModelManager.GetModel<CityModel>();
             model.UpdateFlag("Bag", true);
         }
     }
@@ -129,7 +129,7 @@ public class NavigationHelper
     /// <param name="value"></param>
     public static void CheckTactics(TacticsFragmentValue value)
     {
-        GlobalModel global = ModelManager.GetModel<GlobalModel>() as GlobalModel;
+        GlobalModel global = ModelManager.GetModel<GlobalModel>();
         XmlOpenConditions open = XmlModel.Get<XmlOpenConditions>("Tactics");
         // With no "Tactics" open condition there is no level gate. Below the open level nothing is
         // flagged.
@@ -153,14 +153,14 @@ public class NavigationHelper
         // never raises it.
         if (tactics != null && tactics.combine == 0 && value.num >= fConf.fragment_nums)
         {
-            CityModel model = ModelManager.GetModel<CityModel>() as CityModel;
+            CityModel model = ModelManager.GetModel<CityModel>();
             model.UpdateFlag("Tactics", true);
         }
     }
 
     public static void CheckTactics(List<TacticsFragmentValue> list)
     {
-        GlobalModel global = ModelManager.GetModel<GlobalModel>() as GlobalModel;
+        GlobalModel global = ModelManager.GetModel<GlobalModel>();
         XmlOpenConditions open = XmlModel.Get<XmlOpenConditions>("Tactics");
         if (open != null && global.User.level < open.open_point)
         {
@@ -181,7 +181,7 @@ public class NavigationHelper
             TacticsValue tactics = global.GetTacticsByID(conf.formation_id);//检测阵法是否已拥有
             if (tactics != null && tactics.combine == 0 && list[j].num >= fConf.fragment_nums)
             {
-                CityModel model = ModelManager.GetModel<CityModel>() as CityModel;
+                CityModel model = ModelManager.GetModel<CityModel>();
                 model.UpdateFlag("Tactics", true);
                 break;
             }
@@ -198,7 +198,7 @@ public class NavigationHelper
         {
             return;
         }
-        GlobalModel global = ModelManager.GetModel<GlobalModel>() as GlobalModel;
+        GlobalModel global = ModelManager.GetModel<GlobalModel>();
         XmlOpenConditions open = XmlModel.Get<XmlOpenConditions>("HeroCollect");
         // The three gates below are independent. Each needs its own open condition, the player's
         // level and its own count of this item: 10, 8 or 580. One call can raise several flags.
@@ -210,7 +210,7 @@ public class NavigationHelper
                 // A hero counts only when is_have is 1 and activate is not 1.
                 if (heroes[k].is_have == 1 && heroes[k].activate != 1)
                 {
-                    CityModel model = ModelManager.GetModel<CityModel>() as CityModel;
+                    CityModel model = ModelManager.GetModel<CityModel>();
                     model.UpdateFlag("Hero", true);
                     break;
                 }
@@ -225,7 +225,7 @@ public class NavigationHelper
                 // Equip and treasure entries count when activate is 1.
                 if (equips[k].activate == 1)
                 {
-                    CityModel model = ModelManager.GetModel<CityModel>() as CityModel;
+                    CityModel model = ModelManager.GetModel<CityModel>();
                     model.UpdateFlag("Equip", true);
                     break;
                 }
@@ -234,12 +234,12 @@ public class NavigationHelper
         open = XmlModel.Get<XmlOpenConditions>("TreasureCollect");
         if (open != null && global.User.level >= open.open_point && value.num >= 580)
         {
-            List<CollectInfoVO> tres = global.TreasuresCollect;
-            for (int k = 0; k < tres.Count; k++)
+            List<CollectInfoVO> treasures = global.TreasuresCollect;
+            for (int k = 0; k < treasures.Count; k++)
             {
-                if (tres[k].activate == 1)
+                if (treasures[k].activate == 1)
                 {
-                    CityModel model = ModelManager.GetModel<CityModel>() as CityModel;
+                    CityModel model = ModelManager.GetModel<CityModel>();
                     model.UpdateFlag("Bag", true);
                     break;
                 }
@@ -252,7 +252,7 @@ public class NavigationHelper
     /// <param name="name">Hero/Equip/Tactics/Bag：武将装备抽卡铁匠界面</param>
     public static bool HasFlag(string name)
     {
-        CityModel model = ModelManager.GetModel<CityModel>() as CityModel;
+        CityModel model = ModelManager.GetModel<CityModel>();
         return model.GetFlag(name);
     }
     /// <summary>
@@ -261,7 +261,7 @@ public class NavigationHelper
     /// <param name="name"></param>
     public static void RemoveFlag(string name)
     {
-        CityModel model = ModelManager.GetModel<CityModel>() as CityModel;
+        CityModel model = ModelManager.GetModel<CityModel>();
         model.UpdateFlag(name, false);
     }
 }
