@@ -82,10 +82,10 @@ public class MailController : Controller
 		if(mTabAll.value)
 		{
 			mMailType = 3;
-			ASObject aso = new ASObject();
-			aso["mtype"] = mMailType;
-			aso["page_id"] = mModel.allPage;
-			mModel.DoGetMailList(aso);
+			ASObject request = new ASObject();
+			request["mtype"] = mMailType;
+			request["page_id"] = mModel.allPage;
+			mModel.DoGetMailList(request);
 		}
 	}
 	//战报邮件
@@ -94,10 +94,10 @@ public class MailController : Controller
 		if(mTabFight.value)
 		{
 			mMailType = 4;
-			ASObject aso = new ASObject();
-			aso["mtype"] = mMailType;
-			aso["page_id"] = mModel.fightPage;
-			mModel.DoGetMailList(aso);
+			ASObject request = new ASObject();
+			request["mtype"] = mMailType;
+			request["page_id"] = mModel.fightPage;
+			mModel.DoGetMailList(request);
 		}
 	}
 	//邀请邮件
@@ -106,10 +106,10 @@ public class MailController : Controller
 		if(mTabFriends.value)
 		{
 			mMailType = 5;
-			ASObject aso = new ASObject();
-			aso["mtype"] = mMailType;
-			aso["page_id"] = mModel.friendsPage;
-			mModel.DoGetMailList(aso);
+			ASObject request = new ASObject();
+			request["mtype"] = mMailType;
+			request["page_id"] = mModel.friendsPage;
+			mModel.DoGetMailList(request);
 		}
 	}
 	//其他邀请邮件
@@ -118,10 +118,10 @@ public class MailController : Controller
 		if(mTabFamily.value)
 		{
 			mMailType = 6;
-			ASObject aso = new ASObject();
-			aso["mtype"] = mMailType;
-			aso["page_id"] = mModel.familyPage;
-			mModel.DoGetMailList(aso);
+			ASObject request = new ASObject();
+			request["mtype"] = mMailType;
+			request["page_id"] = mModel.familyPage;
+			mModel.DoGetMailList(request);
 		}
 	}
 	
@@ -139,7 +139,7 @@ public class MailController : Controller
 		}else if(mTabFriends.value){
 			mMailList.DataProvider = mModel.GetFriendMail();
 		}else if(mTabFamily.value){
-			mMailList.DataProvider = mModel.GetFamliyMail();
+			mMailList.DataProvider = mModel.GetFamilyMail();
 		}
 		OnMoveList();
 	}
@@ -184,10 +184,10 @@ public class MailController : Controller
 		{
 			return;
 		}
-		int allHeight = pageCount-2;
+		int scrollCount = pageCount-2;
 		int mailTotalH = mMailList.itemSize * mMailList.DataProvider.Count;
 		// Scrolls by (old count - 2) items, but no further than the list's bottom edge allows.
-		int mailPageH = mailTotalH - mMailList.itemSize * allHeight > mMailPanel.height ? mMailList.itemSize * allHeight : mailTotalH - (int)mMailPanel.height;
+		int mailPageH = mailTotalH - mMailList.itemSize * scrollCount > mMailPanel.height ? mMailList.itemSize * scrollCount : mailTotalH - (int)mMailPanel.height;
 		SpringPanel.Begin(mMailPanel.gameObject, new Vector3(0, mMailPanel.transform.localPosition.y + mailPageH, 0), 8f);
 		pageCount = 0;
 	}
@@ -216,21 +216,21 @@ public class MailController : Controller
 			break;
 		case "Get_more_mail":
 			mModel.invalidate = true;
-			ASObject aso = new ASObject();
-			aso["mtype"] = mMailType;
+			ASObject request = new ASObject();
+			request["mtype"] = mMailType;
 			if(mTabAll.value)
 			{
 				// The page number is increased before sending; OnNoMail reduces it again when that
 				// page is empty.
-				aso["page_id"] = mModel.allPage += 1;
+				request["page_id"] = mModel.allPage += 1;
 			}else if(mTabFight.value){
-				aso["page_id"] = mModel.fightPage += 1;
+				request["page_id"] = mModel.fightPage += 1;
 			}else if(mTabFriends.value){
-				aso["page_id"] = mModel.friendsPage += 1;
+				request["page_id"] = mModel.friendsPage += 1;
 			}else if(mTabFamily.value){
-				aso["page_id"] = mModel.familyPage += 1;
+				request["page_id"] = mModel.familyPage += 1;
 			}
-			mModel.DoGetMailList(aso);
+			mModel.DoGetMailList(request);
 			pageCount = mMailList.DataProvider.Count;
 			break;
 		default:

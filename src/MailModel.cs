@@ -66,7 +66,7 @@ public class MailModel : Model
         return mMail[5];
     }
 
-    public ListCollection GetFamliyMail()
+    public ListCollection GetFamilyMail()
     {
         return mMail[6];
     }
