@@ -68,7 +68,7 @@ public class UIDungeonsItemRenderer : UIItemRenderer {
 			FubenActivityListVO vo = (FubenActivityListVO)mData;
 			// Buying more attempts is refused while any attempts remain today.
 			if(vo.proc > 0){
-				Alert.Show("请使用完剩余次数再选择购买！", string.Empty, 1, null, null);
+				Alert.Show("请使用完剩余次数再选择购买！", string.Empty, (uint)AlertButtonFlags.OK, null, null);
 			}else{
 				this.eventHandler("ActivityPreBuyType", vo.dungeon_id);
 			}
@@ -97,13 +97,13 @@ public class UIDungeonsItemRenderer : UIItemRenderer {
 						foreach(FubenDungeonListVO v in mModel.mGeneralDungeonList){
 							if(v.dungeon_id == eliteDungeon.open_mission_id - 1){
 								if(mModel.isNormalDungeonPass(v.npc_info)){
-									XmlEliteDungeon before_eliteid = XmlModel.Get<XmlEliteDungeon>(eliteDungeon.before_eliteid);
-									if(before_eliteid != null) {
-										enterCondition.text = "开启条件：通关" + before_eliteid.name;
+									XmlEliteDungeon beforeElite = XmlModel.Get<XmlEliteDungeon>(eliteDungeon.before_eliteid);
+									if(beforeElite != null) {
+										enterCondition.text = "开启条件：通关" + beforeElite.name;
 									}
 								}else{
-									XmlDungeon open_mission_id = XmlModel.Get<XmlDungeon>(eliteDungeon.open_mission_id - 1);
-									enterCondition.text = "开启条件：通关" + open_mission_id.name; 
+									XmlDungeon openMission = XmlModel.Get<XmlDungeon>(eliteDungeon.open_mission_id - 1);
+									enterCondition.text = "开启条件：通关" + openMission.name; 
 								}
 								// Stops at the first matching general dungeon; with no match the
 								// hint text keeps its previous value.
@@ -136,11 +136,11 @@ public class UIDungeonsItemRenderer : UIItemRenderer {
 				// A general dungeon needs both the open flag and the player's level to be
 				// unlocked.
 				if(vo.is_open == 1 && GlobalModel.GetUser().level >= dungeon.level_limit1) {
-					DungeonNpcArmyInfoVO[] undateTime = vo.npc_info;
+					DungeonNpcArmyInfoVO[] npcInfo = vo.npc_info;
 					// Without npc_info the pass mark and condition label keep their previous
 					// state.
-					if(undateTime != null){
-						this.pass.gameObject.SetActive(mModel.isNormalDungeonPass(undateTime));
+					if(npcInfo != null){
+						this.pass.gameObject.SetActive(mModel.isNormalDungeonPass(npcInfo));
 						this.enterCondition.gameObject.SetActive(false);
 					}
 					dungeonBackground.mainTexture = AssetManager.Load<Texture>(AssetURI.GetDungeonMapPath(dungeon.mission_cover_image));
@@ -159,15 +159,15 @@ public class UIDungeonsItemRenderer : UIItemRenderer {
 				this.dungeonName.text = dungeon.name;
 			}else{
 				FubenActivityListVO vo = (FubenActivityListVO)mData;
-				XmlActivityDungeon eliteDungeon = XmlModel.Get<XmlActivityDungeon>(vo.dungeon_id);
-				if(GlobalModel.GetUser().level < eliteDungeon.open_lv){
+				XmlActivityDungeon activityDungeon = XmlModel.Get<XmlActivityDungeon>(vo.dungeon_id);
+				if(GlobalModel.GetUser().level < activityDungeon.open_lv){
 					dungeonBackground.mainTexture = AssetManager.Load<Texture>(AssetURI.GetDungeonMapPath("cover_image0"));
 					dungeonBackground.MakePixelPerfect();
 					this.surplusCount.gameObject.SetActive(false);
 					this.enterCondition.gameObject.SetActive(true);
-					this.enterCondition.text = "需要" + eliteDungeon.open_lv + "级开放";
+					this.enterCondition.text = "需要" + activityDungeon.open_lv + "级开放";
 				}else{
-					dungeonBackground.mainTexture = AssetManager.Load<Texture>(AssetURI.GetDungeonMapPath(eliteDungeon.cover_image));
+					dungeonBackground.mainTexture = AssetManager.Load<Texture>(AssetURI.GetDungeonMapPath(activityDungeon.cover_image));
 					dungeonBackground.MakePixelPerfect();
 					this.surplusCount.gameObject.SetActive(true);
 					this.surplusCount.text = "今日剩余次数：" + vo.proc;
@@ -192,7 +192,7 @@ public class UIDungeonsItemRenderer : UIItemRenderer {
 				}
 				this.dungeonDesc.gameObject.SetActive(false);
 				this.limitEnter.gameObject.SetActive(false);
-				this.dungeonName.text = eliteDungeon.name;
+				this.dungeonName.text = activityDungeon.name;
 			}
 		}
 	}
