@@ -5,14 +5,14 @@ public class TwinkleController : Controller
 
     protected override void Start()
     {
-        UIButton serviceGitf = UnityHelper.GetButton(transform, "Center/ServiceGift");
+        UIButton serviceGift = UnityHelper.GetButton(transform, "Center/ServiceGift");
         UIButton firstCharge = UnityHelper.GetButton(transform, "Center/FirstCharge");
         UIButton close = UnityHelper.GetButton(transform, "Center/Close");
 
         // Service gift button is shown only when service_gift is exactly 1.
-        serviceGitf.gameObject.SetActive(GlobalModel.GetUser().service_gift == 1);
+        serviceGift.gameObject.SetActive(GlobalModel.GetUser().service_gift == 1);
 
-        EventDelegate.Add(serviceGitf.onClick, OnClickServiceGift);
+        EventDelegate.Add(serviceGift.onClick, OnClickServiceGift);
         EventDelegate.Add(firstCharge.onClick, OnClickFirstCharge);
         EventDelegate.Add(close.onClick, OnClickClose);
 

@@ -112,14 +112,14 @@ public class UIArenaItemRenderer : UIItemRenderer
 
             // Hero ids are comma separated; slots beyond the list or with an empty entry are
             // hidden, e.g. "5,8," shows two.
-            string[] array = data.hero.Split(',');
+            string[] heroIds = data.hero.Split(',');
             for (int i = 0; i < mHeroArr.Length; i++)
             {
-                if (i < array.Length && array[i] != null && array[i] != string.Empty)
+                if (i < heroIds.Length && heroIds[i] != null && heroIds[i] != string.Empty)
                 {
                     mHeroArr[i].gameObject.SetActive(true);
                     ResourceValue resource = new ResourceValue();
-                    resource.id = int.Parse(array[i]);
+                    resource.id = int.Parse(heroIds[i]);
                     resource.ctype = "hero";
                     mHeroArr[i].Data = resource.ToValue();
                 }

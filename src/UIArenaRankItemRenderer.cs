@@ -54,7 +54,7 @@ public class UIArenaRankItemRenderer : UIItemRenderer
     /// </summary>
     private void OnDestroy()
     {
-        UpdateManager.GetInstance().RemoveTimerHandler(TimerHander);
+        UpdateManager.GetInstance().RemoveTimerHandler(TimerHandler);
     }
 
     protected override void CommitData()
@@ -71,9 +71,9 @@ public class UIArenaRankItemRenderer : UIItemRenderer
                 getRewardTime.text = TimeHelper.GetString(mModel.ctime);
                 // Removing before adding keeps repeated commits from stacking several one-second
                 // timers.
-                UpdateManager.GetInstance().RemoveTimerHandler(TimerHander);
+                UpdateManager.GetInstance().RemoveTimerHandler(TimerHandler);
                 // Ticks every second with no end, given by the -1 count.
-                UpdateManager.GetInstance().AddTimerHandler(TimerHander, 1f, -1);
+                UpdateManager.GetInstance().AddTimerHandler(TimerHandler, 1f, -1);
             }
             else
             {
@@ -97,7 +97,7 @@ public class UIArenaRankItemRenderer : UIItemRenderer
                 lineUpBtn.gameObject.SetActive(true);
                 getReward.gameObject.SetActive(false);
                 // A row that showed the player's own entry before stops its countdown.
-                UpdateManager.GetInstance().RemoveTimerHandler(TimerHander);
+                UpdateManager.GetInstance().RemoveTimerHandler(TimerHandler);
             }
 
             if (data.family_name != string.Empty)
@@ -112,14 +112,14 @@ public class UIArenaRankItemRenderer : UIItemRenderer
             nickName.text = data.nickname;
             rank.text = "[ffff00]排名:[-][00ff00]" + data.order_num + "[-]";
 
-            string[] array = data.hero.Split(',');
+            string[] heroIds = data.hero.Split(',');
             for (int i = 0; i < mHeroArr.Length; i++)
             {
-                if (i < array.Length && array[i] != null && array[i] != string.Empty)
+                if (i < heroIds.Length && heroIds[i] != null && heroIds[i] != string.Empty)
                 {
                     mHeroArr[i].gameObject.SetActive(true);
                     ResourceValue resource = new ResourceValue();
-                    resource.id = int.Parse(array[i]);
+                    resource.id = int.Parse(heroIds[i]);
                     resource.ctype = "hero";
                     mHeroArr[i].Data = resource.ToValue();
                 }
@@ -141,7 +141,7 @@ public class UIArenaRankItemRenderer : UIItemRenderer
     /// Counts down the model's ctime while it is positive; the value lives on the shared model, so
     /// each running timer lowers it.
     /// </summary>
-    private void TimerHander()
+    private void TimerHandler()
     {
         // The clock moves forward from the time saved at Start on every tick, while ctime runs
         // too, rather than reading the system clock again.
@@ -161,11 +161,11 @@ public class UIArenaRankItemRenderer : UIItemRenderer
             TimeSpan timeSpan = new TimeSpan(mNowTime.Ticks);
             TimeSpan timeSpan0 = new TimeSpan(mToTime.Ticks);
             // Duration makes the gap positive in either direction.
-            TimeSpan task = timeSpan.Subtract(timeSpan0).Duration();
+            TimeSpan remaining = timeSpan.Subtract(timeSpan0).Duration();
 
             // Keeps "hh:mm:ss"; with a gap of a day or more, TimeSpan puts a "d." prefix in front
             // and the cut shows other fields.
-            getRewardTime.text = task.ToString().Substring(0, 8);
+            getRewardTime.text = remaining.ToString().Substring(0, 8);
         }
     }
 
