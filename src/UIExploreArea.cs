@@ -14,16 +14,16 @@ public class UIExploreArea : UIScriptBehaviour
 		this.mDescription = UnityHelper.GetLabel(base.transform, "Description/ScrollView/Label");
 		this.mAbility = UnityHelper.GetLabel(base.transform, "Ability/Label");
 		this.mMap = UnityHelper.Get<UIExploreMap>(base.transform, "Map/Panel");
-		UIButton button = UnityHelper.GetButton(this.mMap, "Refresh");
-		UIButton button2 = UnityHelper.GetButton(base.transform, "Total");
-		UIButton button3 = UnityHelper.GetButton(base.transform, "Special");
-		UIButton button4 = UnityHelper.GetButton(base.transform, "Back");
-		UIButton button5 = UnityHelper.GetButton(base.transform, "Close");
-		EventDelegate.Add(button.onClick, new EventDelegate.Callback(this.OnClickRefresh));
-		EventDelegate.Add(button2.onClick, new EventDelegate.Callback(this.OnClickTotal));
-		EventDelegate.Add(button3.onClick, new EventDelegate.Callback(this.OnClickSpecial));
-		EventDelegate.Add(button4.onClick, new EventDelegate.Callback(this.OnClickBack));
-		EventDelegate.Add(button5.onClick, new EventDelegate.Callback(this.OnClickClose));
+		UIButton refreshButton = UnityHelper.GetButton(this.mMap, "Refresh");
+		UIButton totalButton = UnityHelper.GetButton(base.transform, "Total");
+		UIButton specialButton = UnityHelper.GetButton(base.transform, "Special");
+		UIButton backButton = UnityHelper.GetButton(base.transform, "Back");
+		UIButton closeButton = UnityHelper.GetButton(base.transform, "Close");
+		EventDelegate.Add(refreshButton.onClick, new EventDelegate.Callback(this.OnClickRefresh));
+		EventDelegate.Add(totalButton.onClick, new EventDelegate.Callback(this.OnClickTotal));
+		EventDelegate.Add(specialButton.onClick, new EventDelegate.Callback(this.OnClickSpecial));
+		EventDelegate.Add(backButton.onClick, new EventDelegate.Callback(this.OnClickBack));
+		EventDelegate.Add(closeButton.onClick, new EventDelegate.Callback(this.OnClickClose));
 		base.Start();
 	}
 
@@ -67,7 +67,7 @@ public class UIExploreArea : UIScriptBehaviour
 	{
 		string text = "[ff4ea0]探索中所得的龙珠可用作举办帮派活动，将自动存入到帮派中。[-]\n\n";
 		int count = value.eventlist.Count;
-		bool flag = false;
+		bool liveShown = false;
 		for (int i = 0; i < count; i++)
 		{
 			ExploreEventValue exploreEventValue = value.eventlist[i];
@@ -75,7 +75,7 @@ public class UIExploreArea : UIScriptBehaviour
 			// already finished and plays no map animation for it.
 			if (this.mLastIndex != -1 && i >= count - 1 && exploreEventValue.idx > this.mLastIndex)
 			{
-				flag = true;
+				liveShown = true;
 				text += "探索中...";
 				text += this.BuildEventFront(exploreEventValue);
 				// Once time has run out the live event is written out in full; while time remains
@@ -102,7 +102,7 @@ public class UIExploreArea : UIScriptBehaviour
 		}
 		// The trailing "exploring" line is added only while time remains and no live event already
 		// wrote one.
-		if (value.ctime > 0 && !flag)
+		if (value.ctime > 0 && !liveShown)
 		{
 			text += "探索中...";
 		}

@@ -12,21 +12,21 @@ public class UIExploreExchange : UIScriptBehaviour
 		this.mModel = ModelManager.GetModel<ExploreModel>();
 		this.mName = UnityHelper.GetLabel(base.transform, "Form/Name");
 		this.mInput = UnityHelper.Get<UIInput>(base.transform, "Form/Input");
-		UIButton button = UnityHelper.GetButton(base.transform, "Form/Reduce");
-		UIButton button2 = UnityHelper.GetButton(base.transform, "Form/Reduce10");
-		UIButton button3 = UnityHelper.GetButton(base.transform, "Form/Increase");
-		UIButton button4 = UnityHelper.GetButton(base.transform, "Form/Increase10");
-		UIButton button5 = UnityHelper.GetButton(base.transform, "Confirm");
-		UIButton button6 = UnityHelper.GetButton(base.transform, "Cancel");
-		UIButton button7 = UnityHelper.GetButton(base.transform, "Close");
+		UIButton reduceButton = UnityHelper.GetButton(base.transform, "Form/Reduce");
+		UIButton reduce10Button = UnityHelper.GetButton(base.transform, "Form/Reduce10");
+		UIButton increaseButton = UnityHelper.GetButton(base.transform, "Form/Increase");
+		UIButton increase10Button = UnityHelper.GetButton(base.transform, "Form/Increase10");
+		UIButton confirmButton = UnityHelper.GetButton(base.transform, "Confirm");
+		UIButton cancelButton = UnityHelper.GetButton(base.transform, "Cancel");
+		UIButton closeButton = UnityHelper.GetButton(base.transform, "Close");
 		EventDelegate.Add(this.mInput.onChange, new EventDelegate.Callback(this.OnChange));
-		EventDelegate.Add(button.onClick, new EventDelegate.Callback(this.OnReduce));
-		EventDelegate.Add(button2.onClick, new EventDelegate.Callback(this.OnReduce10));
-		EventDelegate.Add(button3.onClick, new EventDelegate.Callback(this.OnIncrease));
-		EventDelegate.Add(button4.onClick, new EventDelegate.Callback(this.OnIncrease10));
-		EventDelegate.Add(button5.onClick, new EventDelegate.Callback(this.OnConfirm));
-		EventDelegate.Add(button6.onClick, new EventDelegate.Callback(this.OnCancel));
-		EventDelegate.Add(button7.onClick, new EventDelegate.Callback(this.OnClose));
+		EventDelegate.Add(reduceButton.onClick, new EventDelegate.Callback(this.OnReduce));
+		EventDelegate.Add(reduce10Button.onClick, new EventDelegate.Callback(this.OnReduce10));
+		EventDelegate.Add(increaseButton.onClick, new EventDelegate.Callback(this.OnIncrease));
+		EventDelegate.Add(increase10Button.onClick, new EventDelegate.Callback(this.OnIncrease10));
+		EventDelegate.Add(confirmButton.onClick, new EventDelegate.Callback(this.OnConfirm));
+		EventDelegate.Add(cancelButton.onClick, new EventDelegate.Callback(this.OnCancel));
+		EventDelegate.Add(closeButton.onClick, new EventDelegate.Callback(this.OnClose));
 		base.Start();
 	}
 
@@ -50,8 +50,8 @@ public class UIExploreExchange : UIScriptBehaviour
 	/// </summary>
 	private void OnChange()
 	{
-		int.TryParse(this.mInput.value, out int a);
-		this.mInput.value = Mathf.Max(Mathf.Min(a, this.mMax), 1).ToString();
+		int.TryParse(this.mInput.value, out int count);
+		this.mInput.value = Mathf.Max(Mathf.Min(count, this.mMax), 1).ToString();
 	}
 
 	private void OnReduce()

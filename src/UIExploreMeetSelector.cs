@@ -14,10 +14,10 @@ public class UIExploreMeetSelector : UIScriptBehaviour
 		this.mToggle2 = UnityHelper.Get<UIToggle>(base.transform, "Select2");
 		this.mSelect1 = UnityHelper.GetLabel(this.mToggle1, "Label");
 		this.mSelect2 = UnityHelper.GetLabel(this.mToggle2, "Label");
-		UIButton button = UnityHelper.GetButton(base.transform, "Confirm");
-		UIButton button2 = UnityHelper.GetButton(base.transform, "Close");
-		EventDelegate.Add(button.onClick, new EventDelegate.Callback(this.OnClickConfirm));
-		EventDelegate.Add(button2.onClick, new EventDelegate.Callback(this.OnClickClose));
+		UIButton confirmButton = UnityHelper.GetButton(base.transform, "Confirm");
+		UIButton closeButton = UnityHelper.GetButton(base.transform, "Close");
+		EventDelegate.Add(confirmButton.onClick, new EventDelegate.Callback(this.OnClickConfirm));
+		EventDelegate.Add(closeButton.onClick, new EventDelegate.Callback(this.OnClickClose));
 		base.Start();
 	}
 
@@ -33,15 +33,15 @@ public class UIExploreMeetSelector : UIScriptBehaviour
 			}
 			this.mName.text = xmlExploreAdv.name;
 			this.mDescription.text = xmlExploreAdv.dec;
-			string[] array = xmlExploreAdv.select_dec.Split(new char[]
+			string[] options = xmlExploreAdv.select_dec.Split(new char[]
 			{
 				','
 			});
 			// With fewer than two parts, the option labels keep their earlier text.
-			if (array.Length >= 2)
+			if (options.Length >= 2)
 			{
-				this.mSelect1.text = array[0];
-				this.mSelect2.text = array[1];
+				this.mSelect1.text = options[0];
+				this.mSelect2.text = options[1];
 			}
 		}
 	}
@@ -55,10 +55,10 @@ public class UIExploreMeetSelector : UIScriptBehaviour
 			return;
 		}
 		// Sends 1 for the first option and 2 for the second.
-		int num = (!this.mToggle1.value) ? 2 : 1;
+		int choice = (!this.mToggle1.value) ? 2 : 1;
 		if (this.onTrigger != null)
 		{
-			this.onTrigger("DoMeeting", num);
+			this.onTrigger("DoMeeting", choice);
 			// The dialog closes only when a handler is set; the object is destroyed, not hidden.
 			this.OnClickClose();
 		}

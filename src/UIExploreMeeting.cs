@@ -13,10 +13,10 @@ public class UIExploreMeeting : UIScriptBehaviour
 		this.mLayout.ItemRenderer = AssetManager.LoadAtModule("ExploreMeetRender", "Explore");
 		// The handler is read once here, so onTrigger must be assigned before Start.
 		this.mLayout.EventHandler = this.onTrigger;
-		UIButton button = UnityHelper.GetButton(base.transform, "Back");
-		UIButton button2 = UnityHelper.GetButton(base.transform, "Close");
-		EventDelegate.Add(button.onClick, new EventDelegate.Callback(this.OnClickClose));
-		EventDelegate.Add(button2.onClick, new EventDelegate.Callback(this.OnClickClose));
+		UIButton backButton = UnityHelper.GetButton(base.transform, "Back");
+		UIButton closeButton = UnityHelper.GetButton(base.transform, "Close");
+		EventDelegate.Add(backButton.onClick, new EventDelegate.Callback(this.OnClickClose));
+		EventDelegate.Add(closeButton.onClick, new EventDelegate.Callback(this.OnClickClose));
 		base.Start();
 	}
 

@@ -17,10 +17,10 @@ public class UIExploreNode : UIScriptBehaviour
 		GameObject itemRenderer = AssetManager.LoadAtControls("GoodsItemRenderer");
 		this.mBossOutput.ItemRenderer = itemRenderer;
 		this.mAreaOutput.ItemRenderer = itemRenderer;
-		UIButton button = UnityHelper.GetButton(base.transform, "Explore");
-		UIButton button2 = UnityHelper.GetButton(base.transform, "Close");
-		EventDelegate.Add(button.onClick, new EventDelegate.Callback(this.OnClickExplore));
-		EventDelegate.Add(button2.onClick, new EventDelegate.Callback(this.OnClickClose));
+		UIButton exploreButton = UnityHelper.GetButton(base.transform, "Explore");
+		UIButton closeButton = UnityHelper.GetButton(base.transform, "Close");
+		EventDelegate.Add(exploreButton.onClick, new EventDelegate.Callback(this.OnClickExplore));
+		EventDelegate.Add(closeButton.onClick, new EventDelegate.Callback(this.OnClickClose));
 		base.Start();
 	}
 
@@ -47,44 +47,44 @@ public class UIExploreNode : UIScriptBehaviour
 			// Drops are '|'-separated entries of "bid,id,num". For example, "1,2,3|4,5,6" gives
 			// two items. Entries with fewer than three fields are skipped, and a non-numeric field
 			// throws.
-			string[] array = xmlExploreArea.boss_dropshow.Split(new char[]
+			string[] entries = xmlExploreArea.boss_dropshow.Split(new char[]
 			{
 				'|'
 			});
-			for (int i = 0; i < array.Length; i++)
+			for (int i = 0; i < entries.Length; i++)
 			{
-				string[] array2 = array[i].Split(new char[]
+				string[] fields = entries[i].Split(new char[]
 				{
 					','
 				});
-				if (array2.Length >= 3)
+				if (fields.Length >= 3)
 				{
 					ResourceValue resourceValue = new ResourceValue();
-					resourceValue.bid = int.Parse(array2[0]);
-					resourceValue.id = int.Parse(array2[1]);
-					resourceValue.num = int.Parse(array2[2]);
+					resourceValue.bid = int.Parse(fields[0]);
+					resourceValue.id = int.Parse(fields[1]);
+					resourceValue.num = int.Parse(fields[2]);
 					listCollection.Add(resourceValue.ToValueByBID());
 				}
 			}
 			this.mBossOutput.DataProvider = listCollection;
 			listCollection = new ListCollection();
-			array = xmlExploreArea.explore_dropshow.Split(new char[]
+			entries = xmlExploreArea.explore_dropshow.Split(new char[]
 			{
 				'|'
 			});
-			for (int j = 0; j < array.Length; j++)
+			for (int j = 0; j < entries.Length; j++)
 			{
-				string[] array3 = array[j].Split(new char[]
+				string[] fields = entries[j].Split(new char[]
 				{
 					','
 				});
-				if (array3.Length >= 3)
+				if (fields.Length >= 3)
 				{
-					ResourceValue resourceValue2 = new ResourceValue();
-					resourceValue2.bid = int.Parse(array3[0]);
-					resourceValue2.id = int.Parse(array3[1]);
-					resourceValue2.num = int.Parse(array3[2]);
-					listCollection.Add(resourceValue2.ToValueByBID());
+					ResourceValue resourceValue = new ResourceValue();
+					resourceValue.bid = int.Parse(fields[0]);
+					resourceValue.id = int.Parse(fields[1]);
+					resourceValue.num = int.Parse(fields[2]);
+					listCollection.Add(resourceValue.ToValueByBID());
 				}
 			}
 			this.mAreaOutput.DataProvider = listCollection;
