@@ -61,17 +61,17 @@ public class ItemListSprite : MonoBehaviour {
 
 			// mData must be an ItemValue array; any other type throws here.
 			ItemValue[] items = (ItemValue[])mData;
-			int num = items.Length;
+			int count = items.Length;
 			// Chunks items into rows of displayNum, padding the last row with nulls: 9 items with
 			// 4 per row give 3 rows, the last holding one item.
-			for (int n = 0; n < (float)num/(float)displayNum; n++) {
-				ItemValue[] v = new ItemValue[displayNum];
+			for (int n = 0; n < (float)count/(float)displayNum; n++) {
+				ItemValue[] rowItems = new ItemValue[displayNum];
 				for (int i = 0; i < displayNum; i++) {
-					if(n * displayNum + i < num){
-						v[i] = items[n * displayNum + i];
+					if(n * displayNum + i < count){
+						rowItems[i] = items[n * displayNum + i];
 					}
 				}
-				dataProvider.Add(v);
+				dataProvider.Add(rowItems);
 			}
 			mListContent.DataProvider = dataProvider;
 			// Width grows by 145 per column up to 4 columns, then stays at 580.
@@ -81,15 +81,15 @@ public class ItemListSprite : MonoBehaviour {
 			if(displayRow == 1){
 				background.height = 160;
 			}else if(displayRow == 2){
-				if(num <= displayNum){
+				if(count <= displayNum){
 					background.height = 160;
 				}else{
 					background.height = 310;
 				}
 			}else if(displayRow == 3){
-				if(num <= displayNum){
+				if(count <= displayNum){
 					background.height = 160;
-				}else if(num > displayNum && num <= displayNum * 2){
+				}else if(count > displayNum && count <= displayNum * 2){
 					background.height = 310;
 				}else{
 					background.height = 450;
