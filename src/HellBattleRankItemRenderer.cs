@@ -238,52 +238,52 @@ public class HellBattleRankItemRenderer : UIItemRenderer
             {
                 string[] arrSub = arrMain[j].Split(',');
 
-                ResourceValue lstReward = new ResourceValue();
+                ResourceValue reward = new ResourceValue();
 
-                lstReward.bid = int.Parse(arrSub[0]);
+                reward.bid = int.Parse(arrSub[0]);
 
-                lstReward.id = int.Parse(arrSub[1]);
+                reward.id = int.Parse(arrSub[1]);
 
-                lstReward.num = int.Parse(arrSub[2]);
+                reward.num = int.Parse(arrSub[2]);
 
                 // A bid outside 1–12 leaves ctype unset.
-                switch (lstReward.bid)
+                switch (reward.bid)
                 {
                     case 1:
-                        lstReward.ctype = "item";
+                        reward.ctype = "item";
                         break;
                     case 2:
-                        lstReward.ctype = "item_freagment";
+                        reward.ctype = "item_freagment";
                         break;
                     case 3:
-                        lstReward.ctype = "treasure";
+                        reward.ctype = "treasure";
                         break;
                     case 4:
-                        lstReward.ctype = "treasure_freagment";
+                        reward.ctype = "treasure_freagment";
                         break;
                     case 5:
-                        lstReward.ctype = "dress";
+                        reward.ctype = "dress";
                         break;
                     case 6:
-                        lstReward.ctype = "item_consume";
+                        reward.ctype = "item_consume";
                         break;
                     case 7:
-                        lstReward.ctype = "hero";
+                        reward.ctype = "hero";
                         break;
                     case 8:
-                        lstReward.ctype = "hero_fragment";
+                        reward.ctype = "hero_fragment";
                         break;
                     case 9:
-                        lstReward.ctype = "resource";
+                        reward.ctype = "resource";
                         break;
                     case 10:
-                        lstReward.ctype = "star_gift";
+                        reward.ctype = "star_gift";
                         break;
                     case 11:
-                        lstReward.ctype = "box";
+                        reward.ctype = "box";
                         break;
                     case 12:
-                        lstReward.ctype = "genuine_energy";
+                        reward.ctype = "genuine_energy";
                         break;
                 }
 
@@ -305,7 +305,7 @@ public class HellBattleRankItemRenderer : UIItemRenderer
 
                 UIGoodsItemRenderer goodsItem = goMat.GetComponent<UIGoodsItemRenderer>();
 
-                goodsItem.Data = lstReward.ToValue();
+                goodsItem.Data = reward.ToValue();
 
                 mGameObj.Add(goMat);
             }
