@@ -74,14 +74,14 @@ public class UIArenaExchangeItemRenderer : UIItemRenderer
             // An empty exchange definition leaves the cell showing whatever it last held.
             if (xmlRA.exchage_things == string.Empty) return;
             // Format is "type,id,count"; the first field picks the table and icon atlas below.
-            string[] s = xmlRA.exchage_things.Split(',');
+            string[] fields = xmlRA.exchage_things.Split(',');
             mShowData = new ResourceValue();
             // Only types 1, 3, 6, 7 and 9 fill the icon and text; the other listed types leave the
             // previous visuals and ctype unset.
-            switch (int.Parse(s[0]))
+            switch (int.Parse(fields[0]))
             {
                 case 1:
-                    XmlItemArm xmlArm = XmlModel.Get<XmlItemArm>(s[1]);
+                    XmlItemArm xmlArm = XmlModel.Get<XmlItemArm>(fields[1]);
                     atlas = AssetManager.LoadAtCommon("EquipIcon");
                     mIcon.atlas = atlas.GetComponent<UIAtlas>();
                     mIcon.spriteName = xmlArm.head_icon;
@@ -95,7 +95,7 @@ public class UIArenaExchangeItemRenderer : UIItemRenderer
                 case 2:
                     break;
                 case 3:
-                    XmlItemTreasure xmlTreasure = XmlModel.Get<XmlItemTreasure>(s[1]);
+                    XmlItemTreasure xmlTreasure = XmlModel.Get<XmlItemTreasure>(fields[1]);
                     atlas = AssetManager.LoadAtCommon("TreasureIcon");
                     mIcon.atlas = atlas.GetComponent<UIAtlas>();
                     mIcon.spriteName = xmlTreasure.head_icon;
@@ -111,7 +111,7 @@ public class UIArenaExchangeItemRenderer : UIItemRenderer
                 case 5:
                     break;
                 case 6:
-                    XmlItemDirect xmlDirectItem = XmlModel.Get<XmlItemDirect>(s[1]);
+                    XmlItemDirect xmlDirectItem = XmlModel.Get<XmlItemDirect>(fields[1]);
                    atlas = AssetManager.LoadAtCommon("DirectIcon");
                     mIcon.atlas = atlas.GetComponent<UIAtlas>();
                     mIcon.spriteName = xmlDirectItem.head_icon;
@@ -123,7 +123,7 @@ public class UIArenaExchangeItemRenderer : UIItemRenderer
                     mShowData.ctype = "item_consume";
                     break;
                 case 7:
-                    XmlHero xmlHero = XmlModel.Get<XmlHero>(s[1]);
+                    XmlHero xmlHero = XmlModel.Get<XmlHero>(fields[1]);
                     atlas = AssetManager.LoadAtCommon("HeadIcon");
                     mIcon.atlas = atlas.GetComponent<UIAtlas>();
                     mIcon.spriteName = xmlHero.head_icon;
@@ -139,7 +139,7 @@ public class UIArenaExchangeItemRenderer : UIItemRenderer
                 case 9: 
                     // Base resources share the consumable icon atlas and use their name as the
                     // description.
-                    XmlResourceBaseCell baseRes = XmlModel.Get<XmlResourceBaseCell>(s[1]);
+                    XmlResourceBaseCell baseRes = XmlModel.Get<XmlResourceBaseCell>(fields[1]);
                     atlas = AssetManager.LoadAtCommon("DirectIcon");
                     mIcon.atlas = atlas.GetComponent<UIAtlas>();
                     mIcon.spriteName = baseRes.head_icon;
@@ -158,9 +158,9 @@ public class UIArenaExchangeItemRenderer : UIItemRenderer
                     break;
             }
             // The id and count are set for every type, including those with no display branch.
-            mShowData.id = int.Parse(s[1]);
-            mShowData.num = int.Parse(s[2]);
-            mNumber.text = "数量:" + s[2];
+            mShowData.id = int.Parse(fields[1]);
+            mShowData.num = int.Parse(fields[2]);
+            mNumber.text = "数量:" + fields[2];
 
             // When both costs are positive, the badge block runs second and its text is the one
             // shown.
