@@ -54,36 +54,36 @@ public class UIExploreShopRender : UIItemRenderer
         if (value is DirectValue)
         {
             DirectValue direct = value as DirectValue;
-            XmlItemDirect module = XmlModel.Get<XmlItemDirect>(direct.item_id);
-            return module.info;
+            XmlItemDirect conf = XmlModel.Get<XmlItemDirect>(direct.item_id);
+            return conf.info;
         }
 
         if (value is TreasureValue)
         {
-            TreasureValue direct = value as TreasureValue;
-            XmlItemTreasure module = XmlModel.Get<XmlItemTreasure>(direct.item_id);
-            return module.info;
+            TreasureValue treasure = value as TreasureValue;
+            XmlItemTreasure conf = XmlModel.Get<XmlItemTreasure>(treasure.item_id);
+            return conf.info;
         }
 
         if (value is TreasureFragmentValue)
         {
-            TreasureFragmentValue direct = value as TreasureFragmentValue;
-            XmlItemTreasureFragment module = XmlModel.Get<XmlItemTreasureFragment>(direct.item_id);
-            return module.info;
+            TreasureFragmentValue fragment = value as TreasureFragmentValue;
+            XmlItemTreasureFragment conf = XmlModel.Get<XmlItemTreasureFragment>(fragment.item_id);
+            return conf.info;
         }
 
         if (value is EquipValue)
         {
-            EquipValue direct = value as EquipValue;
-            XmlItemArm module = XmlModel.Get<XmlItemArm>(direct.item_id);
-            return module.info;
+            EquipValue equip = value as EquipValue;
+            XmlItemArm conf = XmlModel.Get<XmlItemArm>(equip.item_id);
+            return conf.info;
         }
 
         if (value is HeroValue)
         {
-            HeroValue direct = value as HeroValue;
-            XmlHero module = XmlModel.Get<XmlHero>(direct.hero_id);
-            return module.info;
+            HeroValue hero = value as HeroValue;
+            XmlHero conf = XmlModel.Get<XmlHero>(hero.hero_id);
+            return conf.info;
         }
 
         return string.Empty;
