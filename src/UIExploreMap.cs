@@ -46,29 +46,29 @@ public class UIExploreMap : UIScriptBehaviour
 
 	private UIExploreHeroRender CreateBody(XmlHero data, Vector3 position, int type)
 	{
-		GameObject original = AssetManager.LoadAtModule("ExploreHeroRender", "Explore");
-		GameObject gameObject = UnityEngine.Object.Instantiate(original) as GameObject;
+		GameObject prefab = AssetManager.LoadAtModule("ExploreHeroRender", "Explore");
+		GameObject gameObject = UnityEngine.Object.Instantiate(prefab) as GameObject;
 		gameObject.transform.parent = base.transform;
 		gameObject.transform.localScale = Vector3.one;
 		gameObject.transform.localPosition = position;
-		UIExploreHeroRender component = gameObject.GetComponent<UIExploreHeroRender>();
-		component.Type = type;
-		component.Data = data;
-		return component;
+		UIExploreHeroRender hero = gameObject.GetComponent<UIExploreHeroRender>();
+		hero.Type = type;
+		hero.Data = data;
+		return hero;
 	}
 
 	private UIAnimation CreateAnimation()
 	{
 		string effectPath = AssetURI.GetEffectPath("130112");
-		GameObject original = AssetManager.Load(effectPath);
-		GameObject gameObject = UnityEngine.Object.Instantiate(original) as GameObject;
+		GameObject prefab = AssetManager.Load(effectPath);
+		GameObject gameObject = UnityEngine.Object.Instantiate(prefab) as GameObject;
 		gameObject.transform.parent = base.transform;
 		gameObject.transform.localScale = Vector3.one;
 		gameObject.transform.localPosition = Vector3.zero;
-		UIAnimation component = gameObject.GetComponent<UIAnimation>();
-		component.depth = 20;
-		component.destroyOnFinish = false;
-		return component;
+		UIAnimation animation = gameObject.GetComponent<UIAnimation>();
+		animation.depth = 20;
+		animation.destroyOnFinish = false;
+		return animation;
 	}
 
 	private void HeroDead(UIExploreHeroRender hero, EventDelegate.Callback onFinish = null)
