@@ -7,7 +7,7 @@ using UnityEngine;
 public class UIItemListItemRenderers : UIItemRenderer
 {
 	private ItemValue[] itemValueArr;
-	private GameObject[] go;
+	private GameObject[] cells;
 
 	/// <summary>
 	/// 初始化
@@ -31,26 +31,26 @@ public class UIItemListItemRenderers : UIItemRenderer
 		{
 			// The cell array is sized on the first commit only; a later row with more items than
 			// the first would index past its end.
-			if(go == null)
+			if(cells == null)
 			{
-				go = new GameObject[itemValueArr.Length];
+				cells = new GameObject[itemValueArr.Length];
 			}
-			GameObject itemInfo = AssetManager.LoadAtModule("ItemDetailRenderer","Dungeon");
+			GameObject prefab = AssetManager.LoadAtModule("ItemDetailRenderer","Dungeon");
 			UIGrid grid = base.GetComponent<UIGrid>();
 			int i =0;
 			for(int count = itemValueArr.Length; i< count;i++)
 			{
 				// Existing cells are reused; surplus cells from a longer earlier row are not
 				// cleared.
-				if(go[i] != null)
+				if(cells[i] != null)
 				{
-					UIItemDetailRenderer detailRender = go[i].GetComponent<UIItemDetailRenderer>();
+					UIItemDetailRenderer detailRender = cells[i].GetComponent<UIItemDetailRenderer>();
 					detailRender.Data = itemValueArr[i];
 				}else{
-					go[i] = Object.Instantiate(itemInfo) as GameObject;
-					go[i].transform.parent = grid.transform;
-					go[i].transform.localScale = Vector3.one;
-					UIItemDetailRenderer detailRender = go[i].GetComponent<UIItemDetailRenderer>();
+					cells[i] = Object.Instantiate(prefab) as GameObject;
+					cells[i].transform.parent = grid.transform;
+					cells[i].transform.localScale = Vector3.one;
+					UIItemDetailRenderer detailRender = cells[i].GetComponent<UIItemDetailRenderer>();
 					detailRender.transform.localPosition = new Vector3(0,0,0);
 					detailRender.Data = itemValueArr[i];
 				}
