@@ -69,9 +69,9 @@ public class HellBattleRankItemRenderer : UIItemRenderer
 
         mLblSum.text = string.Empty;
 
-        GameObject Item = AssetManager.LoadAtControls("GoodsItemRenderer");
+        GameObject prefab = AssetManager.LoadAtControls("GoodsItemRenderer");
 
-        GameObject go = Instantiate(Item) as GameObject;
+        GameObject go = Instantiate(prefab) as GameObject;
 
         go.transform.parent = mRank.gameObject.transform;
 
@@ -186,15 +186,15 @@ public class HellBattleRankItemRenderer : UIItemRenderer
 
             mBackground.height = 140;
 
-            ResourceValue result = new ResourceValue();
+            ResourceValue hero = new ResourceValue();
 
-            result.id = vo.hero_id;
+            hero.id = vo.hero_id;
 
-            result.num = 1;
+            hero.num = 1;
 
-            result.ctype = "hero";
+            hero.ctype = "hero";
 
-            mItem.Data = result.ToValue();
+            mItem.Data = hero.ToValue();
 
             mLblLevel.text = "Lv." + vo.level;
 
@@ -221,9 +221,9 @@ public class HellBattleRankItemRenderer : UIItemRenderer
             
             // The reward string has the form "bid,id,num|bid,id,num". XmlHellReward is keyed by
             // rank.
-            string rewardArray = XmlModel.Get<XmlHellReward>(vo.order_num).reward;
+            string rewardText = XmlModel.Get<XmlHellReward>(vo.order_num).reward;
 
-            string[] arrMain = rewardArray.Split('|');
+            string[] arrMain = rewardText.Split('|');
 
             // Reward icons from the last row this renderer showed are destroyed first, because
             // list renderers are reused for different rows.
@@ -238,58 +238,58 @@ public class HellBattleRankItemRenderer : UIItemRenderer
             {
                 string[] arrSub = arrMain[j].Split(',');
 
-                ResourceValue lstReward = new ResourceValue();
+                ResourceValue reward = new ResourceValue();
 
-                lstReward.bid = int.Parse(arrSub[0]);
+                reward.bid = int.Parse(arrSub[0]);
 
-                lstReward.id = int.Parse(arrSub[1]);
+                reward.id = int.Parse(arrSub[1]);
 
-                lstReward.num = int.Parse(arrSub[2]);
+                reward.num = int.Parse(arrSub[2]);
 
                 // A bid outside 1–12 leaves ctype unset.
-                switch (lstReward.bid)
+                switch (reward.bid)
                 {
                     case 1:
-                        lstReward.ctype = "item";
+                        reward.ctype = "item";
                         break;
                     case 2:
-                        lstReward.ctype = "item_freagment";
+                        reward.ctype = "item_freagment";
                         break;
                     case 3:
-                        lstReward.ctype = "treasure";
+                        reward.ctype = "treasure";
                         break;
                     case 4:
-                        lstReward.ctype = "treasure_freagment";
+                        reward.ctype = "treasure_freagment";
                         break;
                     case 5:
-                        lstReward.ctype = "dress";
+                        reward.ctype = "dress";
                         break;
                     case 6:
-                        lstReward.ctype = "item_consume";
+                        reward.ctype = "item_consume";
                         break;
                     case 7:
-                        lstReward.ctype = "hero";
+                        reward.ctype = "hero";
                         break;
                     case 8:
-                        lstReward.ctype = "hero_fragment";
+                        reward.ctype = "hero_fragment";
                         break;
                     case 9:
-                        lstReward.ctype = "resource";
+                        reward.ctype = "resource";
                         break;
                     case 10:
-                        lstReward.ctype = "star_gift";
+                        reward.ctype = "star_gift";
                         break;
                     case 11:
-                        lstReward.ctype = "box";
+                        reward.ctype = "box";
                         break;
                     case 12:
-                        lstReward.ctype = "genuine_energy";
+                        reward.ctype = "genuine_energy";
                         break;
                 }
 
-                GameObject item = AssetManager.LoadAtControls("GoodsItemRenderer");
+                GameObject prefab = AssetManager.LoadAtControls("GoodsItemRenderer");
 
-                GameObject goMat = Instantiate(item) as GameObject;
+                GameObject goMat = Instantiate(prefab) as GameObject;
 
                 goMat.transform.parent = mGrid.transform;
 
@@ -305,7 +305,7 @@ public class HellBattleRankItemRenderer : UIItemRenderer
 
                 UIGoodsItemRenderer goodsItem = goMat.GetComponent<UIGoodsItemRenderer>();
 
-                goodsItem.Data = lstReward.ToValue();
+                goodsItem.Data = reward.ToValue();
 
                 mGameObj.Add(goMat);
             }
