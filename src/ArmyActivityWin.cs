@@ -141,7 +141,7 @@ public class ArmyActivityWin : UIItemRenderer
                     // Subscribing on every click with no removal before the reply could register
                     // the handler more than once.
                     mGrabModel.AddObserver("Get_activity_type", OnShowGrab);
-                    mGrabModel.DoGetGrabGradonInfo(99913);
+                    mGrabModel.DoGetGrabDragonInfo(99913);
                 }
                 else
                 {

@@ -52,19 +52,19 @@ public class GrabPearlController : Controller
         mSnatchLogWin = UnityHelper.Get<SnatchLogWin>(transform, "SnatchLogWin");
         mSnatchLogWin.gameObject.SetActive(false);
 
-        mModel.AddObserver("Get_activity_type", OnGetGrabGradonInfo);
+        mModel.AddObserver("Get_activity_type", OnGetGrabDragonInfo);
         mModel.AddObserver("Get_my_crew", OnGetMyCrew);
         mModel.AddObserver("Get_grab_log", OnGetGrabLog);
 
         base.Start();
-        mModel.DoGetGrabGradonInfo(GrabPearlModel.dragon_type);
+        mModel.DoGetGrabDragonInfo(GrabPearlModel.dragon_type);
     }
 
     protected override void OnDestroy()
     {
         if (mModel != null)
         {
-            mModel.RemoveObserver("Get_activity_type", OnGetGrabGradonInfo);
+            mModel.RemoveObserver("Get_activity_type", OnGetGrabDragonInfo);
             mModel.RemoveObserver("Get_my_crew", OnGetMyCrew);
             mModel.RemoveObserver("Get_grab_log", OnGetGrabLog);
         }
@@ -82,7 +82,7 @@ public class GrabPearlController : Controller
         switch (type)
         {
             case "Change_grab_gradon_info":
-                mModel.DoGetGrabGradonInfo((int)data);
+                mModel.DoGetGrabDragonInfo((int)data);
                 break;
             case "Open_snatch_win":
                 mSnatchWin.gameObject.SetActive(true);
@@ -106,7 +106,7 @@ public class GrabPearlController : Controller
     /// <summary>
     /// An accepted grab reply shows its orb kind as the selected tab and its guilds on the map.
     /// </summary>
-    private void OnGetGrabGradonInfo(object data)
+    private void OnGetGrabDragonInfo(object data)
     {
         if (!ActionResult.Check(data))
         {

@@ -33,7 +33,7 @@ public class GrabPearlModel : Model
     public GrabPearlModel()
     {
         mSocketManager = SocketManager.GetInstance();
-        mSocketManager.RegisterCallback(9, 30, new SocketCallback(GetGrabGradonInfoCallback), true);
+        mSocketManager.RegisterCallback(9, 30, new SocketCallback(GetGrabDragonInfoCallback), true);
         mSocketManager.RegisterCallback(9, 31, new SocketCallback(GetMyCrewCallback), true);
         mSocketManager.RegisterCallback(9, 32, new SocketCallback(GetGrabLogCallback), true);
     }
@@ -43,14 +43,14 @@ public class GrabPearlModel : Model
     /// ActionResult, on success and on failure alike (result 1 means the player may enter). On success
     /// it first keeps the kind, the guilds, hostile_list and mine.
     /// </summary>
-    public void DoGetGrabGradonInfo(int dragonType)
+    public void DoGetGrabDragonInfo(int dragonType)
     {
         ASObject send = new ASObject();
         send["dragon_type"] = dragonType;
         mSocketManager.PushMessage(9, 30, send);
     }
 
-    private void GetGrabGradonInfoCallback(ASObject response, ASObject request)
+    private void GetGrabDragonInfoCallback(ASObject response, ASObject request)
     {
         ActionResult result = ObjectHelper.Get<ActionResult>(response["actionResult"]);
         if (ActionResult.Check(result, ActionResult.Type.LABEL))
