@@ -27,7 +27,7 @@ public class BecomeStrongController : Controller
     List_taskValue mRecordDailyTask;
     int isUpdate;
     List<GameObject> mGOList;
-    private int ttime = 5;
+    private int mTalkTime = 5;
     protected override void Start()
     {
         InitializeView();
@@ -201,7 +201,7 @@ public class BecomeStrongController : Controller
             case "Woman_say":
                 mTalkLabel.text = "[ff9494]" + ((string)data);
                 mTalkBubble.alpha = 1;
-                StarTalkTimer();
+                StartTalkTimer();
                 break;
         }
     }
@@ -230,7 +230,7 @@ public class BecomeStrongController : Controller
         else
         {
             mTalkBubble.alpha = 1;
-            StarTalkTimer();
+            StartTalkTimer();
             mTipsLabel.spriteName = "title1";
             mList.ItemRenderer = Load("DailyTasksItemRenderer");
             mSwitchingBtn.normalSprite = "Tips_become_strong";
@@ -360,7 +360,7 @@ public class BecomeStrongController : Controller
         int randomIndex = Random.Range(0, mTalkArr.Count);
         mTalkLabel.text = "[ff9494]" +((string)mTalkArr[randomIndex]);
         mTalkBubble.alpha = 1;
-        StarTalkTimer();
+        StartTalkTimer();
     }
 
     #region 摄像机震动效果
@@ -396,19 +396,19 @@ public class BecomeStrongController : Controller
     /// <summary>
     /// Restarts the hide countdown so a new line always gets its full time.
     /// </summary>
-    private void StarTalkTimer()
+    private void StartTalkTimer()
     {
         StopTalkTimer();
-        ttime = 5;
-        UpdateManager.GetInstance().AddTimerHandler(StarTalkTimerHandler, 1, -1);
+        mTalkTime = 5;
+        UpdateManager.GetInstance().AddTimerHandler(TalkTimerHandler, 1, -1);
     }
 
-    private void StarTalkTimerHandler()
+    private void TalkTimerHandler()
     {
         // Ticks once a second, so the bubble hides after about six ticks.
-        if (ttime > 0)
+        if (mTalkTime > 0)
         {
-            ttime--;
+            mTalkTime--;
         }
         else
         {
@@ -419,7 +419,7 @@ public class BecomeStrongController : Controller
 
     private void StopTalkTimer()
     {
-        UpdateManager.GetInstance().RemoveTimerHandler(StarTalkTimerHandler);
+        UpdateManager.GetInstance().RemoveTimerHandler(TalkTimerHandler);
     }
 
     private void HideTalkBubble()
