@@ -55,7 +55,7 @@ public abstract class HeroBuffController : UIScriptBehaviour
     protected override void CommitData()
     {
         CreateData();
-        CreatSumBuff();
+        CreateSumBuff();
         mListCollection = new ListCollection((IList)mData);
         mGrid.DataProvider = mListCollection;
     }
@@ -63,7 +63,7 @@ public abstract class HeroBuffController : UIScriptBehaviour
     /// <summary>
     /// Shows the totals: a stat no entry gives (no caption) is hidden; then activated / all.
     /// </summary>
-    protected void CreatSumBuff()
+    protected void CreateSumBuff()
     {
         for (int i = 0; i < mLblBuffs.Length; i++)
         {

@@ -41,7 +41,7 @@ public class TreasureBuffController : HeroBuffController
         // CreateData rebuilds the list and totals from GlobalModel, so the activate = 2 above must
         // be written first or the new bonus is not counted.
         CreateData();
-        CreatSumBuff();
+        CreateSumBuff();
         for (int i = 0; i < mListCollection.Count; i++)
         {
             CollectInfoVO item = (CollectInfoVO)mListCollection[i];
