@@ -15,7 +15,7 @@ public static class HeroHelper
     /// <summary>
     /// Called when something the lineup heroes' attributes come from changes; nothing here keeps them.
     /// </summary>
-    public static void InvalidateLineupHeroAttrbuteCache()
+    public static void InvalidateLineupHeroAttributeCache()
     {
     }
 }

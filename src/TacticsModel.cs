@@ -88,7 +88,7 @@ public class TacticsModel : Model {
             NotifyAnObserver("ActiveSucceed", activeTactics);
 
             // 更新所有上阵武将的属性
-            HeroHelper.InvalidateLineupHeroAttrbuteCache();
+            HeroHelper.InvalidateLineupHeroAttributeCache();
         }
     }
 

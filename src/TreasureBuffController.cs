@@ -37,7 +37,7 @@ public class TreasureBuffController : HeroBuffController
 
         globalModel.GetTreasuresCollectByID(mCollectInfoVO.id).activate = 2;
         // 清除伙伴当前信息Cache
-        HeroHelper.InvalidateLineupHeroAttrbuteCache();
+        HeroHelper.InvalidateLineupHeroAttributeCache();
         // CreateData rebuilds the list and totals from GlobalModel, so the activate = 2 above must
         // be written first or the new bonus is not counted.
         CreateData();
