@@ -75,7 +75,7 @@ public class ActivityController : MonoBehaviour
         if (activity == "MatchMagical")
         {
             MatchMagicalModel model = ModelManager.GetModel<MatchMagicalModel>();
-            model.DoCreatMatchMagicalRequest();
+            model.DoCreateMatchMagicalRequest();
             return;
         }
 

@@ -9,10 +9,10 @@ public class MatchMagicalModel : Model
     public MatchMagicalModel()
     {
         mSocketManager = SocketManager.GetInstance();
-        mSocketManager.RegisterCallback(51, 1, CreatMatchMagicalCallback, true);
+        mSocketManager.RegisterCallback(51, 1, CreateMatchMagicalCallback, true);
     }
 
-    public void DoCreatMatchMagicalRequest()
+    public void DoCreateMatchMagicalRequest()
     {
         mSocketManager.PushMessage(51, 1, new ASObject());
     }
@@ -20,7 +20,7 @@ public class MatchMagicalModel : Model
     /// <summary>
     /// Once the server has the player in the duel, its screen opens; a refusal shows the message.
     /// </summary>
-    private void CreatMatchMagicalCallback(ASObject response, ASObject request)
+    private void CreateMatchMagicalCallback(ASObject response, ASObject request)
     {
         if (ActionResult.Check(response["actionResult"], true))
         {
