@@ -72,16 +72,16 @@ public class DragonSmeltController : Controller
 		mBg = UnityHelper.GetSprite(transform,"Materials/Bg");
 	}
 	/// <summary>
-	/// 调用dragonWindor.SetVistable传入false （用于装备界面隐藏熔炼界面的熔炼按钮跟底盘）
+	/// 调用dragonWindor.SetVisible传入false （用于装备界面隐藏熔炼界面的熔炼按钮跟底盘）
 	/// </summary>
-	public void SetVistable(bool Bool)
+	public void SetVisible(bool visible)
 	{
 		// Only toggles the parts when this screen is active; calls made while it is hidden change
 		// nothing.
 		if(gameObject.activeSelf)
 		{
-			mBtnSmelt.gameObject.SetActive(Bool);
-			mBg.gameObject.SetActive(Bool);
+			mBtnSmelt.gameObject.SetActive(visible);
+			mBg.gameObject.SetActive(visible);
 		}
 	}
 	private void OnClickShop(){
