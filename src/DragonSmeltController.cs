@@ -353,12 +353,12 @@ public class DragonSmeltController : Controller
 	private void OnClickSmelt(){
 
 		// With a quality-5 item chosen, the player confirms first; otherwise the smelt runs at
-		// once, with 1 standing for the yes answer.
+		// once, as on the yes answer.
 		if(mNeedTip == 1){
 			
 		 	Alert.Show(mStrDesc + mStrNeedTips + mStrEnd,"提示",(ushort)DetailPLForm.PL_YES,null,DoSmelt);
 		}else{
-			DoSmelt(1);
+			DoSmelt((uint)DetailPLForm.PL_YES);
 		}
 	}
 	private void DoSmelt(uint detail){

@@ -134,7 +134,7 @@ public class DressController : MonoBehaviour
         {
             // Mode 3 is the worn-costume popup; its "DressReplace" and "DressSetdown" results are
             // handled in OnOperateDress.
-            DressPopup.Show(mDress, 3, OnOperateDress);
+            DressPopup.Show(mDress, DressPopup.MODE_SETUP, OnOperateDress);
         }
         else
         {
