@@ -489,7 +489,7 @@ public class DragonSmeltController : Controller
 			HeroValue hv = mSelectItems[i] as HeroValue;
 			if(hv != null)
 			{
-				mMaterialRenders[i].SetData(mSelectItems[i] as HeroValue) ;
+				mMaterialRenders[i].SetData(hv) ;
 				if(XmlModel.Get<XmlHero>(hv.hero_id).quality >= 5)
 				{
 					mNeedTip = 1;
@@ -501,7 +501,7 @@ public class DragonSmeltController : Controller
 		{
 			CopyEquipValue ev = mSelectItems[i] as CopyEquipValue;
 			if(ev != null){
-				mMaterialRenders[i].SetData(mSelectItems[i] as CopyEquipValue) ;
+				mMaterialRenders[i].SetData(ev) ;
 				if(XmlModel.Get<XmlItemArm>(ev.item_id).quality >= 5)
 				{
 					mNeedTip = 1;
@@ -513,7 +513,7 @@ public class DragonSmeltController : Controller
 		{
 			TreasureValue tv = mSelectItems[i] as TreasureValue ;
 			if(tv != null){
-				mMaterialRenders[i].SetData(mSelectItems[i] as TreasureValue) ;
+				mMaterialRenders[i].SetData(tv) ;
 				if(XmlModel.Get<XmlItemTreasure>(tv.item_id).quality >= 5)
 				{
 					mNeedTip = 1;

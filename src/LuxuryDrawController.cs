@@ -123,10 +123,10 @@ public class LuxuryDrawController : UIScriptBehaviour {
 		mTime = mGame.Count;
 		mPlayNum = 3;
 		mReward.Clear ();
-		ResourceValue resourceValue = (ResourceValue)data as ResourceValue;
+		ResourceValue resourceValue = (ResourceValue)data;
 		mReward.Add (resourceValue);
 		for (int i=0; i<mGame.Count; i++) {
-			ResourceValue itemResourceValue = (ResourceValue)mGame [i].Data as ResourceValue;
+			ResourceValue itemResourceValue = (ResourceValue)mGame [i].Data;
 			// tid 1 shows the overlay on every prize, so only the highlighted one (tid 0) stands
 			// out during the spin.
 			itemResourceValue.tid = 1;
@@ -151,7 +151,7 @@ public class LuxuryDrawController : UIScriptBehaviour {
 		mBox.gameObject.SetActive (true);
 		mTime--;
 		for (int i=0; i<mGame.Count; i++) {
-			ResourceValue itemResourceValue = (ResourceValue)mGame [i].Data as ResourceValue;
+			ResourceValue itemResourceValue = (ResourceValue)mGame [i].Data;
 			itemResourceValue.tid = 1;
 			mGame[i].Data = itemResourceValue;
 		}
@@ -170,7 +170,7 @@ public class LuxuryDrawController : UIScriptBehaviour {
 				UpdateManager.GetInstance().AddTimerHandler(OnPlay, 0.25f, -1);
 			} else {
 				// 弹出奖励
-				ResourceValue itemResourceValue1 = (ResourceValue)mGame [index].Data as ResourceValue;
+				ResourceValue itemResourceValue1 = (ResourceValue)mGame [index].Data;
 				itemResourceValue1.tid = 0;
 				mGame[index].Data = itemResourceValue1;
 
@@ -179,7 +179,7 @@ public class LuxuryDrawController : UIScriptBehaviour {
 			}
 		}
 		// 高亮
-		ResourceValue itemResourceValue2 = (ResourceValue)mGame [index].Data as ResourceValue;
+		ResourceValue itemResourceValue2 = (ResourceValue)mGame [index].Data;
 		itemResourceValue2.tid = 0;
 		mGame[index].Data = itemResourceValue2;
 
@@ -237,7 +237,7 @@ public class LuxuryDrawController : UIScriptBehaviour {
 		mLblPlay.MakePixelPerfect();
 		// 取消item间的叠加
 		for (int i=0; i<mGame.Count; i++) {
-			ResourceValue itemResourceValue = (ResourceValue)mGame [i].Data as ResourceValue;
+			ResourceValue itemResourceValue = (ResourceValue)mGame [i].Data;
 			itemResourceValue.tid = 0;
 			mGame[i].Data = itemResourceValue;
 		}
@@ -287,7 +287,7 @@ public class LuxuryDrawController : UIScriptBehaviour {
 	{
 		base.CommitData ();
 		if (Data != null) {
-			LuxuryDrawVO luxuryDrawVO = (LuxuryDrawVO)Data as LuxuryDrawVO;
+			LuxuryDrawVO luxuryDrawVO = (LuxuryDrawVO)Data;
 			for (int i=0; i<mGame.Count; ++i) {
 				Destroy(mGame[i].gameObject);
 			}

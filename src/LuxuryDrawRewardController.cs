@@ -51,7 +51,7 @@ public class LuxuryDrawRewardController : UIScriptBehaviour {
 	{
 		base.CommitData ();
 		if (Data != null) {
-			LuxuryDrawVO luxuryDrawVO = (LuxuryDrawVO)Data as LuxuryDrawVO;
+			LuxuryDrawVO luxuryDrawVO = (LuxuryDrawVO)Data;
 			mLblDesc.text = "当天抽奖累计达到[00ff00]" + luxuryDrawVO.scoreMax + "积分[-]可领取最终大礼\n次日[ffff00]0点[-]清空积分";
 			mLblDesc.MakePixelPerfect();
 			// levelSpec 1 means already claimed; otherwise the button is enabled only once

@@ -144,7 +144,7 @@ public class TacticsCheckController: UIScriptBehaviour
             return;
         }
 
-        XmlFormation d = XmlModel.Get<XmlFormation>((int)t.fid);
+        XmlFormation d = XmlModel.Get<XmlFormation>(t.fid);
         if (d == null)
         {
             return;
