@@ -93,7 +93,7 @@ public class GrowthProjectController : Controller
 
 	private void OnGrowOpenTreasureSucceed(object data)
 	{
-		mListContent.DataProvider = mGrowthProjectModel.GetRewardListConllection ();
+		mListContent.DataProvider = mGrowthProjectModel.GetRewardListCollection ();
 		// The buy button stays enabled unless get == 1.
 		mButtonBuy.isEnabled = mGrowthProjectModel.growthProjectValue.get == 1 ? false : true;
 		CheckRewardListScroller ();

@@ -55,7 +55,7 @@ public class GrowthProjectModel : Model
 		DoGrowOpenTreasure ();
 	}
 
-	public ListCollection GetRewardListConllection()
+	public ListCollection GetRewardListCollection()
 	{
 		if (growthProjectValue == null)
 		{
