@@ -20,7 +20,7 @@ public class BoxPresentsController : HeroPresentsController
 	{
 		if (mBoxPresentsModel != null)
 		{
-			mBoxPresentsModel.RemoveObserver(BoxPresentsType.GET_BOX_PRESNETS_VALUE_SUCCEED,OnGetBoxPresentsValueSucceed);
+			mBoxPresentsModel.RemoveObserver(BoxPresentsType.GET_BOX_PRESENTS_VALUE_SUCCEED,OnGetBoxPresentsValueSucceed);
 		}
 	}
 
@@ -33,7 +33,7 @@ public class BoxPresentsController : HeroPresentsController
 	void InitEvent ()
 	{
 		mBoxPresentsModel = ModelManager.GetModel<BoxPresentsModel>();
-		mBoxPresentsModel.AddObserver(BoxPresentsType.GET_BOX_PRESNETS_VALUE_SUCCEED,OnGetBoxPresentsValueSucceed);
+		mBoxPresentsModel.AddObserver(BoxPresentsType.GET_BOX_PRESENTS_VALUE_SUCCEED,OnGetBoxPresentsValueSucceed);
 		
 		mBoxPresentsModel.DoGetBoxPresents();
 	}

@@ -18,7 +18,7 @@ public class BoxPresentsModel : Model
 		{
 			// The whole response is mapped to PresentsValue, not a sub-field.
 			boxPresentsValue = ObjectHelper.Get<PresentsValue>(response);
-			NotifyAnObserver(BoxPresentsType.GET_BOX_PRESNETS_VALUE_SUCCEED, null);
+			NotifyAnObserver(BoxPresentsType.GET_BOX_PRESENTS_VALUE_SUCCEED, null);
 		}
 	}
 	
@@ -55,5 +55,5 @@ public class BoxPresentsCMD
 
 public class BoxPresentsType
 {
-	public const string GET_BOX_PRESNETS_VALUE_SUCCEED = "get_boxs_presents_value_succeed";
+	public const string GET_BOX_PRESENTS_VALUE_SUCCEED = "get_boxs_presents_value_succeed";
 }
