@@ -34,7 +34,7 @@ public class ActiveNumController : Controller
         EventDelegate.Add(mBtnClose.onClick, OnClickClose);
 
         mBtnActiveNum = UnityHelper.GetButton(transform, "Popup/Btn");
-        EventDelegate.Add(mBtnActiveNum.onClick, OnCickBtn);
+        EventDelegate.Add(mBtnActiveNum.onClick, OnClickBtn);
         base.Start();
     }
 
@@ -45,7 +45,7 @@ public class ActiveNumController : Controller
         GameObject.Destroy(gameObject);
     }
 
-    private void OnCickBtn()
+    private void OnClickBtn()
     {
         AudioManager.PlayButtonSound();
         ASObject obj = new ASObject();
