@@ -24,28 +24,28 @@ public class BecomeStrongModel:Model
 	{
 		if(ActionResult.Check(response["actionResult"]))
 		{
-			EverydayTaskValue mEveryday_task = new EverydayTaskValue();
+			EverydayTaskValue everydayTask = new EverydayTaskValue();
 			object[] obj = (object[])response["list_task"];
-			mEveryday_task.list_task = new ListCollection();
+			everydayTask.list_task = new ListCollection();
 			for (int i = 0;i<obj.Length;i++)
 			{
 				List_taskValue vo = ObjectHelper.Get<List_taskValue>(obj[i]);
-				mEveryday_task.list_task.Add(vo);
+				everydayTask.list_task.Add(vo);
 			}
 			// Tasks are sorted before observers see them, so the view shows claimable ones first
 			// and finished ones last.
-			mEveryday_task.list_task.Sort(new MyReverserClass());
+			everydayTask.list_task.Sort(new TaskComparer());
 			obj = (object[])response["list_score"];
-			mEveryday_task.list_score = new ListCollection();
+			everydayTask.list_score = new ListCollection();
 			for (int i = 0;i<obj.Length;i++)
 			{
 				List_scoreValue vo = ObjectHelper.Get<List_scoreValue>(obj[i]);
-				mEveryday_task.list_score.Add(vo);
+				everydayTask.list_score.Add(vo);
 			}
 			// The activity score arrives as a boxed int; the cast throws if the server sends
 			// another numeric type.
-			mEveryday_task.score = (int)response["score"];
-			NotifyAnObserver("Get_everyday_task_succ",mEveryday_task);
+			everydayTask.score = (int)response["score"];
+			NotifyAnObserver("Get_everyday_task_succ",everydayTask);
 		}
 	}
 	
@@ -127,7 +127,7 @@ public class BecomeStrongModel:Model
 			}
 			// Entries the server sends are not checked against the local ones, so the same id can
 			// appear twice.
-			list.Sort(new MyStrongClass());
+			list.Sort(new StrongComparer());
 		}
 		NotifyAnObserver("Get_strong_succ",list);
 	}
@@ -135,7 +135,7 @@ public class BecomeStrongModel:Model
 	/// Task order: finish 1 (claimable) first, then 0, then 2 (claimed); within the same state,
 	/// lower id first.
 	/// </summary>
-	public class MyReverserClass:IComparer
+	public class TaskComparer:IComparer
 	{
 		int IComparer.Compare(object x, object y)
 		{
@@ -170,7 +170,7 @@ public class BecomeStrongModel:Model
 	/// Orders by the sort value from the XmlBestrong table, ascending, then by id; every id in the
 	/// list needs a table row.
 	/// </summary>
-	public class MyStrongClass:IComparer
+	public class StrongComparer:IComparer
 	{
 		int IComparer.Compare(object x, object y)
 		{
@@ -224,10 +224,10 @@ public class BecomeStrongModel:Model
 			break;
 		case 4:
 			//判断是否有人物练级
-				System.Collections.Generic.List<HeroValue> hers = _global.GetLineupHeroes();
-				for (int i = 0;i<hers.Count;i++)
+				System.Collections.Generic.List<HeroValue> heroes = _global.GetLineupHeroes();
+				for (int i = 0;i<heroes.Count;i++)
 				{
-					HeroValue vo = hers[i];
+					HeroValue vo = heroes[i];
 					if(vo.hero_level < GlobalModel.GetUser().level)
 					{
 						if(mstrong == null)
@@ -245,10 +245,10 @@ public class BecomeStrongModel:Model
 			break;
 		case 5:
 			//判断是否可以进阶
-			hers = _global.GetLineupHeroes();
-				for (int i = 0;i<hers.Count;i++)
+			heroes = _global.GetLineupHeroes();
+				for (int i = 0;i<heroes.Count;i++)
 				{
-					HeroValue vo = hers[i];
+					HeroValue vo = heroes[i];
 					if(JinJie(vo))
 					{
 						if(mstrong == null)
@@ -295,10 +295,10 @@ public class BecomeStrongModel:Model
 			//判断是否有装备升级
 			for(int i = 1;i<7;i++)
 				{
-				System.Collections.Generic.List<EquipValue> ferv = _global.GetEquipsByHPos(i);
-				for (int j = 0;j<ferv.Count;j++)
+				System.Collections.Generic.List<EquipValue> equips = _global.GetEquipsByHPos(i);
+				for (int j = 0;j<equips.Count;j++)
 				{
-					EquipValue vo = ferv[j];
+					EquipValue vo = equips[j];
 					if(vo.level < GlobalModel.GetUser().level)
 					{
 						if(mstrong == null)
@@ -319,10 +319,10 @@ public class BecomeStrongModel:Model
 			//判断是否有宝物升级
 			for(int i = 1;i<7;i++)
 				{
-				System.Collections.Generic.List<TreasureValue> fetv = _global.GetTreasuresByHPos(i);
-				for (int j = 0;j<fetv.Count;j++)
+				System.Collections.Generic.List<TreasureValue> treasures = _global.GetTreasuresByHPos(i);
+				for (int j = 0;j<treasures.Count;j++)
 				{
-					TreasureValue vo = fetv[j];
+					TreasureValue vo = treasures[j];
 					// 40 is the treasure level compared against here; equipment is compared with
 					// the player level instead.
 					if(vo.level < 40)
@@ -345,10 +345,10 @@ public class BecomeStrongModel:Model
 			//判断是否有宝物可以精炼
 			for(int i = 1;i<7;i++)
 				{
-				System.Collections.Generic.List<TreasureValue> terv = _global.GetTreasuresByHPos(i);
-				for (int j = 0;j<terv.Count;j++)
+				System.Collections.Generic.List<TreasureValue> treasures = _global.GetTreasuresByHPos(i);
+				for (int j = 0;j<treasures.Count;j++)
 				{
-					TreasureValue vo = terv[j];
+					TreasureValue vo = treasures[j];
 					if(vo.refine < 10)
 					{
 						if(mstrong == null)
@@ -427,10 +427,10 @@ public class BecomeStrongModel:Model
 			//判断是否装备能洗练
 			for(int i = 1;i<7;i++)
 				{
-				System.Collections.Generic.List<EquipValue> erv = _global.GetEquipsByHPos(i);
-				for (int j = 0;j<erv.Count;j++)
+				System.Collections.Generic.List<EquipValue> equips = _global.GetEquipsByHPos(i);
+				for (int j = 0;j<equips.Count;j++)
 				{
-					EquipValue vo = erv[j];
+					EquipValue vo = equips[j];
 					//判断是否可以洗练
 					if(XiLianMax(vo))
 					{
@@ -505,35 +505,35 @@ public class BecomeStrongModel:Model
 		{
 			return 0;
 		}
-		string[] attA = ceiling.Split(',');
-		return int.Parse(attA[1]) + int.Parse(attA[2]) * (level / int.Parse(attA[0]));
+		string[] parts = ceiling.Split(',');
+		return int.Parse(parts[1]) + int.Parse(parts[2]) * (level / int.Parse(parts[0]));
 	}
 	//判断是否可以洗练
 	private bool XiLianMax(EquipValue equip)
 	{
-		XmlItemArm str = XmlModel.Get<XmlItemArm>(equip.item_id);
-		var ob = equip.property_add;
-		if(ob.attack_add < ComputingSuccinctCeiling(str.forge_atklast_limit,equip.level))
+		XmlItemArm xmlArm = XmlModel.Get<XmlItemArm>(equip.item_id);
+		var property = equip.property_add;
+		if(property.attack_add < ComputingSuccinctCeiling(xmlArm.forge_atklast_limit,equip.level))
 		{
 			return true;
 		}
-		if(ob.attack_area < ComputingSuccinctCeiling(str.forge_atk_limit,equip.level))
+		if(property.attack_area < ComputingSuccinctCeiling(xmlArm.forge_atk_limit,equip.level))
 		{
 			return true;
 		}
-		if(ob.def_reduce < ComputingSuccinctCeiling(str.forge_deflast_limit,equip.level))
+		if(property.def_reduce < ComputingSuccinctCeiling(xmlArm.forge_deflast_limit,equip.level))
 		{
 			return true;
 		}
-		if(ob.hp_area < ComputingSuccinctCeiling(str.forge_hp_limit,equip.level))
+		if(property.hp_area < ComputingSuccinctCeiling(xmlArm.forge_hp_limit,equip.level))
 		{
 			return true;
 		}
-		if(ob.mag_def < ComputingSuccinctCeiling(str.forge_magic_defend_limit,equip.level))
+		if(property.mag_def < ComputingSuccinctCeiling(xmlArm.forge_magic_defend_limit,equip.level))
 		{
 			return true;
 		}
-		if(ob.phy_def < ComputingSuccinctCeiling(str.forge_physical_defend_limit,equip.level))
+		if(property.phy_def < ComputingSuccinctCeiling(xmlArm.forge_physical_defend_limit,equip.level))
 		{
 			return true;
 		}
@@ -556,7 +556,7 @@ public class BecomeStrongModel:Model
 			return false;
 		}
 		XmlAwakeLevelUp awake_xml = XmlModel.Get<XmlAwakeLevelUp>(hero_xml.awake_consume);
-		GlobalModel global_moedel = ModelManager.GetModel<GlobalModel>();
+		GlobalModel globalModel = ModelManager.GetModel<GlobalModel>();
 		// spend_resouce_lv is indexed from 0 by target level, so index relive_level is the cost of
 		// the next stage.
 		int level = Math.Min(hero.relive_level + 1,7);
@@ -569,11 +569,11 @@ public class BecomeStrongModel:Model
 				// Each cost is "type,id,count"; entries with fewer than three fields are skipped.
 				if(consume.Length<3)
 					continue;
-				int type = int.Parse(consume[1]);
+				int directId = int.Parse(consume[1]);
 				int needNum = int.Parse(consume[2]);
 				if(consume[0] == "6")
 				{
-					DirectValue gmValue = global_moedel.GetDirectByID(type);
+					DirectValue gmValue = globalModel.GetDirectByID(directId);
 					if(gmValue == null || gmValue.num < needNum)
 					{
 						return false;
