@@ -4,12 +4,10 @@ using UnityEngine;
 
 /// <summary>
 /// 变强控制器 
+/// Screen that switches between daily tasks with activity chests and the get-stronger guide.
 /// </summary>
 public class BecomeStrongController : Controller
 {
-    /// <summary>
-    /// Screen that switches between daily tasks with activity chests and the get-stronger guide.
-    /// </summary>
     BecomeStrongModel mModel;
     UISprite mCanvas;
     UIPanel mPanel;
@@ -80,10 +78,10 @@ public class BecomeStrongController : Controller
         mTalkArr = new ArrayList();
         // Each line is added as many times as its weight, so a random pick favours heavier lines;
         // weight 3 makes a line three times as likely as weight 1.
-        List<XmlGirlTalk> mGirlTalk = XmlModel.GetAll<XmlGirlTalk>();
-        for (int i = 0; i < mGirlTalk.Count; i++)
+        List<XmlGirlTalk> girlTalks = XmlModel.GetAll<XmlGirlTalk>();
+        for (int i = 0; i < girlTalks.Count; i++)
         {
-            XmlGirlTalk xml = mGirlTalk[i];
+            XmlGirlTalk xml = girlTalks[i];
             if (xml.girl_weight > 0)
             {
                 for (int j = 0; j < xml.girl_weight; j++)
@@ -126,9 +124,9 @@ public class BecomeStrongController : Controller
             GameObject go = Instantiate(obj) as GameObject;
             go.transform.parent = mGrid.transform;
             go.transform.localScale = Vector3.one;
-            UIActiveChestItemRenderer mItemRenderer = go.GetComponent<UIActiveChestItemRenderer>();
-            mItemRenderer.Data = eValue.list_score[i];
-            mItemRenderer.eventHandler = OnListHandler;
+            UIActiveChestItemRenderer itemRenderer = go.GetComponent<UIActiveChestItemRenderer>();
+            itemRenderer.Data = eValue.list_score[i];
+            itemRenderer.eventHandler = OnListHandler;
             mGOList.Add(go);
         }
         mGrid.repositionNow = true;
@@ -139,13 +137,13 @@ public class BecomeStrongController : Controller
         switch (type)
         {
             case "Jump_module":
-                string mModule = string.Empty;
-                int mType = 0;
+                string moduleName = string.Empty;
+                int moduleType = 0;
                 if (data is XmlEveryday)
                 {
                     XmlEveryday tXml = data as XmlEveryday;
-                    mModule = tXml.module_name;
-                    mType = tXml.module_type;
+                    moduleName = tXml.module_name;
+                    moduleType = tXml.module_type;
                     // Task id 2 goes to the bag instead when the direct value 70003 is above zero.
                     if (tXml.id == 2)
                     {
@@ -153,41 +151,41 @@ public class BecomeStrongController : Controller
                         DirectValue dValue = gModel.GetDirectByID(70003);
                         if (dValue != null && dValue.num > 0)
                         {
-                            mModule = "Bag";
-                            mType = 0;
+                            moduleName = "Bag";
+                            moduleType = 0;
                         }
                     }
                 }
                 else if (data is XmlBestrong)
                 {
                     XmlBestrong sXml = data as XmlBestrong;
-                    mModule = sXml.module_name;
-                    mType = sXml.module_type;
+                    moduleName = sXml.module_name;
+                    moduleType = sXml.module_type;
                 }
                 // Each target screen reads its tab or mode from its model before it opens, so the
                 // value must be set before ModuleManager.Show.
-                switch (mModule)
+                switch (moduleName)
                 {
                     case "Shop":
-                        ModelManager.GetModel<ShopModel>().ShowType = mType;
+                        ModelManager.GetModel<ShopModel>().ShowType = moduleType;
                         break;
                     case "Dungeon":
-                        ModelManager.GetModel<DungeonModel>().TabType = mType;
+                        ModelManager.GetModel<DungeonModel>().TabType = moduleType;
                         break;
                     case "Friend":
-                        FriendModel.ShowType = mType;
+                        FriendModel.ShowType = moduleType;
                         break;
                     case "Bag":
-                        BagModel.DefaultOpen = mType;
+                        BagModel.DefaultOpen = moduleType;
                         break;
                     case "Formation":
-                        FormationModel.openType = mType;
+                        FormationModel.openType = moduleType;
                         break;
                     case "ArmyGroup":
-                        ArmyGroupModel.ShowType = mType;
+                        ArmyGroupModel.ShowType = moduleType;
                         break;
                 }
-                ModuleManager.Show(mModule);
+                ModuleManager.Show(moduleName);
                 break;
             case "Receive_awards":
                 // The task is kept so OnActiveGeneralAward can mark it claimed when the server
@@ -209,10 +207,10 @@ public class BecomeStrongController : Controller
     void OnSwitching()
     {
         // Height of the screen in a 640-wide layout; 640 by 960 gives 960.
-        float LenX = 640 * Screen.height / Screen.width;
+        float height = 640 * Screen.height / Screen.width;
         // The list is cleared first; the new data comes back in OnGetTask or OnGetStrong.
         mList.DataProvider = null;
-        float ColliderY = 0;
+        float clipY = 0;
         // The button sprite doubles as the current mode: it shows the view the next press opens.
         if (mSwitchingBtn.normalSprite == "Tips_become_strong")
         {
@@ -223,9 +221,9 @@ public class BecomeStrongController : Controller
             mActivityGroup.gameObject.SetActive(false);
             // The guide view has no activity group, so its canvas is 100 taller than the task
             // view.
-            mCanvas.height = (int)LenX - 350;
+            mCanvas.height = (int)height - 350;
             mModel.DoGetStrong();
-            ColliderY = LenX - mCanvas.height - mCanvas.height / 2 - 90;
+            clipY = height - mCanvas.height - mCanvas.height / 2 - 90;
         }
         else
         {
@@ -236,20 +234,20 @@ public class BecomeStrongController : Controller
             mSwitchingBtn.normalSprite = "Tips_become_strong";
             mWoman.spriteName = "Woman1";
             mActivityGroup.gameObject.SetActive(true);
-            mCanvas.height = (int)LenX - 450;
+            mCanvas.height = (int)height - 450;
             mModel.DoGetTaskInfo();
-            ColliderY = LenX - mCanvas.height - mCanvas.height / 2 - 180;
+            clipY = height - mCanvas.height - mCanvas.height / 2 - 180;
         }
-        Vector4 tValue = new Vector4();
-        Vector4 pValue = mPanel.baseClipRegion;
-        tValue.x = pValue.x;
-        tValue.z = pValue.z;
+        Vector4 newClip = new Vector4();
+        Vector4 clip = mPanel.baseClipRegion;
+        newClip.x = clip.x;
+        newClip.z = clip.z;
         // The clip region is 100 shorter than the canvas, and each list item is made as tall as
         // the clip.
-        tValue.w = mCanvas.height - 100;
-        tValue.y = ColliderY;
-        mPanel.baseClipRegion = tValue;
-        mList.itemSize = (int)tValue.w;
+        newClip.w = mCanvas.height - 100;
+        newClip.y = clipY;
+        mPanel.baseClipRegion = newClip;
+        mList.itemSize = (int)newClip.w;
     }
 
     /// <summary>
@@ -284,7 +282,7 @@ public class BecomeStrongController : Controller
     ArrayList GetRewardList(string listStr)
     {
         string[] listArr = listStr.Split('|');
-        ArrayList mArrayList = new ArrayList();
+        ArrayList rewards = new ArrayList();
         for (int i = 0; i < listArr.Length; i++)
         {
             string[] rListStr = listArr[i].Split(',');
@@ -332,9 +330,9 @@ public class BecomeStrongController : Controller
                     mValue.ctype = "genuine_energy";
                     break;
             }
-            mArrayList.Add(mValue.ToValue());
+            rewards.Add(mValue.ToValue());
         }
-        return mArrayList;
+        return rewards;
     }
 
     void OnGetStrong(object data)
