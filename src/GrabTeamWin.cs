@@ -44,16 +44,16 @@ public class GrabTeamWin : UIItemRenderer {
 		vector.w = Config.RealHeight - 536;
 		vector.y = -vector.w/2;
 		panel.baseClipRegion = vector;
-		UISprite sprit = UnityHelper.GetSprite(transform,"Top/TopCanvas");
+		UISprite sprite = UnityHelper.GetSprite(transform,"Top/TopCanvas");
 		// The background sprite is 34 units taller than the clip region, so the 600 example gives
 		// a height of 634.
-		sprit.height = (int)vector.w + 34;
+		sprite.height = (int)vector.w + 34;
 		
 		//队伍
 		mDataList = new List<UIPlayCanvasItemRenderer> ();
-		List<Transform> mTeamLists = mTeamList.GetChildList ();
-		for (int i = 0; i < mTeamLists.Count; i++) {
-			mDataList.Add (mTeamLists[i].GetComponent<UIPlayCanvasItemRenderer>());
+		List<Transform> slots = mTeamList.GetChildList ();
+		for (int i = 0; i < slots.Count; i++) {
+			mDataList.Add (slots[i].GetComponent<UIPlayCanvasItemRenderer>());
 		} 
 		
 		base.Start ();
@@ -67,7 +67,7 @@ public class GrabTeamWin : UIItemRenderer {
 	/// Sorts members by battle_num in descending order, strongest first; equal values compare as 0,
 	/// so their order after sorting is not fixed.
 	/// </summary>
-	private class MyMemberReverserClass : IComparer
+	private class MemberComparer : IComparer
 	{
 		int IComparer.Compare (object x, object y)
 		{
@@ -88,10 +88,10 @@ public class GrabTeamWin : UIItemRenderer {
 	protected override void CommitData()
 	{
 		if (mData != null) {
-			List<MyCrewInfoValue> mMyMembers = mData as List<MyCrewInfoValue>;
-			var mMyMembersList = new ListCollection (mMyMembers);
-			mMyMembersList.Sort (new MyMemberReverserClass ());
-			mMemberList.DataProvider = mMyMembersList; 
+			List<MyCrewInfoValue> members = mData as List<MyCrewInfoValue>;
+			var memberList = new ListCollection (members);
+			memberList.Sort (new MemberComparer ());
+			mMemberList.DataProvider = memberList; 
 
 
 			for (int i = 0;i < mDataList.Count;i++){
@@ -101,9 +101,9 @@ public class GrabTeamWin : UIItemRenderer {
 			// The slot list is rebuilt from the grid's current children because dragging can
 			// reorder them, so the cached order may no longer match.
 			mDataList = new List<UIPlayCanvasItemRenderer> ();
-			List<Transform> mTeamLists = mTeamList.GetChildList ();
-			for (int i = 0; i < mTeamLists.Count; i++) {
-				mDataList.Add (mTeamLists[i].GetComponent<UIPlayCanvasItemRenderer>());
+			List<Transform> slots = mTeamList.GetChildList ();
+			for (int i = 0; i < slots.Count; i++) {
+				mDataList.Add (slots[i].GetComponent<UIPlayCanvasItemRenderer>());
 			} 
 			mDataList[0].Data = GrabPearlModel.mine;
 			mDataNum ++;
@@ -114,31 +114,31 @@ public class GrabTeamWin : UIItemRenderer {
 	{
 		switch (type) {
 		case "Selected_teammate":
-			MyCrewInfoValue mcivalue = data as MyCrewInfoValue;
-			if(mcivalue.selected == 1)
+			MyCrewInfoValue member = data as MyCrewInfoValue;
+			if(member.selected == 1)
 			{
 				// The team holds three, and one slot is the player's, so when mDataNum is already
 				// 3 the new pick is unticked and its row is refreshed.
 				if(mDataNum >= 3)
 				{
 					LabelAlert.Show("最多只能召集两位队员");
-					mcivalue.selected = 0;
-					mMemberList.DataProvider.UpdateItem(mcivalue);
+					member.selected = 0;
+					mMemberList.DataProvider.UpdateItem(member);
 				}
 				else
 				{
 					// Children are re-read before the first empty slot is filled, so that slot
 					// follows the order shown after any drag.
 					mDataList = new List<UIPlayCanvasItemRenderer> ();
-					List<Transform> mTeamLists = mTeamList.GetChildList ();
-					for (int i = 0; i < mTeamLists.Count; i++) {
-						mDataList.Add (mTeamLists[i].GetComponent<UIPlayCanvasItemRenderer>());
+					List<Transform> slots = mTeamList.GetChildList ();
+					for (int i = 0; i < slots.Count; i++) {
+						mDataList.Add (slots[i].GetComponent<UIPlayCanvasItemRenderer>());
 					} 
 					
 					for(int i = 0;i < mDataList.Count;i++){
 						if(mDataList[i].Data == null )
 						{
-							mDataList[i].Data = mcivalue;
+							mDataList[i].Data = member;
 							break;
 						}
 					}
@@ -151,7 +151,7 @@ public class GrabTeamWin : UIItemRenderer {
 				// cleared.
 				for(int i = 0;i < mDataList.Count;i++){
 					MyCrewInfoValue myinfo = mDataList[i].Data as MyCrewInfoValue;
-					if(myinfo != null && myinfo.user_id == mcivalue.user_id )
+					if(myinfo != null && myinfo.user_id == member.user_id )
 					{
 						mDataList[i].Data = null;
 						mDataNum --;
@@ -172,21 +172,21 @@ public class GrabTeamWin : UIItemRenderer {
 	private void OnPlay()
 	{
 		ASObject data = new ASObject();
-		string str = string.Empty;
-		List<Transform> mTeamLists = mTeamList.GetChildList ();
-		for (int i = 0; i < mTeamLists.Count; i++) {
-			MyCrewInfoValue mDataLists = mTeamLists[i].GetComponent<UIPlayCanvasItemRenderer>().Data as MyCrewInfoValue;
-			if(mDataLists == null)
+		string fightIds = string.Empty;
+		List<Transform> slots = mTeamList.GetChildList ();
+		for (int i = 0; i < slots.Count; i++) {
+			MyCrewInfoValue member = slots[i].GetComponent<UIPlayCanvasItemRenderer>().Data as MyCrewInfoValue;
+			if(member == null)
 			{
 				LabelAlert.Show("请组织好一个3人队伍再开战");
 				return;
 			}
-			if(str != string.Empty){
-				str += "|";
+			if(fightIds != string.Empty){
+				fightIds += "|";
 			}
-			str += mDataLists.user_id.ToString();
+			fightIds += member.user_id.ToString();
 		} 
-		data["fight_ids"] = str;
+		data["fight_ids"] = fightIds;
 		eventHandler.Invoke("Go_play",data);
 	}
 
@@ -195,9 +195,9 @@ public class GrabTeamWin : UIItemRenderer {
 	/// </summary>
 	private void OnReturn()
 	{
-		List<MyCrewInfoValue> mMyMembers = mData as List<MyCrewInfoValue>;
-		for (int i = 0; i < mMyMembers.Count; i++) {
-			mMyMembers[i].selected = 0;
+		List<MyCrewInfoValue> members = mData as List<MyCrewInfoValue>;
+		for (int i = 0; i < members.Count; i++) {
+			members[i].selected = 0;
 		}
 		gameObject.SetActive (false);
 	}
