@@ -134,10 +134,10 @@ public class DragonSmeltController : Controller
 		IOrderedEnumerable<HeroValue> temp = from hv in tempList
 		orderby XmlModel.Get<XmlHero>(hv.hero_id).qualifications
 		select hv;
-		ArrayList _darkSet = new ArrayList();
+		ArrayList sortedList = new ArrayList();
 		foreach(HeroValue value in temp)
 		{
-			_darkSet.Add(value);
+			sortedList.Add(value);
 		}
 		
 		
@@ -149,7 +149,7 @@ public class DragonSmeltController : Controller
 		
 		for(int i = 0 ;i < _length; i++)
 		{
-			mSelectItems.Add(_darkSet[i]);
+			mSelectItems.Add(sortedList[i]);
 		}
 		// Filling slots through SetMaterial also sets mNeedTip and the warning text for any
 		// quality-5 item.
@@ -223,10 +223,10 @@ public class DragonSmeltController : Controller
 		IOrderedEnumerable<CopyEquipValue> temp = from ev in tempList
 		orderby XmlModel.Get<XmlItemArm>(ev.item_id).quality ascending
 		select ev;
-		ArrayList _darkSet = new ArrayList();
+		ArrayList sortedList = new ArrayList();
 		foreach(CopyEquipValue value in temp)
 		{
-			_darkSet.Add(value);
+			sortedList.Add(value);
 		}
 		int _length = tempList.Count;
 		if(tempList.Count > 5 - mSelectItems.Count)
@@ -234,7 +234,7 @@ public class DragonSmeltController : Controller
 		
 		for(int i = 0 ;i < _length; i++)
 		{
-			mSelectItems.Add(_darkSet[i]);
+			mSelectItems.Add(sortedList[i]);
 		}
 		for(int i = 0 ;i < mMaterialRenders.Length ; i++){
 			if(mSelectItems != null && i < mSelectItems.Count)
@@ -306,10 +306,10 @@ public class DragonSmeltController : Controller
 		IOrderedEnumerable<TreasureValue> temp = from ev in tempList
 		orderby XmlModel.Get<XmlItemTreasure>(ev.item_id).quality ascending
 		select ev;
-		ArrayList _darkSet = new ArrayList();
+		ArrayList sortedList = new ArrayList();
 		foreach(TreasureValue value in temp)
 		{
-			_darkSet.Add(value);
+			sortedList.Add(value);
 		}
 		int _length = tempList.Count;
 		if(tempList.Count > 5 - mSelectItems.Count)
@@ -317,7 +317,7 @@ public class DragonSmeltController : Controller
 		
 		for(int i = 0 ;i < _length; i++)
 		{
-			mSelectItems.Add(_darkSet[i]);
+			mSelectItems.Add(sortedList[i]);
 		}
 		for(int i = 0 ;i < mMaterialRenders.Length ; i++){
 			if(mSelectItems != null && i < mSelectItems.Count)
