@@ -107,16 +107,16 @@ public class TacticsCheckController: UIScriptBehaviour
         UICenterOnChild c = mWrapContent.GetComponent<UICenterOnChild>();
         c.onCenter = OnCenterBody;
 
-        UIButton b = UnityHelper.GetButton(transform, "Top/BtnDescription");
-        UIButton s = UnityHelper.GetButton(transform, "Top/BtnStrengthen");
-        UIButton k = UnityHelper.GetButton(transform, "Top/BtnCatalog/Button");
-        UIButton c1 = mComposeButton.GetComponent<UIButton>();
-        UIButton a = mActiveButton.GetComponent<UIButton>();
-        EventDelegate.Add(b.onClick, OnClickDescription);
-        EventDelegate.Add(s.onClick, OnClickStrengthen);
-        EventDelegate.Add(k.onClick, OnClickCatalog);
-        EventDelegate.Add(c1.onClick, OnClickCompose);
-        EventDelegate.Add(a.onClick, OnClickActive);
+        UIButton description = UnityHelper.GetButton(transform, "Top/BtnDescription");
+        UIButton strengthen = UnityHelper.GetButton(transform, "Top/BtnStrengthen");
+        UIButton catalog = UnityHelper.GetButton(transform, "Top/BtnCatalog/Button");
+        UIButton compose = mComposeButton.GetComponent<UIButton>();
+        UIButton active = mActiveButton.GetComponent<UIButton>();
+        EventDelegate.Add(description.onClick, OnClickDescription);
+        EventDelegate.Add(strengthen.onClick, OnClickStrengthen);
+        EventDelegate.Add(catalog.onClick, OnClickCatalog);
+        EventDelegate.Add(compose.onClick, OnClickCompose);
+        EventDelegate.Add(active.onClick, OnClickActive);
 
         mGlobalModel = ModelManager.GetModel<GlobalModel>();
         mModel = ModelManager.GetModel<TacticsModel>();
