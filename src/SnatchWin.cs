@@ -49,23 +49,23 @@ public class SnatchWin : UIItemRenderer {
 	protected override void CommitData ()
 	{
 		if (mData != null) {
-			FamilyDragonInfValue mInfo = mData as FamilyDragonInfValue;
+			FamilyDragonInfValue info = mData as FamilyDragonInfValue;
 			// Only the first XmlBpMenbers row is used; its "lv"+level value is the member cap
 			// shown after the slash, e.g. "18/30".
-			XmlBpMenbers upgradevalue = XmlModel.GetAll<XmlBpMenbers> ()[0];
-			mGangName.text = mInfo.family_name;
-			mGangLevel.text = mInfo.level+"级";
-			mGangFight.text = mInfo.battle_num.ToString();
-			mGangPeople.text = mInfo.crew_num+"/"+upgradevalue.GetValue("lv"+mInfo.level);
-			mNumLabel.text =  "X"+mInfo.dragon_ball_num;
+			XmlBpMenbers memberCaps = XmlModel.GetAll<XmlBpMenbers> ()[0];
+			mGangName.text = info.family_name;
+			mGangLevel.text = info.level+"级";
+			mGangFight.text = info.battle_num.ToString();
+			mGangPeople.text = info.crew_num+"/"+memberCaps.GetValue("lv"+info.level);
+			mNumLabel.text =  "X"+info.dragon_ball_num;
 			mGrabPearlIcon.spriteName = "daoju_" + GrabPearlModel.dragon_type;
-			mAdditionLabel.text = "该帮派防守加成为:"+mInfo.defend_rate+"%";
+			mAdditionLabel.text = "该帮派防守加成为:"+info.defend_rate+"%";
 			// Hidden by default and shown only when family_id is in hostile_list, so a reused
 			// window never keeps the flag from an earlier guild.
 			mHostileLabel.gameObject.SetActive(false);
 			for(int i = 0;i < GrabPearlModel.hostile_list.Count;i++)
 			{
-				if (mInfo.family_id == GrabPearlModel.hostile_list [i]) {
+				if (info.family_id == GrabPearlModel.hostile_list [i]) {
 					mHostileLabel.gameObject.SetActive(true);
 					break;
 				}
