@@ -68,14 +68,13 @@ public class ArmyActivityWin : UIItemRenderer
 
             FamilyTeachInfoValue data = mData as FamilyTeachInfoValue;
 
-            // This local hides the field of the same name; both come from the same model manager.
-            ArmyGroupModel mModel = ModelManager.GetModel<ArmyGroupModel>();
+            ArmyGroupModel model = ModelManager.GetModel<ArmyGroupModel>();
             mLvLabel.text = "LV." + data.lv;
 
             // A zero gap between max and cur is shown as "MAX".
             string upgrade = (data.max - data.cur) != 0 ? (data.max - data.cur).ToString() : "MAX";
             mInfoLabel.text = string.Format("[{0}]总建设度:[-]{1}\n[{0}]升级所需:[-]{2}"
-                , "ffff00", mModel.MyFamilyData.familyInfo.allscore, upgrade);
+                , "ffff00", model.MyFamilyData.familyInfo.allscore, upgrade);
 
             mBomList.DataProvider = new ListCollection(ArmyGroupModel.dragonList);
         }
