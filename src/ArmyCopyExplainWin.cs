@@ -39,24 +39,24 @@ public class ArmyCopyExplainWin : UIItemRenderer
             }
             mObjects.Clear();
             GameObject item = AssetManager.LoadAtModule("ExplainHeroItemRenderer", "ArmyGroup");
-            XmlBpDungeon xmlB = mData as XmlBpDungeon;
+            XmlBpDungeon dungeon = mData as XmlBpDungeon;
 
 
             // army_show lists hero ids in troop order; troop numbers count from 1.
-            string[] s = xmlB.army_show.Split(',');
+            string[] heroIds = dungeon.army_show.Split(',');
 
-            for (int i = 0; i < s.Length; i++)
+            for (int i = 0; i < heroIds.Length; i++)
             {
                 ExplainHeroValue value = new ExplainHeroValue();
-                value.hero_id = int.Parse(s[i]);
+                value.hero_id = int.Parse(heroIds[i]);
                 value.troops_num = i+1;
                 GameObject obj = Instantiate(item) as GameObject;
                 // Parenting can alter scale and position, so both are reset to identity after it.
                 obj.transform.parent = mlistContent.transform;
                 obj.transform.localScale = Vector3.one;
                 obj.transform.localPosition = Vector3.zero;
-                UIExplainHeroItemRenderer expHeroIte = obj.GetComponent<UIExplainHeroItemRenderer>();
-                expHeroIte.Data = value;
+                UIExplainHeroItemRenderer renderer = obj.GetComponent<UIExplainHeroItemRenderer>();
+                renderer.Data = value;
                 mObjects.Add(obj);
             }
             // The grid lays its children out again on its next update.
