@@ -181,13 +181,13 @@ public class ArmyWarehouse : UIItemRenderer
                 }
                 // A pending entry is a separate copy carrying only the picked amount. The source
                 // entry keeps the remainder.
-                ResourceValue model = new ResourceValue();
-                model.id = mAddData.id;
-                model.num = (int)data;
-                model.tid = mAddData.tid;
-                model.bid = mAddData.bid;
-                model.ctype = mAddData.ctype;
-                mAdds.Add(model);
+                ResourceValue pending = new ResourceValue();
+                pending.id = mAddData.id;
+                pending.num = (int)data;
+                pending.tid = mAddData.tid;
+                pending.bid = mAddData.bid;
+                pending.ctype = mAddData.ctype;
+                mAdds.Add(pending);
                 mAddList.DataProvider = mAdds;
                 break;
             // Gives the whole pending amount back to the matching source item, then drops the
@@ -197,11 +197,11 @@ public class ArmyWarehouse : UIItemRenderer
                 
                 for (int i = 0; i < mAllRewardList.DataProvider.Count;++i)
                 {
-                    ResourceValue mode = mAllRewardList.DataProvider[i] as ResourceValue;
-                    if (cancelData.id == mode.id)
+                    ResourceValue source = mAllRewardList.DataProvider[i] as ResourceValue;
+                    if (cancelData.id == source.id)
                     {
-                        mode.num += cancelData.num;
-                        mAllRewardList.DataProvider.UpdateItem(mode);
+                        source.num += cancelData.num;
+                        mAllRewardList.DataProvider.UpdateItem(source);
                         break;
                     }
                 }
