@@ -86,9 +86,9 @@ public class LuxuryDrawController : UIScriptBehaviour {
 		mBox.gameObject.SetActive (false);
 		mBtnReward = UnityHelper.GetButton (this.transform, "Canvas/Bottom/BtnReward");
 		EventDelegate.Add (mBtnReward.onClick, OnClickReward);
-		UILabel lblBtnRward = mBtnReward.GetComponentInChildren<UILabel>();
-		lblBtnRward.text = "最终大礼";
-		lblBtnRward.MakePixelPerfect();
+		UILabel lblBtnReward = mBtnReward.GetComponentInChildren<UILabel>();
+		lblBtnReward.text = "最终大礼";
+		lblBtnReward.MakePixelPerfect();
 		mLuxuryDrawReward = UnityHelper.Get<LuxuryDrawRewardController>(transform, "LuxuryDrawReward");
 		mLuxuryDrawReward.gameObject.SetActive(false);
 
@@ -170,18 +170,18 @@ public class LuxuryDrawController : UIScriptBehaviour {
 				UpdateManager.GetInstance().AddTimerHandler(OnPlay, 0.25f, -1);
 			} else {
 				// 弹出奖励
-				ResourceValue itemResourceValue1 = (ResourceValue)mGame [index].Data;
-				itemResourceValue1.tid = 0;
-				mGame[index].Data = itemResourceValue1;
+				ResourceValue awardValue = (ResourceValue)mGame [index].Data;
+				awardValue.tid = 0;
+				mGame[index].Data = awardValue;
 
 				// Delay lets the final highlight be seen before the reward popup.
 				UIDelayCall.Begin(gameObject, 0.6f, OnCreateAward);
 			}
 		}
 		// 高亮
-		ResourceValue itemResourceValue2 = (ResourceValue)mGame [index].Data;
-		itemResourceValue2.tid = 0;
-		mGame[index].Data = itemResourceValue2;
+		ResourceValue highlightValue = (ResourceValue)mGame [index].Data;
+		highlightValue.tid = 0;
+		mGame[index].Data = highlightValue;
 
 		// 这一转完了
 		if (mTime <= 0) {
@@ -207,14 +207,14 @@ public class LuxuryDrawController : UIScriptBehaviour {
 
 		//弹出积分Tip
 		LuxuryDrawVO luxuryDrawVO = (LuxuryDrawVO)this.Data;
-		int p = 0;
+		int point = 0;
 		for (int i=0; i<luxuryDrawVO.item.Count; i++) {
 			if (luxuryDrawVO.item[i].type == mType){
-				p = luxuryDrawVO.item[i].point;
+				point = luxuryDrawVO.item[i].point;
 			}
 		}
 		mProgress.gameObject.SetActive(true);
-		luxuryDrawVO.scoreCur = luxuryDrawVO.scoreCur + p;
+		luxuryDrawVO.scoreCur = luxuryDrawVO.scoreCur + point;
 		// Bar width is the score's share of the background minus a 6 px margin, capped when the
 		// score passes the maximum; e.g. width 400, score 30 of 100 gives 114. Integer division,
 		// and scoreMax of 0 throws.
