@@ -97,13 +97,13 @@ public class GrowthProjectModel : Model
 	public void DoGetGrowTreasure(int type, int level = 0, int gold = 0)
 	{
 		mGold = gold;
-		ASObject aSObject = new ASObject ();
-		aSObject ["type"] = type;
+		ASObject send = new ASObject ();
+		send ["type"] = type;
 		mLevel = level;
 		if (level != 0)
 		{
-			aSObject ["level"] = level;
+			send ["level"] = level;
 		}
-		mSocketManager.PushMessage (24, 8, aSObject);
+		mSocketManager.PushMessage (24, 8, send);
 	}
 }
