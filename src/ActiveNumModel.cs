@@ -29,8 +29,8 @@ public class ActiveNumModel : Model
         }
     }
 
-    public void DoGetActiveNumRequest(ASObject obj)
+    public void DoGetActiveNumRequest(ASObject param)
     {
-        mSocketManager.PushMessage(25, 11, obj);
+        mSocketManager.PushMessage(25, 11, param);
     }
 }

@@ -365,10 +365,10 @@ public class DragonSmeltController : Controller
 		// Only a yes answer sends the request; any other answer leaves the selection in place.
 		if(detail == (int)DetailPLForm.PL_YES)
 		{
-			ASObject aso = new ASObject ();
-			aso ["type"] = mType ;
-			aso ["smelt_list"] = mSmelt_list ;
-			mDragonModel.DoStartSmeltRequest(aso) ;
+			ASObject send = new ASObject ();
+			send ["type"] = mType ;
+			send ["smelt_list"] = mSmelt_list ;
+			mDragonModel.DoStartSmeltRequest(send) ;
 		}
 	}
 	

@@ -44,9 +44,9 @@ public class HeroBuffAlert : UIScriptBehaviour
     private void OnClickActivate()
     {
         AudioManager.PlayButtonSound();
-        ASObject obj = new ASObject();
-        obj["id"] = ((CollectInfoVO)mData).id;
-        ModelManager.GetModel<TreasureBuffModel>().DoGetActivationTreasureRequest(obj);
+        ASObject send = new ASObject();
+        send["id"] = ((CollectInfoVO)mData).id;
+        ModelManager.GetModel<TreasureBuffModel>().DoGetActivationTreasureRequest(send);
     }
 
     private void OnClickClose()

@@ -245,9 +245,9 @@ public class LuxuryDrawController : UIScriptBehaviour {
 	// 请求豪华抽奖
 	void OnClickDraw()
 	{
-		ASObject aso = new ASObject ();
-		aso ["ltype"] = mType;
-		mLuxuryDrawModel.DoLuxuryDrawAwardRequest (aso);
+		ASObject send = new ASObject ();
+		send ["ltype"] = mType;
+		mLuxuryDrawModel.DoLuxuryDrawAwardRequest (send);
 	}
 	// 收到打开豪华抽奖
 	void OnLuxuryDrawOpenResult(object data)

@@ -51,9 +51,9 @@ public class LuxuryDrawModel : Model
 		}
 	}
 
-	public void DoLuxuryDrawAwardRequest(ASObject obj)
+	public void DoLuxuryDrawAwardRequest(ASObject param)
 	{
-		mSocketManager.PushMessage (24, 21, obj);
+		mSocketManager.PushMessage (24, 21, param);
 	}
 
 	// 领取最终大礼
