@@ -25,21 +25,21 @@ public class BecomeStrongModel:Model
 		if(ActionResult.Check(response["actionResult"]))
 		{
 			EverydayTaskValue everydayTask = new EverydayTaskValue();
-			object[] obj = (object[])response["list_task"];
+			object[] items = (object[])response["list_task"];
 			everydayTask.list_task = new ListCollection();
-			for (int i = 0;i<obj.Length;i++)
+			for (int i = 0;i<items.Length;i++)
 			{
-				List_taskValue vo = ObjectHelper.Get<List_taskValue>(obj[i]);
+				List_taskValue vo = ObjectHelper.Get<List_taskValue>(items[i]);
 				everydayTask.list_task.Add(vo);
 			}
 			// Tasks are sorted before observers see them, so the view shows claimable ones first
 			// and finished ones last.
 			everydayTask.list_task.Sort(new TaskComparer());
-			obj = (object[])response["list_score"];
+			items = (object[])response["list_score"];
 			everydayTask.list_score = new ListCollection();
-			for (int i = 0;i<obj.Length;i++)
+			for (int i = 0;i<items.Length;i++)
 			{
-				List_scoreValue vo = ObjectHelper.Get<List_scoreValue>(obj[i]);
+				List_scoreValue vo = ObjectHelper.Get<List_scoreValue>(items[i]);
 				everydayTask.list_score.Add(vo);
 			}
 			// The activity score arrives as a boxed int; the cast throws if the server sends
@@ -51,8 +51,8 @@ public class BecomeStrongModel:Model
 	
 	public void DoGetTaskInfo()
 	{
-		ASObject aso = new ASObject();
-		mSocketManager.PushMessage(32,1,aso);
+		ASObject send = new ASObject();
+		mSocketManager.PushMessage(32,1,send);
 	}
 	private void GetTaskAwardCallback(ASObject response,ASObject request)
 	{
@@ -71,9 +71,9 @@ public class BecomeStrongModel:Model
 	}
 	public void DoGetTaskAward(int tid)
 	{
-		ASObject aso = new ASObject();
-		aso["task_id"] = tid;
-		mSocketManager.PushMessage(32,2,aso);
+		ASObject send = new ASObject();
+		send["task_id"] = tid;
+		mSocketManager.PushMessage(32,2,send);
 	}
 	private void GetScoreAwardCallback(ASObject response,ASObject request)
 	{
@@ -95,9 +95,9 @@ public class BecomeStrongModel:Model
 	
 	public void DoGetScoreAward(int sid)
 	{
-		ASObject aso = new ASObject();
-		aso["score_id"] = sid;
-		mSocketManager.PushMessage(32,3,aso);
+		ASObject send = new ASObject();
+		send["score_id"] = sid;
+		mSocketManager.PushMessage(32,3,send);
 	}
 	
 	/// <summary>
@@ -118,11 +118,11 @@ public class BecomeStrongModel:Model
 		// If the server reply fails, the locally built entries are still sent, but unsorted.
 		if(ActionResult.Check(response["actionResult"]))
 		{
-			object[] obj = (object[])response["list"];
-			for (int i = 0;i<obj.Length;i++)
+			object[] ids = (object[])response["list"];
+			for (int i = 0;i<ids.Length;i++)
 			{
 				List_StrongValue vo = new List_StrongValue();
-				vo.id = (int)obj[i];
+				vo.id = (int)ids[i];
 				list.Add(vo);
 			}
 			// Entries the server sends are not checked against the local ones, so the same id can
@@ -199,8 +199,8 @@ public class BecomeStrongModel:Model
 	}
 	public void DoGetStrong()
 	{
-		ASObject aso = new ASObject();
-		mSocketManager.PushMessage(32,4,aso);
+		ASObject send = new ASObject();
+		mSocketManager.PushMessage(32,4,send);
 	}
 	
 	private SocketManager mSocketManager;
