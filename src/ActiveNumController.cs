@@ -48,11 +48,11 @@ public class ActiveNumController : Controller
     private void OnClickBtn()
     {
         AudioManager.PlayButtonSound();
-        ASObject obj = new ASObject();
+        ASObject send = new ASObject();
         // The code is sent as typed, including an empty string; no local check is done.
-        obj["activeNum"] = mInput.value;
+        send["activeNum"] = mInput.value;
 
-        ActiveNumModel mModel = ModelManager.GetModel<ActiveNumModel>();
-        mModel.DoGetActiveNumRequest(obj);
+        ActiveNumModel model = ModelManager.GetModel<ActiveNumModel>();
+        model.DoGetActiveNumRequest(send);
     }
 }
