@@ -12,9 +12,9 @@ public class AllocationLogWin : UIItemRenderer
 
     protected override void Start()
     {
-        Transform fromTra = UnityHelper.Get<Transform>(transform, "From");
-        mCloseBtn = UnityHelper.GetButton(fromTra, "CloseBtn");
-        mList = UnityHelper.Get<UIListContent>(fromTra, "Canvas/ScrollView/ListContent");
+        Transform from = UnityHelper.Get<Transform>(transform, "From");
+        mCloseBtn = UnityHelper.GetButton(from, "CloseBtn");
+        mList = UnityHelper.Get<UIListContent>(from, "Canvas/ScrollView/ListContent");
         mList.ItemRenderer = AssetManager.LoadAtModule("AllocationLogItemRenderer", "ArmyGroup");
 
         base.Start();

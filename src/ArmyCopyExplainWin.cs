@@ -50,14 +50,14 @@ public class ArmyCopyExplainWin : UIItemRenderer
                 ExplainHeroValue value = new ExplainHeroValue();
                 value.hero_id = int.Parse(heroIds[i]);
                 value.troops_num = i+1;
-                GameObject obj = Instantiate(item) as GameObject;
+                GameObject cell = Instantiate(item) as GameObject;
                 // Parenting can alter scale and position, so both are reset to identity after it.
-                obj.transform.parent = mlistContent.transform;
-                obj.transform.localScale = Vector3.one;
-                obj.transform.localPosition = Vector3.zero;
-                UIExplainHeroItemRenderer renderer = obj.GetComponent<UIExplainHeroItemRenderer>();
+                cell.transform.parent = mlistContent.transform;
+                cell.transform.localScale = Vector3.one;
+                cell.transform.localPosition = Vector3.zero;
+                UIExplainHeroItemRenderer renderer = cell.GetComponent<UIExplainHeroItemRenderer>();
                 renderer.Data = value;
-                mObjects.Add(obj);
+                mObjects.Add(cell);
             }
             // The grid lays its children out again on its next update.
             mlistContent.repositionNow = true;
