@@ -34,7 +34,7 @@ public class ActiveNumController : Controller
         EventDelegate.Add(mBtnClose.onClick, OnClickClose);
 
         mBtnActiveNum = UnityHelper.GetButton(transform, "Popup/Btn");
-        EventDelegate.Add(mBtnActiveNum.onClick, OnCickBtn);
+        EventDelegate.Add(mBtnActiveNum.onClick, OnClickBtn);
         base.Start();
     }
 
@@ -45,14 +45,14 @@ public class ActiveNumController : Controller
         GameObject.Destroy(gameObject);
     }
 
-    private void OnCickBtn()
+    private void OnClickBtn()
     {
         AudioManager.PlayButtonSound();
-        ASObject obj = new ASObject();
+        ASObject send = new ASObject();
         // The code is sent as typed, including an empty string; no local check is done.
-        obj["activeNum"] = mInput.value;
+        send["activeNum"] = mInput.value;
 
-        ActiveNumModel mModel = ModelManager.GetModel<ActiveNumModel>();
-        mModel.DoGetActiveNumRequest(obj);
+        ActiveNumModel model = ModelManager.GetModel<ActiveNumModel>();
+        model.DoGetActiveNumRequest(send);
     }
 }

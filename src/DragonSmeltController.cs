@@ -72,16 +72,16 @@ public class DragonSmeltController : Controller
 		mBg = UnityHelper.GetSprite(transform,"Materials/Bg");
 	}
 	/// <summary>
-	/// 调用dragonWindor.SetVistable传入false （用于装备界面隐藏熔炼界面的熔炼按钮跟底盘）
+	/// 调用dragonWindor.SetVisible传入false （用于装备界面隐藏熔炼界面的熔炼按钮跟底盘）
 	/// </summary>
-	public void SetVistable(bool Bool)
+	public void SetVisible(bool visible)
 	{
 		// Only toggles the parts when this screen is active; calls made while it is hidden change
 		// nothing.
 		if(gameObject.activeSelf)
 		{
-			mBtnSmelt.gameObject.SetActive(Bool);
-			mBg.gameObject.SetActive(Bool);
+			mBtnSmelt.gameObject.SetActive(visible);
+			mBg.gameObject.SetActive(visible);
 		}
 	}
 	private void OnClickShop(){
@@ -134,10 +134,10 @@ public class DragonSmeltController : Controller
 		IOrderedEnumerable<HeroValue> temp = from hv in tempList
 		orderby XmlModel.Get<XmlHero>(hv.hero_id).qualifications
 		select hv;
-		ArrayList _darkSet = new ArrayList();
+		ArrayList sortedList = new ArrayList();
 		foreach(HeroValue value in temp)
 		{
-			_darkSet.Add(value);
+			sortedList.Add(value);
 		}
 		
 		
@@ -149,7 +149,7 @@ public class DragonSmeltController : Controller
 		
 		for(int i = 0 ;i < _length; i++)
 		{
-			mSelectItems.Add(_darkSet[i]);
+			mSelectItems.Add(sortedList[i]);
 		}
 		// Filling slots through SetMaterial also sets mNeedTip and the warning text for any
 		// quality-5 item.
@@ -223,10 +223,10 @@ public class DragonSmeltController : Controller
 		IOrderedEnumerable<CopyEquipValue> temp = from ev in tempList
 		orderby XmlModel.Get<XmlItemArm>(ev.item_id).quality ascending
 		select ev;
-		ArrayList _darkSet = new ArrayList();
+		ArrayList sortedList = new ArrayList();
 		foreach(CopyEquipValue value in temp)
 		{
-			_darkSet.Add(value);
+			sortedList.Add(value);
 		}
 		int _length = tempList.Count;
 		if(tempList.Count > 5 - mSelectItems.Count)
@@ -234,7 +234,7 @@ public class DragonSmeltController : Controller
 		
 		for(int i = 0 ;i < _length; i++)
 		{
-			mSelectItems.Add(_darkSet[i]);
+			mSelectItems.Add(sortedList[i]);
 		}
 		for(int i = 0 ;i < mMaterialRenders.Length ; i++){
 			if(mSelectItems != null && i < mSelectItems.Count)
@@ -306,10 +306,10 @@ public class DragonSmeltController : Controller
 		IOrderedEnumerable<TreasureValue> temp = from ev in tempList
 		orderby XmlModel.Get<XmlItemTreasure>(ev.item_id).quality ascending
 		select ev;
-		ArrayList _darkSet = new ArrayList();
+		ArrayList sortedList = new ArrayList();
 		foreach(TreasureValue value in temp)
 		{
-			_darkSet.Add(value);
+			sortedList.Add(value);
 		}
 		int _length = tempList.Count;
 		if(tempList.Count > 5 - mSelectItems.Count)
@@ -317,7 +317,7 @@ public class DragonSmeltController : Controller
 		
 		for(int i = 0 ;i < _length; i++)
 		{
-			mSelectItems.Add(_darkSet[i]);
+			mSelectItems.Add(sortedList[i]);
 		}
 		for(int i = 0 ;i < mMaterialRenders.Length ; i++){
 			if(mSelectItems != null && i < mSelectItems.Count)
@@ -353,22 +353,22 @@ public class DragonSmeltController : Controller
 	private void OnClickSmelt(){
 
 		// With a quality-5 item chosen, the player confirms first; otherwise the smelt runs at
-		// once, with 1 standing for the yes answer.
+		// once, as on the yes answer.
 		if(mNeedTip == 1){
 			
 		 	Alert.Show(mStrDesc + mStrNeedTips + mStrEnd,"提示",(ushort)DetailPLForm.PL_YES,null,DoSmelt);
 		}else{
-			DoSmelt(1);
+			DoSmelt((uint)DetailPLForm.PL_YES);
 		}
 	}
 	private void DoSmelt(uint detail){
 		// Only a yes answer sends the request; any other answer leaves the selection in place.
 		if(detail == (int)DetailPLForm.PL_YES)
 		{
-			ASObject aso = new ASObject ();
-			aso ["type"] = mType ;
-			aso ["smelt_list"] = mSmelt_list ;
-			mDragonModel.DoStartSmeltRequest(aso) ;
+			ASObject send = new ASObject ();
+			send ["type"] = mType ;
+			send ["smelt_list"] = mSmelt_list ;
+			mDragonModel.DoStartSmeltRequest(send) ;
 		}
 	}
 	
@@ -489,7 +489,7 @@ public class DragonSmeltController : Controller
 			HeroValue hv = mSelectItems[i] as HeroValue;
 			if(hv != null)
 			{
-				mMaterialRenders[i].SetData(mSelectItems[i] as HeroValue) ;
+				mMaterialRenders[i].SetData(hv) ;
 				if(XmlModel.Get<XmlHero>(hv.hero_id).quality >= 5)
 				{
 					mNeedTip = 1;
@@ -501,7 +501,7 @@ public class DragonSmeltController : Controller
 		{
 			CopyEquipValue ev = mSelectItems[i] as CopyEquipValue;
 			if(ev != null){
-				mMaterialRenders[i].SetData(mSelectItems[i] as CopyEquipValue) ;
+				mMaterialRenders[i].SetData(ev) ;
 				if(XmlModel.Get<XmlItemArm>(ev.item_id).quality >= 5)
 				{
 					mNeedTip = 1;
@@ -513,7 +513,7 @@ public class DragonSmeltController : Controller
 		{
 			TreasureValue tv = mSelectItems[i] as TreasureValue ;
 			if(tv != null){
-				mMaterialRenders[i].SetData(mSelectItems[i] as TreasureValue) ;
+				mMaterialRenders[i].SetData(tv) ;
 				if(XmlModel.Get<XmlItemTreasure>(tv.item_id).quality >= 5)
 				{
 					mNeedTip = 1;

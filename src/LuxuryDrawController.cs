@@ -86,9 +86,9 @@ public class LuxuryDrawController : UIScriptBehaviour {
 		mBox.gameObject.SetActive (false);
 		mBtnReward = UnityHelper.GetButton (this.transform, "Canvas/Bottom/BtnReward");
 		EventDelegate.Add (mBtnReward.onClick, OnClickReward);
-		UILabel lblBtnRward = mBtnReward.GetComponentInChildren<UILabel>();
-		lblBtnRward.text = "最终大礼";
-		lblBtnRward.MakePixelPerfect();
+		UILabel lblBtnReward = mBtnReward.GetComponentInChildren<UILabel>();
+		lblBtnReward.text = "最终大礼";
+		lblBtnReward.MakePixelPerfect();
 		mLuxuryDrawReward = UnityHelper.Get<LuxuryDrawRewardController>(transform, "LuxuryDrawReward");
 		mLuxuryDrawReward.gameObject.SetActive(false);
 
@@ -123,10 +123,10 @@ public class LuxuryDrawController : UIScriptBehaviour {
 		mTime = mGame.Count;
 		mPlayNum = 3;
 		mReward.Clear ();
-		ResourceValue resourceValue = (ResourceValue)data as ResourceValue;
+		ResourceValue resourceValue = (ResourceValue)data;
 		mReward.Add (resourceValue);
 		for (int i=0; i<mGame.Count; i++) {
-			ResourceValue itemResourceValue = (ResourceValue)mGame [i].Data as ResourceValue;
+			ResourceValue itemResourceValue = (ResourceValue)mGame [i].Data;
 			// tid 1 shows the overlay on every prize, so only the highlighted one (tid 0) stands
 			// out during the spin.
 			itemResourceValue.tid = 1;
@@ -151,7 +151,7 @@ public class LuxuryDrawController : UIScriptBehaviour {
 		mBox.gameObject.SetActive (true);
 		mTime--;
 		for (int i=0; i<mGame.Count; i++) {
-			ResourceValue itemResourceValue = (ResourceValue)mGame [i].Data as ResourceValue;
+			ResourceValue itemResourceValue = (ResourceValue)mGame [i].Data;
 			itemResourceValue.tid = 1;
 			mGame[i].Data = itemResourceValue;
 		}
@@ -170,18 +170,18 @@ public class LuxuryDrawController : UIScriptBehaviour {
 				UpdateManager.GetInstance().AddTimerHandler(OnPlay, 0.25f, -1);
 			} else {
 				// 弹出奖励
-				ResourceValue itemResourceValue1 = (ResourceValue)mGame [index].Data as ResourceValue;
-				itemResourceValue1.tid = 0;
-				mGame[index].Data = itemResourceValue1;
+				ResourceValue awardValue = (ResourceValue)mGame [index].Data;
+				awardValue.tid = 0;
+				mGame[index].Data = awardValue;
 
 				// Delay lets the final highlight be seen before the reward popup.
 				UIDelayCall.Begin(gameObject, 0.6f, OnCreateAward);
 			}
 		}
 		// 高亮
-		ResourceValue itemResourceValue2 = (ResourceValue)mGame [index].Data as ResourceValue;
-		itemResourceValue2.tid = 0;
-		mGame[index].Data = itemResourceValue2;
+		ResourceValue highlightValue = (ResourceValue)mGame [index].Data;
+		highlightValue.tid = 0;
+		mGame[index].Data = highlightValue;
 
 		// 这一转完了
 		if (mTime <= 0) {
@@ -207,14 +207,14 @@ public class LuxuryDrawController : UIScriptBehaviour {
 
 		//弹出积分Tip
 		LuxuryDrawVO luxuryDrawVO = (LuxuryDrawVO)this.Data;
-		int p = 0;
+		int point = 0;
 		for (int i=0; i<luxuryDrawVO.item.Count; i++) {
 			if (luxuryDrawVO.item[i].type == mType){
-				p = luxuryDrawVO.item[i].point;
+				point = luxuryDrawVO.item[i].point;
 			}
 		}
 		mProgress.gameObject.SetActive(true);
-		luxuryDrawVO.scoreCur = luxuryDrawVO.scoreCur + p;
+		luxuryDrawVO.scoreCur = luxuryDrawVO.scoreCur + point;
 		// Bar width is the score's share of the background minus a 6 px margin, capped when the
 		// score passes the maximum; e.g. width 400, score 30 of 100 gives 114. Integer division,
 		// and scoreMax of 0 throws.
@@ -237,7 +237,7 @@ public class LuxuryDrawController : UIScriptBehaviour {
 		mLblPlay.MakePixelPerfect();
 		// 取消item间的叠加
 		for (int i=0; i<mGame.Count; i++) {
-			ResourceValue itemResourceValue = (ResourceValue)mGame [i].Data as ResourceValue;
+			ResourceValue itemResourceValue = (ResourceValue)mGame [i].Data;
 			itemResourceValue.tid = 0;
 			mGame[i].Data = itemResourceValue;
 		}
@@ -245,9 +245,9 @@ public class LuxuryDrawController : UIScriptBehaviour {
 	// 请求豪华抽奖
 	void OnClickDraw()
 	{
-		ASObject aso = new ASObject ();
-		aso ["ltype"] = mType;
-		mLuxuryDrawModel.DoLuxuryDrawAwardRequest (aso);
+		ASObject send = new ASObject ();
+		send ["ltype"] = mType;
+		mLuxuryDrawModel.DoLuxuryDrawAwardRequest (send);
 	}
 	// 收到打开豪华抽奖
 	void OnLuxuryDrawOpenResult(object data)
@@ -287,7 +287,7 @@ public class LuxuryDrawController : UIScriptBehaviour {
 	{
 		base.CommitData ();
 		if (Data != null) {
-			LuxuryDrawVO luxuryDrawVO = (LuxuryDrawVO)Data as LuxuryDrawVO;
+			LuxuryDrawVO luxuryDrawVO = (LuxuryDrawVO)Data;
 			for (int i=0; i<mGame.Count; ++i) {
 				Destroy(mGame[i].gameObject);
 			}
