@@ -85,13 +85,12 @@ public class DungeonModel : Model
 		ActionResult actionResult = ObjectHelper.Get<ActionResult>(response["actionResult"]);
 		if (actionResult.result == 1)
 		{
-			object[] array = (object[])response["listvo"];
+			object[] listvo = (object[])response["listvo"];
 			ListCollection listCollection = new ListCollection();
-			object[] array2 = array;
-			for (int i = 0; i < array2.Length; i++)
+			for (int i = 0; i < listvo.Length; i++)
 			{
-				ASObject response2 = (ASObject)array2[i];
-				FubenDungeonListVO value = ObjectHelper.Get<FubenDungeonListVO>(response2);
+				ASObject dungeonObject = (ASObject)listvo[i];
+				FubenDungeonListVO value = ObjectHelper.Get<FubenDungeonListVO>(dungeonObject);
 				listCollection.Add(value);
 			}
 			this.mGeneralDungeonList = listCollection;
@@ -310,21 +309,20 @@ public class DungeonModel : Model
 		ActionResult actionResult = ObjectHelper.Get<ActionResult>(response["actionResult"]);
 		if (actionResult.result == 1)
 		{
-			object[] array = (object[])response["proc"];
-			this.mEliteCount = new int[array.Length];
-			for (int i = 0; i < array.Length; i++)
+			object[] proc = (object[])response["proc"];
+			this.mEliteCount = new int[proc.Length];
+			for (int i = 0; i < proc.Length; i++)
 			{
 				// The proc array is used as a pair elsewhere. Index 0 is compared with index 1 as
 				// used against allowed, in BuyFubenCallback and UpdateEliteFightSuccess.
-				this.mEliteCount[i] = (int)array[i];
+				this.mEliteCount[i] = (int)proc[i];
 			}
-			object[] array2 = (object[])response["listvo"];
+			object[] listvo = (object[])response["listvo"];
 			ListCollection listCollection = new ListCollection();
-			object[] array3 = array2;
-			for (int j = 0; j < array3.Length; j++)
+			for (int j = 0; j < listvo.Length; j++)
 			{
-				ASObject response2 = (ASObject)array3[j];
-				FubenEliteListVO value = ObjectHelper.Get<FubenEliteListVO>(response2);
+				ASObject dungeonObject = (ASObject)listvo[j];
+				FubenEliteListVO value = ObjectHelper.Get<FubenEliteListVO>(dungeonObject);
 				listCollection.Add(value);
 			}
 			this.mEliteDungeonList = listCollection;
@@ -349,13 +347,12 @@ public class DungeonModel : Model
 		if (actionResult.result == 1)
 		{
 			this.mSelfRankInfo = ObjectHelper.Get<FubenOrderListVO>(response["selfinfo"]);
-			object[] array = (object[])response["listvo"];
+			object[] listvo = (object[])response["listvo"];
 			ListCollection listCollection = new ListCollection();
-			object[] array2 = array;
-			for (int i = 0; i < array2.Length; i++)
+			for (int i = 0; i < listvo.Length; i++)
 			{
-				ASObject response2 = (ASObject)array2[i];
-				FubenOrderListVO fubenOrderListVO = ObjectHelper.Get<FubenOrderListVO>(response2);
+				ASObject rankObject = (ASObject)listvo[i];
+				FubenOrderListVO fubenOrderListVO = ObjectHelper.Get<FubenOrderListVO>(rankObject);
 				// Every ranking row is tagged with type 1 before it is stored. The self entry is
 				// not tagged.
 				fubenOrderListVO.type = 1;
@@ -467,13 +464,12 @@ public class DungeonModel : Model
 		ActionResult actionResult = ObjectHelper.Get<ActionResult>(response["actionResult"]);
 		if (actionResult.result == 1)
 		{
-			object[] array = (object[])response["listvo"];
+			object[] listvo = (object[])response["listvo"];
 			ListCollection listCollection = new ListCollection();
-			object[] array2 = array;
-			for (int i = 0; i < array2.Length; i++)
+			for (int i = 0; i < listvo.Length; i++)
 			{
-				ASObject response2 = (ASObject)array2[i];
-				FubenActivityListVO value = ObjectHelper.Get<FubenActivityListVO>(response2);
+				ASObject dungeonObject = (ASObject)listvo[i];
+				FubenActivityListVO value = ObjectHelper.Get<FubenActivityListVO>(dungeonObject);
 				listCollection.Add(value);
 			}
 			this.mActivityDungeonList = listCollection;
