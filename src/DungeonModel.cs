@@ -128,17 +128,17 @@ public class DungeonModel : Model
 		if (battleFightValue.luckyinfo != null)
 		{
 			ResourceValue[] luckyinfo = battleFightValue.luckyinfo;
-			int num = luckyinfo.Length;
-			ItemValue[] array = new ItemValue[num];
-			for (int i = 0; i < num; i++)
+			int luckyCount = luckyinfo.Length;
+			ItemValue[] extraReward = new ItemValue[luckyCount];
+			for (int i = 0; i < luckyCount; i++)
 			{
 				ItemValue itemValue = new ItemValue();
 				itemValue.type = luckyinfo[i].bid;
 				itemValue.id = luckyinfo[i].id;
 				itemValue.count = luckyinfo[i].num;
-				array[i] = itemValue;
+				extraReward[i] = itemValue;
 			}
-			this.mExtraReward = array;
+			this.mExtraReward = extraReward;
 		}
 	}
 
@@ -150,14 +150,14 @@ public class DungeonModel : Model
 	{
 		if (ActionResult.Check(response["actionResult"], true))
 		{
-			object[] array = (object[])response["rewardinfo"];
-			int num = array.Length;
+			object[] rewardinfo = (object[])response["rewardinfo"];
+			int roundCount = rewardinfo.Length;
 			this.mMopUpReward = new FubenMopUpRewardData();
 			ListCollection listCollection = new ListCollection();
 			List<ItemValue> list = new List<ItemValue>();
-			for (int i = 0; i < num; i++)
+			for (int i = 0; i < roundCount; i++)
 			{
-				RewardInfoVO rewardInfoVO = ObjectHelper.Get<RewardInfoVO>(array[i]);
+				RewardInfoVO rewardInfoVO = ObjectHelper.Get<RewardInfoVO>(rewardinfo[i]);
 				int j;
 				for (j = 0; j < rewardInfoVO.rewardinfo.Length; j++)
 				{
@@ -233,13 +233,13 @@ public class DungeonModel : Model
 					{
 						for (int l = 0; l < list.Count; l++)
 						{
-							ItemValue itemValue2 = list[l];
-							if (itemValue2.type == rewardInfoVO.luckyinfo[j].bid && itemValue2.id == rewardInfoVO.luckyinfo[j].id)
+							ItemValue luckyItem = list[l];
+							if (luckyItem.type == rewardInfoVO.luckyinfo[j].bid && luckyItem.id == rewardInfoVO.luckyinfo[j].id)
 							{
-								if (this.isStacking(itemValue2.type))
+								if (this.isStacking(luckyItem.type))
 								{
-									itemValue2.count += rewardInfoVO.luckyinfo[j].num;
-									list[l] = itemValue2;
+									luckyItem.count += rewardInfoVO.luckyinfo[j].num;
+									list[l] = luckyItem;
 								}
 								else
 								{
@@ -266,21 +266,21 @@ public class DungeonModel : Model
 			this.mMopUpReward.itemList = listCollection;
 			// Lucky rewards are copied into new ItemValue objects, so mExtraReward does not share
 			// instances with the working list.
-			ItemValue[] array2 = new ItemValue[list.Count];
+			ItemValue[] extraReward = new ItemValue[list.Count];
 			for (int m = 0; m < list.Count; m++)
 			{
-				ItemValue itemValue3 = new ItemValue();
-				itemValue3.type = list[m].type;
-				itemValue3.id = list[m].id;
-				itemValue3.count = list[m].count;
-				array2[m] = itemValue3;
+				ItemValue extraItem = new ItemValue();
+				extraItem.type = list[m].type;
+				extraItem.id = list[m].id;
+				extraItem.count = list[m].count;
+				extraReward[m] = extraItem;
 			}
-			this.mExtraReward = array2;
+			this.mExtraReward = extraReward;
 			// npc_id and the difficulty are read from the request that was sent, not from the
 			// response. This relies on DoQuickBattle having set them.
-			int num2 = (int)request["npc_id"];
+			int npcId = (int)request["npc_id"];
 			this.mMopUpReward.difficulty = (int)request["type_army"];
-			this.UpdateMopUpSuccess(num2, this.mMopUpReward.difficulty);
+			this.UpdateMopUpSuccess(npcId, this.mMopUpReward.difficulty);
 			base.NotifyAnObserver("QuickBattleRewardResult", 3);
 		}
 	}
@@ -301,7 +301,7 @@ public class DungeonModel : Model
 	/// </summary>
 	private bool isStacking(int type)
 	{
-		return (XmlModel.Get<XmlBagBaseCell>(type).stacking != 1) ? false : true;
+		return XmlModel.Get<XmlBagBaseCell>(type).stacking == 1;
 	}
 
 	private void EliteCallback(ASObject response, ASObject request)
