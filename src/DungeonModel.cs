@@ -577,10 +577,10 @@ public class DungeonModel : Model
 		// actionResult field.
 		if (ActionResult.Check(response, true))
 		{
-			int num = (int)request["ftype"];
+			int ftype = (int)request["ftype"];
 			// An ftype of 1 buys an elite attempt. Any other type buys an attempt for the event
 			// dungeon set in mCurBuyActivityDungeonId, which is cleared afterwards.
-			if (num == 1)
+			if (ftype == 1)
 			{
 				if (this.mEliteCount == null)
 				{
@@ -673,13 +673,13 @@ public class DungeonModel : Model
 	{
 		if (ActionResult.Check(response["actionResult"], true))
 		{
-			int num = (int)request["is_gold"];
+			int isGold = (int)request["is_gold"];
 			// The reward config is looked up with the has value stored before this response is
 			// applied. The has, pnum and star_id fields are overwritten only after the popup.
 			XmlCollectStar xmlCollectStar = XmlModel.Get<XmlCollectStar>(this.mCollectStarData.starGetRewardStateAndId);
 			ResourceValue resourceValue;
 			// A non-zero is_gold shows reward2. Zero shows reward1.
-			if (num > 0)
+			if (isGold > 0)
 			{
 				resourceValue = this.GetResourceValue(xmlCollectStar.reward2);
 			}
@@ -718,19 +718,19 @@ public class DungeonModel : Model
 	{
 		if (ActionResult.Check(response, true))
 		{
-			int num = (int)request["dungeon_id"];
-			int num2 = (int)request["npc_id"];
+			int dungeonId = (int)request["dungeon_id"];
+			int npcId = (int)request["npc_id"];
 			// This resets the attempt count of one node after a purchase. It notifies and stops at
 			// the first match, and if nothing matches it stays silent.
 			foreach (FubenDungeonListVO current in this.mGeneralDungeonList)
 			{
-				if (current.dungeon_id == num)
+				if (current.dungeon_id == dungeonId)
 				{
 					DungeonNpcArmyInfoVO[] npc_info = current.npc_info;
 					for (int i = 0; i < npc_info.Length; i++)
 					{
 						DungeonNpcArmyInfoVO dungeonNpcArmyInfoVO = npc_info[i];
-						if (dungeonNpcArmyInfoVO.npc_id == num2)
+						if (dungeonNpcArmyInfoVO.npc_id == npcId)
 						{
 							dungeonNpcArmyInfoVO.fight = 0;
 							base.NotifyAnObserver("DungeonGoldBuyFightSuuccess", dungeonNpcArmyInfoVO);
@@ -929,25 +929,25 @@ public class DungeonModel : Model
 	/// </summary>
 	public void OpenDungeonBoxReward(string boxReward, int boxId)
 	{
-		string[] array = boxReward.Split(new char[]
+		string[] entries = boxReward.Split(new char[]
 		{
 			'|'
 		});
-		int num = array.Length;
-		ItemValue[] array2 = new ItemValue[num];
-		for (int i = 0; i < num; i++)
+		int count = entries.Length;
+		ItemValue[] rewards = new ItemValue[count];
+		for (int i = 0; i < count; i++)
 		{
-			string[] array3 = array[i].Split(new char[]
+			string[] fields = entries[i].Split(new char[]
 			{
 				','
 			});
 			ItemValue itemValue = new ItemValue();
-			itemValue.type = int.Parse(array3[0]);
-			itemValue.id = int.Parse(array3[1]);
-			itemValue.count = int.Parse(array3[2]);
-			array2[i] = itemValue;
+			itemValue.type = int.Parse(fields[0]);
+			itemValue.id = int.Parse(fields[1]);
+			itemValue.count = int.Parse(fields[2]);
+			rewards[i] = itemValue;
 		}
-		this.mGeneralDungeonBoxReward = array2;
+		this.mGeneralDungeonBoxReward = rewards;
 	}
 
 	public void EnterDungeonEliteFight(FubenEliteListVO voData)
@@ -987,30 +987,30 @@ public class DungeonModel : Model
 						XmlDungeon xmlDungeon = XmlModel.Get<XmlDungeon>(xmlStronghold.next_mission_id);
 						if (xmlDungeon.next_dungeon > 0)
 						{
-							XmlDungeon xmlDungeon2 = XmlModel.Get<XmlDungeon>(xmlDungeon.next_dungeon);
+							XmlDungeon xmlNextDungeon = XmlModel.Get<XmlDungeon>(xmlDungeon.next_dungeon);
 							FubenDungeonListVO fubenDungeonListVO = new FubenDungeonListVO();
-							fubenDungeonListVO.dungeon_id = xmlDungeon2.id;
+							fubenDungeonListVO.dungeon_id = xmlNextDungeon.id;
 							fubenDungeonListVO.is_open = 0;
 							fubenDungeonListVO.cur_star = 0;
-							fubenDungeonListVO.all_stars = xmlDungeon2.all_stars;
-							int num = xmlDungeon2.star_level.Split(new char[]
+							fubenDungeonListVO.all_stars = xmlNextDungeon.all_stars;
+							int boxCount = xmlNextDungeon.star_level.Split(new char[]
 							{
 								','
 							}).Length;
-							fubenDungeonListVO.change = new int[num];
+							fubenDungeonListVO.change = new int[boxCount];
 							i = 0;
 							while (i < fubenDungeonListVO.change.Length)
 							{
 								fubenDungeonListVO.change[i] = 0;
 								i++;
 							}
-							int num2 = xmlDungeon2.cpoint.Length;
-							fubenDungeonListVO.npc_info = new DungeonNpcArmyInfoVO[num2];
+							int npcCount = xmlNextDungeon.cpoint.Length;
+							fubenDungeonListVO.npc_info = new DungeonNpcArmyInfoVO[npcCount];
 							i = 0;
-							while (i < num2)
+							while (i < npcCount)
 							{
 								fubenDungeonListVO.npc_info[i] = new DungeonNpcArmyInfoVO();
-								fubenDungeonListVO.npc_info[i].npc_id = xmlDungeon2.cpoint[i];
+								fubenDungeonListVO.npc_info[i].npc_id = xmlNextDungeon.cpoint[i];
 								i++;
 							}
 							// The new dungeon must go at the far end of the list. The list is
@@ -1053,16 +1053,16 @@ public class DungeonModel : Model
 					}
 					this.mCurDungeonVO.cur_star++;
 					this.mCurDungeonAllStar++;
-					XmlDungeon xmlDungeon3 = XmlModel.Get<XmlDungeon>(this.mCurDungeonVO.dungeon_id);
-					string[] array = xmlDungeon3.star_level.Split(new char[]
+					XmlDungeon xmlCurDungeon = XmlModel.Get<XmlDungeon>(this.mCurDungeonVO.dungeon_id);
+					string[] starLevels = xmlCurDungeon.star_level.Split(new char[]
 					{
 						','
 					});
-					for (int i = 0; i < array.Length; i++)
+					for (int i = 0; i < starLevels.Length; i++)
 					{
 						// A box whose star threshold is reached becomes 1, meaning it can be
 						// claimed. A box already at 2, meaning claimed, is left alone.
-						if (this.mCurDungeonVO.cur_star >= int.Parse(array[i]) && this.mCurDungeonVO.change[i] < 2)
+						if (this.mCurDungeonVO.cur_star >= int.Parse(starLevels[i]) && this.mCurDungeonVO.change[i] < 2)
 						{
 							this.mCurDungeonVO.change[i] = 1;
 						}
@@ -1105,16 +1105,16 @@ public class DungeonModel : Model
 
 	public int GetCurStarCount()
 	{
-		int num = 0;
+		int starCount = 0;
 		foreach (FubenDungeonListVO current in this.mGeneralDungeonList)
 		{
 			// Only positive cur_star values are added, so negative values cannot lower the total.
 			if (current.cur_star > 0)
 			{
-				num += current.cur_star;
+				starCount += current.cur_star;
 			}
 		}
-		return num;
+		return starCount;
 	}
 
 	public void UpdateEliteFightSuccess()
@@ -1256,14 +1256,14 @@ public class DungeonModel : Model
 	/// </summary>
 	public ResourceValue GetResourceValue(string strReward)
 	{
-		string[] array = strReward.Split(new char[]
+		string[] fields = strReward.Split(new char[]
 		{
 			','
 		});
 		ResourceValue resourceValue = new ResourceValue();
-		resourceValue.bid = int.Parse(array[0]);
-		resourceValue.id = int.Parse(array[1]);
-		resourceValue.num = int.Parse(array[2]);
+		resourceValue.bid = int.Parse(fields[0]);
+		resourceValue.id = int.Parse(fields[1]);
+		resourceValue.num = int.Parse(fields[2]);
 		switch (resourceValue.bid)
 		{
 		case 1:
@@ -1302,26 +1302,16 @@ public class DungeonModel : Model
 	/// </summary>
 	public bool isNormalDungeonPass(DungeonNpcArmyInfoVO[] normalDungeonNpcData)
 	{
-		bool flag = true;
-		int num = normalDungeonNpcData.Length;
-		int num2 = 0;
-		DungeonNpcArmyInfoVO[] array = normalDungeonNpcData;
-		for (int i = 0; i < array.Length; i++)
+		int nodeCount = normalDungeonNpcData.Length;
+		int beatCount = 0;
+		for (int i = 0; i < normalDungeonNpcData.Length; i++)
 		{
-			DungeonNpcArmyInfoVO dungeonNpcArmyInfoVO = array[i];
+			DungeonNpcArmyInfoVO dungeonNpcArmyInfoVO = normalDungeonNpcData[i];
 			if (dungeonNpcArmyInfoVO.is_beat == 1)
 			{
-				num2++;
+				beatCount++;
 			}
 		}
-		if (num == num2)
-		{
-			flag = true;
-		}
-		else
-		{
-			flag = false;
-		}
-		return flag;
+		return nodeCount == beatCount;
 	}
 }
