@@ -322,7 +322,7 @@ public class ArenaController : MonoBehaviour
     private void OnTimeClick()
     {
         AudioManager.PlayButtonSound();
-        Alert.Show("竞技场会在每天的22点发放奖励", string.Empty, 1, null, null);
+        Alert.Show("竞技场会在每天的22点发放奖励", string.Empty, (uint)AlertButtonFlags.OK, null, null);
     }
 
     private void TimerHander()

@@ -333,7 +333,7 @@ public class DungeonModel : Model
 		}
 		else
 		{
-			Alert.Show(actionResult.msg, string.Empty, 1, null, null);
+			Alert.Show(actionResult.msg, string.Empty, (uint)AlertButtonFlags.OK, null, null);
 		}
 	}
 
@@ -363,7 +363,7 @@ public class DungeonModel : Model
 		}
 		else
 		{
-			Alert.Show(actionResult.msg, string.Empty, 1, null, null);
+			Alert.Show(actionResult.msg, string.Empty, (uint)AlertButtonFlags.OK, null, null);
 		}
 	}
 
@@ -425,7 +425,7 @@ public class DungeonModel : Model
 		}
 		else
 		{
-			Alert.Show(actionResult.msg, string.Empty, 1, null, null);
+			Alert.Show(actionResult.msg, string.Empty, (uint)AlertButtonFlags.OK, null, null);
 		}
 	}
 
@@ -477,7 +477,7 @@ public class DungeonModel : Model
 		}
 		else
 		{
-			Alert.Show(actionResult.msg, string.Empty, 1, null, null);
+			Alert.Show(actionResult.msg, string.Empty, (uint)AlertButtonFlags.OK, null, null);
 		}
 	}
 
@@ -497,7 +497,7 @@ public class DungeonModel : Model
 		}
 		else
 		{
-			Alert.Show(actionResult.msg, string.Empty, 1, null, null);
+			Alert.Show(actionResult.msg, string.Empty, (uint)AlertButtonFlags.OK, null, null);
 		}
 	}
 
@@ -567,7 +567,7 @@ public class DungeonModel : Model
 		}
 		else
 		{
-			Alert.Show(actionResult.msg, string.Empty, 1, null, null);
+			Alert.Show(actionResult.msg, string.Empty, (uint)AlertButtonFlags.OK, null, null);
 		}
 	}
 
@@ -596,7 +596,7 @@ public class DungeonModel : Model
 				}
 				else
 				{
-					Alert.Show("DungeonModel code:390 出错了！", string.Empty, 1, null, null);
+					Alert.Show("DungeonModel code:390 出错了！", string.Empty, (uint)AlertButtonFlags.OK, null, null);
 				}
 			}
 			else if (this.mCurBuyActivityDungeonId > 0)
@@ -621,7 +621,7 @@ public class DungeonModel : Model
 			}
 			else
 			{
-				Alert.Show("DungeonModel code:411 出错了！", string.Empty, 1, null, null);
+				Alert.Show("DungeonModel code:411 出错了！", string.Empty, (uint)AlertButtonFlags.OK, null, null);
 			}
 		}
 	}
@@ -649,7 +649,7 @@ public class DungeonModel : Model
 		}
 		else
 		{
-			Alert.Show(actionResult.msg, string.Empty, 1, null, null);
+			Alert.Show(actionResult.msg, string.Empty, (uint)AlertButtonFlags.OK, null, null);
 		}
 	}
 
@@ -665,7 +665,7 @@ public class DungeonModel : Model
 		}
 		else
 		{
-			Alert.Show(actionResult.msg, string.Empty, 1, null, null);
+			Alert.Show(actionResult.msg, string.Empty, (uint)AlertButtonFlags.OK, null, null);
 		}
 	}
 
