@@ -48,7 +48,7 @@ public class ArenaController : MonoBehaviour
         mListContent.eventHandler = OnTriggerEvent;
         mModel = ModelManager.GetModel<ArenaModel>();
         mModel.AddObserver("Get_challenge_list_succ", OnChallengeList);
-        mModel.AddObserver("Get_rank_list_succ", OnRnakList);
+        mModel.AddObserver("Get_rank_list_succ", OnRankList);
         mModel.AddObserver("Get_exchange_list_succ", OnExchangeList);
         // The same OnUpdateUser handler serves the arena model and the global user update, so both
         // refresh the currency labels.
@@ -140,7 +140,7 @@ public class ArenaController : MonoBehaviour
         if (mModel != null)
         {
             mModel.RemoveObserver("Get_challenge_list_succ", OnChallengeList);
-            mModel.RemoveObserver("Get_rank_list_succ", OnRnakList);
+            mModel.RemoveObserver("Get_rank_list_succ", OnRankList);
             mModel.RemoveObserver("Get_exchange_list_succ", OnExchangeList);
             mModel.RemoveObserver("Update_area_user", OnUpdateUser);
             mModel.RemoveObserver("ExchangeGoodsResult", OnExchangeGoodsResult);
@@ -152,7 +152,7 @@ public class ArenaController : MonoBehaviour
         }
         // The timer is added only after a challenge list arrives, so this must run on every
         // destroy or the handler outlives the screen.
-        UpdateManager.GetInstance().RemoveTimerHandler(TimerHander);
+        UpdateManager.GetInstance().RemoveTimerHandler(TimerHandler);
     }
 
     private void OnTriggerEvent(string type, object data)
@@ -160,7 +160,7 @@ public class ArenaController : MonoBehaviour
         switch (type)
         {
             case "Refresh_challenge_list":
-                mModel.DoChallengeRefeash();
+                mModel.DoChallengeRefresh();
                 break;
             case "Ranking_fight":
                 mModel.DoRankingFight(data);
@@ -235,8 +235,8 @@ public class ArenaController : MonoBehaviour
     {
         getRewardTime.text = TimeHelper.GetString(mModel.ctime);
         // Removing before adding keeps a single one-second tick when lists arrive repeatedly.
-        UpdateManager.GetInstance().RemoveTimerHandler(TimerHander);
-        UpdateManager.GetInstance().AddTimerHandler(TimerHander, 1);
+        UpdateManager.GetInstance().RemoveTimerHandler(TimerHandler);
+        UpdateManager.GetInstance().AddTimerHandler(TimerHandler, 1);
         // When the challenge list is already shown, rows are updated in place to keep the scroll
         // position; a reply of another length replaces the list.
         if (arenaInfo.gameObject.activeSelf && mListContent.DataProvider != null && mListContent.DataProvider.Count == ((ListCollection)data).Count)
@@ -276,7 +276,7 @@ public class ArenaController : MonoBehaviour
         updateUserInfo();
     }
 
-    private void OnRnakList(object data)
+    private void OnRankList(object data)
     {
         rankInfo.gameObject.SetActive(true);
         arenaInfo.gameObject.SetActive(false);
@@ -325,7 +325,7 @@ public class ArenaController : MonoBehaviour
         Alert.Show("竞技场会在每天的22点发放奖励", string.Empty, (uint)AlertButtonFlags.OK, null, null);
     }
 
-    private void TimerHander()
+    private void TimerHandler()
     {
         // The local clock moves on every tick, the cooldown's too, so the countdown to 22:00 that
         // follows it starts from the right time.

@@ -18,7 +18,7 @@ public class ArenaModel : Model
     {
         mSocketManager = SocketManager.GetInstance();
         mSocketManager.RegisterCallback(14, 1, ChallengeListCallback, true);
-        mSocketManager.RegisterCallback(14, 2, ChallengeRefeashCallback, true);
+        mSocketManager.RegisterCallback(14, 2, ChallengeRefreshCallback, true);
         mSocketManager.RegisterCallback(14, 3, RankingListCallback, true);
         mSocketManager.RegisterCallback(14, 4, ExchangeListCallback, true);
         mSocketManager.RegisterCallback(14, 5, ExchangeGoodsCallback, true);
@@ -62,7 +62,7 @@ public class ArenaModel : Model
         mSocketManager.PushMessage(14, 1, request);
     }
 
-    private void ChallengeRefeashCallback(ASObject response, ASObject request)
+    private void ChallengeRefreshCallback(ASObject response, ASObject request)
     {
         if (ActionResult.Check(response))
         {
@@ -73,7 +73,7 @@ public class ArenaModel : Model
         }
     }
 
-    public void DoChallengeRefeash()
+    public void DoChallengeRefresh()
     {
         ASObject request = new ASObject();
         mSocketManager.PushMessage(14, 2, request);
