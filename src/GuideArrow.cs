@@ -30,12 +30,12 @@ public class GuideArrow : UIAutoCommitBehaviour
 			// start, and back over 0.5 seconds.
 			Vector3 normalized = (mTarget - mStart).normalized;
 			Vector3 localEulerAngles = mArrow.transform.localEulerAngles;
-			localEulerAngles.z = CalulateAnagle(normalized);
+			localEulerAngles.z = CalculateAngle(normalized);
 			mArrow.transform.localEulerAngles = localEulerAngles;
 			base.transform.localPosition = mStart;
 			// Placing the object at mStart first makes the ping-pong start from the same point on
 			// each show.
-			mTween = TweenPosition.Begin(base.gameObject, 0.5f, mStart - normalized * 50f);
+			mTween = TweenPosition.Begin(base.gameObject, DURATION, mStart - normalized * OFFSET);
 			mTween.style = UITweener.Style.PingPong;
 		}
 		else if (mTween != null)
@@ -45,30 +45,30 @@ public class GuideArrow : UIAutoCommitBehaviour
 		}
 	}
 
-	private float CalulateAnagle(Vector3 direction)
+	private float CalculateAngle(Vector3 direction)
 	{
 		// Axis-aligned directions are handled apart because Atan cannot tell left from right, e.g.
 		// (-1,0) returns 180.
 		if (direction.x == 0f)
 		{
-			return (!(direction.y > 0f)) ? (-90f) : 90f;
+			return direction.y > 0f ? 90f : -90f;
 		}
 		if (direction.y == 0f)
 		{
-			return (!(direction.x > 0f)) ? 180 : 0;
+			return direction.x > 0f ? 0 : 180;
 		}
 		// Atan only covers -90..90, so left-side directions are shifted by 180; (-1,-1) gives
 		// 45-180 = -135.
-		float num = Mathf.Atan(direction.y / direction.x) * 180f / Mathf.PI;
+		float angle = Mathf.Atan(direction.y / direction.x) * 180f / Mathf.PI;
 		if (direction.x < 0f && direction.y < 0f)
 		{
-			return num - 180f;
+			return angle - 180f;
 		}
 		if (direction.x < 0f && direction.y > 0f)
 		{
-			return num + 180f;
+			return angle + 180f;
 		}
-		return num;
+		return angle;
 	}
 
 	public void Show(Vector3 start, Vector3 target)
@@ -86,11 +86,11 @@ public class GuideArrow : UIAutoCommitBehaviour
 	public void Show(Rect rt, Vector3 direction, float distance)
 	{
 		direction.Normalize();
-		Vector3 vector = new Vector3(rt.x, rt.y, 0f);
+		Vector3 corner = new Vector3(rt.x, rt.y, 0f);
 		// The start lies distance back along direction from the rect's corner, e.g. distance 100
 		// and direction (1,0) put it 100 to the left.
-		Vector3 start = vector - direction * distance;
-		Show(start, vector);
+		Vector3 start = corner - direction * distance;
+		Show(start, corner);
 	}
 
 	public void Hide()
