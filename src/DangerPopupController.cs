@@ -45,19 +45,19 @@ public class DangerPopupController : UIAutoCommitBehaviour {
 		mLblDesc.MakePixelPerfect();
 		mLblDesc.transform.localPosition = new Vector3(0f, top.localPosition.y - 60f);
 
-		Vector4 vector = pnlDanger.baseClipRegion;
+		Vector4 clipRegion = pnlDanger.baseClipRegion;
 		// The list clip height is what remains of the 734 window after the description, a 66
 		// header and a 25 margin, e.g. 734 - 40 - 66 - 25 = 603 for a 40 high label.
-		vector.w = WINDOW_HEIGHT - mLblDesc.height - 66 - 25;
+		clipRegion.w = WINDOW_HEIGHT - mLblDesc.height - 66 - 25;
 		// Anchors the clip region's top edge at the panel origin so rows grow downward.
-		vector.y = -vector.w / 2f;
-		pnlDanger.baseClipRegion = vector;
+		clipRegion.y = -clipRegion.w / 2f;
+		pnlDanger.baseClipRegion = clipRegion;
 		
 		pnlDanger.transform.localPosition = new Vector3( 0f, -Config.RealHeight/2f + bg.height/2 - 66f - mLblDesc.height -6f, 0f);
 
 		UISprite sprite = UnityHelper.GetSprite(transform, "Sprite");
 		// The frame sprite is 10 taller than the clip region and sits 6 above the panel.
-		sprite.height = (int)vector.w + 10;
+		sprite.height = (int)clipRegion.w + 10;
 		sprite.transform.localPosition = new Vector3(0f, -Config.RealHeight/2f + bg.height/2 - 66f - mLblDesc.height, 0f);
 
 
