@@ -166,7 +166,7 @@ public class DungeonNodeDifficulty : MonoBehaviour {
 	void cleanTopUpCloseHandler(uint detail) {
 		// Only the confirming button (detail 1) triggers the clear; any other choice leaves the
 		// cooldown running.
-		if(detail == 1u) {
+		if(detail == AlertButton.YES) {
 			mModel.DoCleanQuickProc();
 		}
 	}
