@@ -531,13 +531,13 @@ public class DungeonModel : Model
 			// dungeon a defeat leaves proc unchanged.
 			if (this.mCurDungeonActivityId == 250003)
 			{
-				foreach (FubenActivityListVO current2 in this.mActivityDungeonList)
+				foreach (FubenActivityListVO current in this.mActivityDungeonList)
 				{
-					if (current2.dungeon_id == this.mCurDungeonActivityId)
+					if (current.dungeon_id == this.mCurDungeonActivityId)
 					{
-						if (current2.proc > 0)
+						if (current.proc > 0)
 						{
-							current2.proc--;
+							current.proc--;
 						}
 						else
 						{
@@ -726,10 +726,9 @@ public class DungeonModel : Model
 			{
 				if (current.dungeon_id == dungeonId)
 				{
-					DungeonNpcArmyInfoVO[] npc_info = current.npc_info;
-					for (int i = 0; i < npc_info.Length; i++)
+					for (int i = 0; i < current.npc_info.Length; i++)
 					{
-						DungeonNpcArmyInfoVO dungeonNpcArmyInfoVO = npc_info[i];
+						DungeonNpcArmyInfoVO dungeonNpcArmyInfoVO = current.npc_info[i];
 						if (dungeonNpcArmyInfoVO.npc_id == npcId)
 						{
 							dungeonNpcArmyInfoVO.fight = 0;
@@ -972,14 +971,14 @@ public class DungeonModel : Model
 					current.is_beat = 1;
 					if (xmlStronghold.next_mission_id > 0)
 					{
-						foreach (FubenDungeonListVO current2 in this.mGeneralDungeonList)
+						foreach (FubenDungeonListVO dungeon in this.mGeneralDungeonList)
 						{
-							if (current2.dungeon_id == xmlStronghold.next_mission_id)
+							if (dungeon.dungeon_id == xmlStronghold.next_mission_id)
 							{
-								current2.is_open = 1;
+								dungeon.is_open = 1;
 								// The first node of the newly opened dungeon is made visible. This
 								// assumes its npc_info is not empty.
-								current2.npc_info[0].show = 1;
+								dungeon.npc_info[0].show = 1;
 								break;
 							}
 						}
@@ -1084,12 +1083,12 @@ public class DungeonModel : Model
 		// The next node is opened and set to play its reveal, but only if it is still hidden.
 		if (xmlStronghold.next_stronghold > 0)
 		{
-			foreach (DungeonNpcArmyInfoVO current3 in this.mCurDungeonVO.npc_info)
+			foreach (DungeonNpcArmyInfoVO node in this.mCurDungeonVO.npc_info)
 			{
-				if (current3.npc_id == xmlStronghold.next_stronghold && current3.show == 0)
+				if (node.npc_id == xmlStronghold.next_stronghold && node.show == 0)
 				{
-					current3.show = 1;
-					current3.isPlay = true;
+					node.show = 1;
+					node.isPlay = true;
 					Logger.Log("开放下一节点！");
 					break;
 				}
