@@ -8,7 +8,7 @@ public class BattleTeamRewardValue {
 		rewards = new List<ResourceValue>();
 	}
 	
-	public ResourceValue GetRewrd(int id) {
+	public ResourceValue GetReward(int id) {
 		for (int i = 0; i < rewards.Count; i++) {
 			if (rewards[i].id == id) {
 				return rewards[i];
