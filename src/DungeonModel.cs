@@ -153,8 +153,8 @@ public class DungeonModel : Model
 			object[] rewardinfo = (object[])response["rewardinfo"];
 			int roundCount = rewardinfo.Length;
 			this.mMopUpReward = new FubenMopUpRewardData();
-			ListCollection listCollection = new ListCollection();
-			List<ItemValue> list = new List<ItemValue>();
+			ListCollection spoilList = new ListCollection();
+			List<ItemValue> luckyList = new List<ItemValue>();
 			for (int i = 0; i < roundCount; i++)
 			{
 				RewardInfoVO rewardInfoVO = ObjectHelper.Get<RewardInfoVO>(rewardinfo[i]);
@@ -181,11 +181,11 @@ public class DungeonModel : Model
 				}
 				for (j = 0; j < rewardInfoVO.spoils.Length; j++)
 				{
-					if (listCollection.Count > 0)
+					if (spoilList.Count > 0)
 					{
-						for (int k = 0; k < listCollection.Count; k++)
+						for (int k = 0; k < spoilList.Count; k++)
 						{
-							ItemValue itemValue = (ItemValue)listCollection[k];
+							ItemValue itemValue = (ItemValue)spoilList[k];
 							// A spoil with bid 1 and id at most 0 means an empty round and is only
 							// logged. The first spoil skips it the same way below.
 							if (rewardInfoVO.spoils[j].bid == 1 && rewardInfoVO.spoils[j].id <= 0)
@@ -203,20 +203,20 @@ public class DungeonModel : Model
 									if (this.isStacking(itemValue.type))
 									{
 										itemValue.count += rewardInfoVO.spoils[j].num;
-										listCollection.UpdateItem(itemValue);
+										spoilList.UpdateItem(itemValue);
 									}
 									else
 									{
-										listCollection.Add(this.GetRewardObject(rewardInfoVO.spoils[j]));
+										spoilList.Add(this.GetRewardObject(rewardInfoVO.spoils[j]));
 									}
 									break;
 								}
 								// When the last entry is reached without a match, the spoil is
 								// added as new. The break is needed because adding grows Count and
 								// the loop would otherwise continue onto the new entry.
-								if (k + 1 == listCollection.Count)
+								if (k + 1 == spoilList.Count)
 								{
-									listCollection.Add(this.GetRewardObject(rewardInfoVO.spoils[j]));
+									spoilList.Add(this.GetRewardObject(rewardInfoVO.spoils[j]));
 									break;
 								}
 							}
@@ -224,55 +224,55 @@ public class DungeonModel : Model
 					}
 					else if (rewardInfoVO.spoils[j].bid != 1 || rewardInfoVO.spoils[j].id > 0)
 					{
-						listCollection.Add(this.GetRewardObject(rewardInfoVO.spoils[j]));
+						spoilList.Add(this.GetRewardObject(rewardInfoVO.spoils[j]));
 					}
 				}
 				for (j = 0; j < rewardInfoVO.luckyinfo.Length; j++)
 				{
-					if (list.Count > 0)
+					if (luckyList.Count > 0)
 					{
-						for (int l = 0; l < list.Count; l++)
+						for (int l = 0; l < luckyList.Count; l++)
 						{
-							ItemValue luckyItem = list[l];
+							ItemValue luckyItem = luckyList[l];
 							if (luckyItem.type == rewardInfoVO.luckyinfo[j].bid && luckyItem.id == rewardInfoVO.luckyinfo[j].id)
 							{
 								if (this.isStacking(luckyItem.type))
 								{
 									luckyItem.count += rewardInfoVO.luckyinfo[j].num;
-									list[l] = luckyItem;
+									luckyList[l] = luckyItem;
 								}
 								else
 								{
-									list.Add(this.GetRewardObject(rewardInfoVO.luckyinfo[j]));
+									luckyList.Add(this.GetRewardObject(rewardInfoVO.luckyinfo[j]));
 								}
 								break;
 							}
 							// This has the same rule as the spoil merge: append when the end of
 							// the list is reached, then break so the entry just added is not
 							// compared again.
-							if (l + 1 == list.Count)
+							if (l + 1 == luckyList.Count)
 							{
-								list.Add(this.GetRewardObject(rewardInfoVO.luckyinfo[j]));
+								luckyList.Add(this.GetRewardObject(rewardInfoVO.luckyinfo[j]));
 								break;
 							}
 						}
 					}
 					else
 					{
-						list.Add(this.GetRewardObject(rewardInfoVO.luckyinfo[j]));
+						luckyList.Add(this.GetRewardObject(rewardInfoVO.luckyinfo[j]));
 					}
 				}
 			}
-			this.mMopUpReward.itemList = listCollection;
+			this.mMopUpReward.itemList = spoilList;
 			// Lucky rewards are copied into new ItemValue objects, so mExtraReward does not share
 			// instances with the working list.
-			ItemValue[] extraReward = new ItemValue[list.Count];
-			for (int m = 0; m < list.Count; m++)
+			ItemValue[] extraReward = new ItemValue[luckyList.Count];
+			for (int m = 0; m < luckyList.Count; m++)
 			{
 				ItemValue extraItem = new ItemValue();
-				extraItem.type = list[m].type;
-				extraItem.id = list[m].id;
-				extraItem.count = list[m].count;
+				extraItem.type = luckyList[m].type;
+				extraItem.id = luckyList[m].id;
+				extraItem.count = luckyList[m].count;
 				extraReward[m] = extraItem;
 			}
 			this.mExtraReward = extraReward;
