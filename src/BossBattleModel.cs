@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using com.game.module.battle;
 using com.game.data;
 using com.game;
+using Engine;
 
 /// <summary>
 /// Client model for two boss events sharing one set of handlers: module 17 for the boss and module
@@ -33,8 +34,8 @@ public class BossBattleModel : Model
 		mSocketManager.RegisterCallback(17, 7, OnStopAutoAttack);
 		mSocketManager.RegisterCallback(17, 8, OnGetTopTen);
 		mSocketManager.RegisterCallback(130, 2, OnGetBossHP);
-		mSocketManager.RegisterCallback(100, 105, OnGetBossReward);
-		mSocketManager.RegisterCallback(100, 106, OnGetAttackColdTime);
+		mSocketManager.RegisterCallback((int)ENetThreadCmdType.Push, 105, OnGetBossReward);
+		mSocketManager.RegisterCallback((int)ENetThreadCmdType.Push, 106, OnGetAttackColdTime);
 
 		//diaoda
 		mSocketManager.RegisterCallback(18, 1, OnGetBossBattle);
@@ -45,9 +46,9 @@ public class BossBattleModel : Model
 		mSocketManager.RegisterCallback(18, 7, OnStopAutoAttack);
 		mSocketManager.RegisterCallback(18, 8, OnGetTopTen);
 		mSocketManager.RegisterCallback(18, 9, OnWishProc);
-		mSocketManager.RegisterCallback(100, 107, OnGetDiaodaHP);
-		mSocketManager.RegisterCallback(100, 108, OnGetDiaodaBossReward);
-		mSocketManager.RegisterCallback(100, 109, OnGetDiaodaAttackColdTime);
+		mSocketManager.RegisterCallback((int)ENetThreadCmdType.Push, 107, OnGetDiaodaHP);
+		mSocketManager.RegisterCallback((int)ENetThreadCmdType.Push, 108, OnGetDiaodaBossReward);
+		mSocketManager.RegisterCallback((int)ENetThreadCmdType.Push, 109, OnGetDiaodaAttackColdTime);
 	}
 
 	void OnGetBossBattle(ASObject response, ASObject request)

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Engine;
 
 /// <summary>
 /// Talks to the server for the guild dragon boss event and forwards results to observers by notice
@@ -23,8 +24,8 @@ public class DragonBossBattleModel : Model
         mSocketManager.RegisterCallback(9, 45, new SocketCallback(StopDragonAutoAttackCallback), true);
         mSocketManager.RegisterCallback(9, 46, new SocketCallback(GetDragonTopTenCallback), true);
         mSocketManager.RegisterCallback(130, 1, new SocketCallback(OnGetBossHP), true);
-        mSocketManager.RegisterCallback(100, 117, new SocketCallback(OnGetBossReward), true);
-        mSocketManager.RegisterCallback(100, 118, new SocketCallback(OnGetAttackColdTime), true);
+        mSocketManager.RegisterCallback((int)ENetThreadCmdType.Push, 117, new SocketCallback(OnGetBossReward), true);
+        mSocketManager.RegisterCallback((int)ENetThreadCmdType.Push, 118, new SocketCallback(OnGetAttackColdTime), true);
     }
 
     private void OnGetBossHP(ASObject response, ASObject request)
