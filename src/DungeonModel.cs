@@ -85,13 +85,12 @@ public class DungeonModel : Model
 		ActionResult actionResult = ObjectHelper.Get<ActionResult>(response["actionResult"]);
 		if (actionResult.result == 1)
 		{
-			object[] array = (object[])response["listvo"];
+			object[] listvo = (object[])response["listvo"];
 			ListCollection listCollection = new ListCollection();
-			object[] array2 = array;
-			for (int i = 0; i < array2.Length; i++)
+			for (int i = 0; i < listvo.Length; i++)
 			{
-				ASObject response2 = (ASObject)array2[i];
-				FubenDungeonListVO value = ObjectHelper.Get<FubenDungeonListVO>(response2);
+				ASObject dungeonObject = (ASObject)listvo[i];
+				FubenDungeonListVO value = ObjectHelper.Get<FubenDungeonListVO>(dungeonObject);
 				listCollection.Add(value);
 			}
 			this.mGeneralDungeonList = listCollection;
@@ -129,17 +128,17 @@ public class DungeonModel : Model
 		if (battleFightValue.luckyinfo != null)
 		{
 			ResourceValue[] luckyinfo = battleFightValue.luckyinfo;
-			int num = luckyinfo.Length;
-			ItemValue[] array = new ItemValue[num];
-			for (int i = 0; i < num; i++)
+			int luckyCount = luckyinfo.Length;
+			ItemValue[] extraReward = new ItemValue[luckyCount];
+			for (int i = 0; i < luckyCount; i++)
 			{
 				ItemValue itemValue = new ItemValue();
 				itemValue.type = luckyinfo[i].bid;
 				itemValue.id = luckyinfo[i].id;
 				itemValue.count = luckyinfo[i].num;
-				array[i] = itemValue;
+				extraReward[i] = itemValue;
 			}
-			this.mExtraReward = array;
+			this.mExtraReward = extraReward;
 		}
 	}
 
@@ -151,14 +150,14 @@ public class DungeonModel : Model
 	{
 		if (ActionResult.Check(response["actionResult"], true))
 		{
-			object[] array = (object[])response["rewardinfo"];
-			int num = array.Length;
+			object[] rewardinfo = (object[])response["rewardinfo"];
+			int roundCount = rewardinfo.Length;
 			this.mMopUpReward = new FubenMopUpRewardData();
-			ListCollection listCollection = new ListCollection();
-			List<ItemValue> list = new List<ItemValue>();
-			for (int i = 0; i < num; i++)
+			ListCollection spoilList = new ListCollection();
+			List<ItemValue> luckyList = new List<ItemValue>();
+			for (int i = 0; i < roundCount; i++)
 			{
-				RewardInfoVO rewardInfoVO = ObjectHelper.Get<RewardInfoVO>(array[i]);
+				RewardInfoVO rewardInfoVO = ObjectHelper.Get<RewardInfoVO>(rewardinfo[i]);
 				int j;
 				for (j = 0; j < rewardInfoVO.rewardinfo.Length; j++)
 				{
@@ -182,11 +181,11 @@ public class DungeonModel : Model
 				}
 				for (j = 0; j < rewardInfoVO.spoils.Length; j++)
 				{
-					if (listCollection.Count > 0)
+					if (spoilList.Count > 0)
 					{
-						for (int k = 0; k < listCollection.Count; k++)
+						for (int k = 0; k < spoilList.Count; k++)
 						{
-							ItemValue itemValue = (ItemValue)listCollection[k];
+							ItemValue itemValue = (ItemValue)spoilList[k];
 							// A spoil with bid 1 and id at most 0 means an empty round and is only
 							// logged. The first spoil skips it the same way below.
 							if (rewardInfoVO.spoils[j].bid == 1 && rewardInfoVO.spoils[j].id <= 0)
@@ -204,20 +203,20 @@ public class DungeonModel : Model
 									if (this.isStacking(itemValue.type))
 									{
 										itemValue.count += rewardInfoVO.spoils[j].num;
-										listCollection.UpdateItem(itemValue);
+										spoilList.UpdateItem(itemValue);
 									}
 									else
 									{
-										listCollection.Add(this.GetRewardObject(rewardInfoVO.spoils[j]));
+										spoilList.Add(this.GetRewardObject(rewardInfoVO.spoils[j]));
 									}
 									break;
 								}
 								// When the last entry is reached without a match, the spoil is
 								// added as new. The break is needed because adding grows Count and
 								// the loop would otherwise continue onto the new entry.
-								if (k + 1 == listCollection.Count)
+								if (k + 1 == spoilList.Count)
 								{
-									listCollection.Add(this.GetRewardObject(rewardInfoVO.spoils[j]));
+									spoilList.Add(this.GetRewardObject(rewardInfoVO.spoils[j]));
 									break;
 								}
 							}
@@ -225,63 +224,63 @@ public class DungeonModel : Model
 					}
 					else if (rewardInfoVO.spoils[j].bid != 1 || rewardInfoVO.spoils[j].id > 0)
 					{
-						listCollection.Add(this.GetRewardObject(rewardInfoVO.spoils[j]));
+						spoilList.Add(this.GetRewardObject(rewardInfoVO.spoils[j]));
 					}
 				}
 				for (j = 0; j < rewardInfoVO.luckyinfo.Length; j++)
 				{
-					if (list.Count > 0)
+					if (luckyList.Count > 0)
 					{
-						for (int l = 0; l < list.Count; l++)
+						for (int l = 0; l < luckyList.Count; l++)
 						{
-							ItemValue itemValue2 = list[l];
-							if (itemValue2.type == rewardInfoVO.luckyinfo[j].bid && itemValue2.id == rewardInfoVO.luckyinfo[j].id)
+							ItemValue luckyItem = luckyList[l];
+							if (luckyItem.type == rewardInfoVO.luckyinfo[j].bid && luckyItem.id == rewardInfoVO.luckyinfo[j].id)
 							{
-								if (this.isStacking(itemValue2.type))
+								if (this.isStacking(luckyItem.type))
 								{
-									itemValue2.count += rewardInfoVO.luckyinfo[j].num;
-									list[l] = itemValue2;
+									luckyItem.count += rewardInfoVO.luckyinfo[j].num;
+									luckyList[l] = luckyItem;
 								}
 								else
 								{
-									list.Add(this.GetRewardObject(rewardInfoVO.luckyinfo[j]));
+									luckyList.Add(this.GetRewardObject(rewardInfoVO.luckyinfo[j]));
 								}
 								break;
 							}
 							// This has the same rule as the spoil merge: append when the end of
 							// the list is reached, then break so the entry just added is not
 							// compared again.
-							if (l + 1 == list.Count)
+							if (l + 1 == luckyList.Count)
 							{
-								list.Add(this.GetRewardObject(rewardInfoVO.luckyinfo[j]));
+								luckyList.Add(this.GetRewardObject(rewardInfoVO.luckyinfo[j]));
 								break;
 							}
 						}
 					}
 					else
 					{
-						list.Add(this.GetRewardObject(rewardInfoVO.luckyinfo[j]));
+						luckyList.Add(this.GetRewardObject(rewardInfoVO.luckyinfo[j]));
 					}
 				}
 			}
-			this.mMopUpReward.itemList = listCollection;
+			this.mMopUpReward.itemList = spoilList;
 			// Lucky rewards are copied into new ItemValue objects, so mExtraReward does not share
 			// instances with the working list.
-			ItemValue[] array2 = new ItemValue[list.Count];
-			for (int m = 0; m < list.Count; m++)
+			ItemValue[] extraReward = new ItemValue[luckyList.Count];
+			for (int m = 0; m < luckyList.Count; m++)
 			{
-				ItemValue itemValue3 = new ItemValue();
-				itemValue3.type = list[m].type;
-				itemValue3.id = list[m].id;
-				itemValue3.count = list[m].count;
-				array2[m] = itemValue3;
+				ItemValue extraItem = new ItemValue();
+				extraItem.type = luckyList[m].type;
+				extraItem.id = luckyList[m].id;
+				extraItem.count = luckyList[m].count;
+				extraReward[m] = extraItem;
 			}
-			this.mExtraReward = array2;
+			this.mExtraReward = extraReward;
 			// npc_id and the difficulty are read from the request that was sent, not from the
 			// response. This relies on DoQuickBattle having set them.
-			int num2 = (int)request["npc_id"];
+			int npcId = (int)request["npc_id"];
 			this.mMopUpReward.difficulty = (int)request["type_army"];
-			this.UpdateMopUpSuccess(num2, this.mMopUpReward.difficulty);
+			this.UpdateMopUpSuccess(npcId, this.mMopUpReward.difficulty);
 			base.NotifyAnObserver("QuickBattleRewardResult", 3);
 		}
 	}
@@ -302,7 +301,7 @@ public class DungeonModel : Model
 	/// </summary>
 	private bool isStacking(int type)
 	{
-		return (XmlModel.Get<XmlBagBaseCell>(type).stacking != 1) ? false : true;
+		return XmlModel.Get<XmlBagBaseCell>(type).stacking == 1;
 	}
 
 	private void EliteCallback(ASObject response, ASObject request)
@@ -310,21 +309,20 @@ public class DungeonModel : Model
 		ActionResult actionResult = ObjectHelper.Get<ActionResult>(response["actionResult"]);
 		if (actionResult.result == 1)
 		{
-			object[] array = (object[])response["proc"];
-			this.mEliteCount = new int[array.Length];
-			for (int i = 0; i < array.Length; i++)
+			object[] proc = (object[])response["proc"];
+			this.mEliteCount = new int[proc.Length];
+			for (int i = 0; i < proc.Length; i++)
 			{
 				// The proc array is used as a pair elsewhere. Index 0 is compared with index 1 as
 				// used against allowed, in BuyFubenCallback and UpdateEliteFightSuccess.
-				this.mEliteCount[i] = (int)array[i];
+				this.mEliteCount[i] = (int)proc[i];
 			}
-			object[] array2 = (object[])response["listvo"];
+			object[] listvo = (object[])response["listvo"];
 			ListCollection listCollection = new ListCollection();
-			object[] array3 = array2;
-			for (int j = 0; j < array3.Length; j++)
+			for (int j = 0; j < listvo.Length; j++)
 			{
-				ASObject response2 = (ASObject)array3[j];
-				FubenEliteListVO value = ObjectHelper.Get<FubenEliteListVO>(response2);
+				ASObject dungeonObject = (ASObject)listvo[j];
+				FubenEliteListVO value = ObjectHelper.Get<FubenEliteListVO>(dungeonObject);
 				listCollection.Add(value);
 			}
 			this.mEliteDungeonList = listCollection;
@@ -335,7 +333,7 @@ public class DungeonModel : Model
 		}
 		else
 		{
-			Alert.Show(actionResult.msg, string.Empty, 1, null, null);
+			Alert.Show(actionResult.msg, string.Empty, (uint)AlertButtonFlags.OK, null, null);
 		}
 	}
 
@@ -349,13 +347,12 @@ public class DungeonModel : Model
 		if (actionResult.result == 1)
 		{
 			this.mSelfRankInfo = ObjectHelper.Get<FubenOrderListVO>(response["selfinfo"]);
-			object[] array = (object[])response["listvo"];
+			object[] listvo = (object[])response["listvo"];
 			ListCollection listCollection = new ListCollection();
-			object[] array2 = array;
-			for (int i = 0; i < array2.Length; i++)
+			for (int i = 0; i < listvo.Length; i++)
 			{
-				ASObject response2 = (ASObject)array2[i];
-				FubenOrderListVO fubenOrderListVO = ObjectHelper.Get<FubenOrderListVO>(response2);
+				ASObject rankObject = (ASObject)listvo[i];
+				FubenOrderListVO fubenOrderListVO = ObjectHelper.Get<FubenOrderListVO>(rankObject);
 				// Every ranking row is tagged with type 1 before it is stored. The self entry is
 				// not tagged.
 				fubenOrderListVO.type = 1;
@@ -366,7 +363,7 @@ public class DungeonModel : Model
 		}
 		else
 		{
-			Alert.Show(actionResult.msg, string.Empty, 1, null, null);
+			Alert.Show(actionResult.msg, string.Empty, (uint)AlertButtonFlags.OK, null, null);
 		}
 	}
 
@@ -428,7 +425,7 @@ public class DungeonModel : Model
 		}
 		else
 		{
-			Alert.Show(actionResult.msg, string.Empty, 1, null, null);
+			Alert.Show(actionResult.msg, string.Empty, (uint)AlertButtonFlags.OK, null, null);
 		}
 	}
 
@@ -467,13 +464,12 @@ public class DungeonModel : Model
 		ActionResult actionResult = ObjectHelper.Get<ActionResult>(response["actionResult"]);
 		if (actionResult.result == 1)
 		{
-			object[] array = (object[])response["listvo"];
+			object[] listvo = (object[])response["listvo"];
 			ListCollection listCollection = new ListCollection();
-			object[] array2 = array;
-			for (int i = 0; i < array2.Length; i++)
+			for (int i = 0; i < listvo.Length; i++)
 			{
-				ASObject response2 = (ASObject)array2[i];
-				FubenActivityListVO value = ObjectHelper.Get<FubenActivityListVO>(response2);
+				ASObject dungeonObject = (ASObject)listvo[i];
+				FubenActivityListVO value = ObjectHelper.Get<FubenActivityListVO>(dungeonObject);
 				listCollection.Add(value);
 			}
 			this.mActivityDungeonList = listCollection;
@@ -481,7 +477,7 @@ public class DungeonModel : Model
 		}
 		else
 		{
-			Alert.Show(actionResult.msg, string.Empty, 1, null, null);
+			Alert.Show(actionResult.msg, string.Empty, (uint)AlertButtonFlags.OK, null, null);
 		}
 	}
 
@@ -501,7 +497,7 @@ public class DungeonModel : Model
 		}
 		else
 		{
-			Alert.Show(actionResult.msg, string.Empty, 1, null, null);
+			Alert.Show(actionResult.msg, string.Empty, (uint)AlertButtonFlags.OK, null, null);
 		}
 	}
 
@@ -535,13 +531,13 @@ public class DungeonModel : Model
 			// dungeon a defeat leaves proc unchanged.
 			if (this.mCurDungeonActivityId == 250003)
 			{
-				foreach (FubenActivityListVO current2 in this.mActivityDungeonList)
+				foreach (FubenActivityListVO current in this.mActivityDungeonList)
 				{
-					if (current2.dungeon_id == this.mCurDungeonActivityId)
+					if (current.dungeon_id == this.mCurDungeonActivityId)
 					{
-						if (current2.proc > 0)
+						if (current.proc > 0)
 						{
-							current2.proc--;
+							current.proc--;
 						}
 						else
 						{
@@ -571,7 +567,7 @@ public class DungeonModel : Model
 		}
 		else
 		{
-			Alert.Show(actionResult.msg, string.Empty, 1, null, null);
+			Alert.Show(actionResult.msg, string.Empty, (uint)AlertButtonFlags.OK, null, null);
 		}
 	}
 
@@ -581,10 +577,10 @@ public class DungeonModel : Model
 		// actionResult field.
 		if (ActionResult.Check(response, true))
 		{
-			int num = (int)request["ftype"];
+			int ftype = (int)request["ftype"];
 			// An ftype of 1 buys an elite attempt. Any other type buys an attempt for the event
 			// dungeon set in mCurBuyActivityDungeonId, which is cleared afterwards.
-			if (num == 1)
+			if (ftype == 1)
 			{
 				if (this.mEliteCount == null)
 				{
@@ -600,7 +596,7 @@ public class DungeonModel : Model
 				}
 				else
 				{
-					Alert.Show("DungeonModel code:390 出错了！", string.Empty, 1, null, null);
+					Alert.Show("DungeonModel code:390 出错了！", string.Empty, (uint)AlertButtonFlags.OK, null, null);
 				}
 			}
 			else if (this.mCurBuyActivityDungeonId > 0)
@@ -625,7 +621,7 @@ public class DungeonModel : Model
 			}
 			else
 			{
-				Alert.Show("DungeonModel code:411 出错了！", string.Empty, 1, null, null);
+				Alert.Show("DungeonModel code:411 出错了！", string.Empty, (uint)AlertButtonFlags.OK, null, null);
 			}
 		}
 	}
@@ -653,7 +649,7 @@ public class DungeonModel : Model
 		}
 		else
 		{
-			Alert.Show(actionResult.msg, string.Empty, 1, null, null);
+			Alert.Show(actionResult.msg, string.Empty, (uint)AlertButtonFlags.OK, null, null);
 		}
 	}
 
@@ -669,7 +665,7 @@ public class DungeonModel : Model
 		}
 		else
 		{
-			Alert.Show(actionResult.msg, string.Empty, 1, null, null);
+			Alert.Show(actionResult.msg, string.Empty, (uint)AlertButtonFlags.OK, null, null);
 		}
 	}
 
@@ -677,13 +673,13 @@ public class DungeonModel : Model
 	{
 		if (ActionResult.Check(response["actionResult"], true))
 		{
-			int num = (int)request["is_gold"];
+			int isGold = (int)request["is_gold"];
 			// The reward config is looked up with the has value stored before this response is
 			// applied. The has, pnum and star_id fields are overwritten only after the popup.
 			XmlCollectStar xmlCollectStar = XmlModel.Get<XmlCollectStar>(this.mCollectStarData.starGetRewardStateAndId);
 			ResourceValue resourceValue;
 			// A non-zero is_gold shows reward2. Zero shows reward1.
-			if (num > 0)
+			if (isGold > 0)
 			{
 				resourceValue = this.GetResourceValue(xmlCollectStar.reward2);
 			}
@@ -722,19 +718,18 @@ public class DungeonModel : Model
 	{
 		if (ActionResult.Check(response, true))
 		{
-			int num = (int)request["dungeon_id"];
-			int num2 = (int)request["npc_id"];
+			int dungeonId = (int)request["dungeon_id"];
+			int npcId = (int)request["npc_id"];
 			// This resets the attempt count of one node after a purchase. It notifies and stops at
 			// the first match, and if nothing matches it stays silent.
 			foreach (FubenDungeonListVO current in this.mGeneralDungeonList)
 			{
-				if (current.dungeon_id == num)
+				if (current.dungeon_id == dungeonId)
 				{
-					DungeonNpcArmyInfoVO[] npc_info = current.npc_info;
-					for (int i = 0; i < npc_info.Length; i++)
+					for (int i = 0; i < current.npc_info.Length; i++)
 					{
-						DungeonNpcArmyInfoVO dungeonNpcArmyInfoVO = npc_info[i];
-						if (dungeonNpcArmyInfoVO.npc_id == num2)
+						DungeonNpcArmyInfoVO dungeonNpcArmyInfoVO = current.npc_info[i];
+						if (dungeonNpcArmyInfoVO.npc_id == npcId)
 						{
 							dungeonNpcArmyInfoVO.fight = 0;
 							base.NotifyAnObserver("DungeonGoldBuyFightSuuccess", dungeonNpcArmyInfoVO);
@@ -933,25 +928,25 @@ public class DungeonModel : Model
 	/// </summary>
 	public void OpenDungeonBoxReward(string boxReward, int boxId)
 	{
-		string[] array = boxReward.Split(new char[]
+		string[] entries = boxReward.Split(new char[]
 		{
 			'|'
 		});
-		int num = array.Length;
-		ItemValue[] array2 = new ItemValue[num];
-		for (int i = 0; i < num; i++)
+		int count = entries.Length;
+		ItemValue[] rewards = new ItemValue[count];
+		for (int i = 0; i < count; i++)
 		{
-			string[] array3 = array[i].Split(new char[]
+			string[] fields = entries[i].Split(new char[]
 			{
 				','
 			});
 			ItemValue itemValue = new ItemValue();
-			itemValue.type = int.Parse(array3[0]);
-			itemValue.id = int.Parse(array3[1]);
-			itemValue.count = int.Parse(array3[2]);
-			array2[i] = itemValue;
+			itemValue.type = int.Parse(fields[0]);
+			itemValue.id = int.Parse(fields[1]);
+			itemValue.count = int.Parse(fields[2]);
+			rewards[i] = itemValue;
 		}
-		this.mGeneralDungeonBoxReward = array2;
+		this.mGeneralDungeonBoxReward = rewards;
 	}
 
 	public void EnterDungeonEliteFight(FubenEliteListVO voData)
@@ -976,14 +971,14 @@ public class DungeonModel : Model
 					current.is_beat = 1;
 					if (xmlStronghold.next_mission_id > 0)
 					{
-						foreach (FubenDungeonListVO current2 in this.mGeneralDungeonList)
+						foreach (FubenDungeonListVO dungeon in this.mGeneralDungeonList)
 						{
-							if (current2.dungeon_id == xmlStronghold.next_mission_id)
+							if (dungeon.dungeon_id == xmlStronghold.next_mission_id)
 							{
-								current2.is_open = 1;
+								dungeon.is_open = 1;
 								// The first node of the newly opened dungeon is made visible. This
 								// assumes its npc_info is not empty.
-								current2.npc_info[0].show = 1;
+								dungeon.npc_info[0].show = 1;
 								break;
 							}
 						}
@@ -991,30 +986,30 @@ public class DungeonModel : Model
 						XmlDungeon xmlDungeon = XmlModel.Get<XmlDungeon>(xmlStronghold.next_mission_id);
 						if (xmlDungeon.next_dungeon > 0)
 						{
-							XmlDungeon xmlDungeon2 = XmlModel.Get<XmlDungeon>(xmlDungeon.next_dungeon);
+							XmlDungeon xmlNextDungeon = XmlModel.Get<XmlDungeon>(xmlDungeon.next_dungeon);
 							FubenDungeonListVO fubenDungeonListVO = new FubenDungeonListVO();
-							fubenDungeonListVO.dungeon_id = xmlDungeon2.id;
+							fubenDungeonListVO.dungeon_id = xmlNextDungeon.id;
 							fubenDungeonListVO.is_open = 0;
 							fubenDungeonListVO.cur_star = 0;
-							fubenDungeonListVO.all_stars = xmlDungeon2.all_stars;
-							int num = xmlDungeon2.star_level.Split(new char[]
+							fubenDungeonListVO.all_stars = xmlNextDungeon.all_stars;
+							int boxCount = xmlNextDungeon.star_level.Split(new char[]
 							{
 								','
 							}).Length;
-							fubenDungeonListVO.change = new int[num];
+							fubenDungeonListVO.change = new int[boxCount];
 							i = 0;
 							while (i < fubenDungeonListVO.change.Length)
 							{
 								fubenDungeonListVO.change[i] = 0;
 								i++;
 							}
-							int num2 = xmlDungeon2.cpoint.Length;
-							fubenDungeonListVO.npc_info = new DungeonNpcArmyInfoVO[num2];
+							int npcCount = xmlNextDungeon.cpoint.Length;
+							fubenDungeonListVO.npc_info = new DungeonNpcArmyInfoVO[npcCount];
 							i = 0;
-							while (i < num2)
+							while (i < npcCount)
 							{
 								fubenDungeonListVO.npc_info[i] = new DungeonNpcArmyInfoVO();
-								fubenDungeonListVO.npc_info[i].npc_id = xmlDungeon2.cpoint[i];
+								fubenDungeonListVO.npc_info[i].npc_id = xmlNextDungeon.cpoint[i];
 								i++;
 							}
 							// The new dungeon must go at the far end of the list. The list is
@@ -1057,16 +1052,16 @@ public class DungeonModel : Model
 					}
 					this.mCurDungeonVO.cur_star++;
 					this.mCurDungeonAllStar++;
-					XmlDungeon xmlDungeon3 = XmlModel.Get<XmlDungeon>(this.mCurDungeonVO.dungeon_id);
-					string[] array = xmlDungeon3.star_level.Split(new char[]
+					XmlDungeon xmlCurDungeon = XmlModel.Get<XmlDungeon>(this.mCurDungeonVO.dungeon_id);
+					string[] starLevels = xmlCurDungeon.star_level.Split(new char[]
 					{
 						','
 					});
-					for (int i = 0; i < array.Length; i++)
+					for (int i = 0; i < starLevels.Length; i++)
 					{
 						// A box whose star threshold is reached becomes 1, meaning it can be
 						// claimed. A box already at 2, meaning claimed, is left alone.
-						if (this.mCurDungeonVO.cur_star >= int.Parse(array[i]) && this.mCurDungeonVO.change[i] < 2)
+						if (this.mCurDungeonVO.cur_star >= int.Parse(starLevels[i]) && this.mCurDungeonVO.change[i] < 2)
 						{
 							this.mCurDungeonVO.change[i] = 1;
 						}
@@ -1088,12 +1083,12 @@ public class DungeonModel : Model
 		// The next node is opened and set to play its reveal, but only if it is still hidden.
 		if (xmlStronghold.next_stronghold > 0)
 		{
-			foreach (DungeonNpcArmyInfoVO current3 in this.mCurDungeonVO.npc_info)
+			foreach (DungeonNpcArmyInfoVO node in this.mCurDungeonVO.npc_info)
 			{
-				if (current3.npc_id == xmlStronghold.next_stronghold && current3.show == 0)
+				if (node.npc_id == xmlStronghold.next_stronghold && node.show == 0)
 				{
-					current3.show = 1;
-					current3.isPlay = true;
+					node.show = 1;
+					node.isPlay = true;
 					Logger.Log("开放下一节点！");
 					break;
 				}
@@ -1109,16 +1104,16 @@ public class DungeonModel : Model
 
 	public int GetCurStarCount()
 	{
-		int num = 0;
+		int starCount = 0;
 		foreach (FubenDungeonListVO current in this.mGeneralDungeonList)
 		{
 			// Only positive cur_star values are added, so negative values cannot lower the total.
 			if (current.cur_star > 0)
 			{
-				num += current.cur_star;
+				starCount += current.cur_star;
 			}
 		}
-		return num;
+		return starCount;
 	}
 
 	public void UpdateEliteFightSuccess()
@@ -1260,14 +1255,14 @@ public class DungeonModel : Model
 	/// </summary>
 	public ResourceValue GetResourceValue(string strReward)
 	{
-		string[] array = strReward.Split(new char[]
+		string[] fields = strReward.Split(new char[]
 		{
 			','
 		});
 		ResourceValue resourceValue = new ResourceValue();
-		resourceValue.bid = int.Parse(array[0]);
-		resourceValue.id = int.Parse(array[1]);
-		resourceValue.num = int.Parse(array[2]);
+		resourceValue.bid = int.Parse(fields[0]);
+		resourceValue.id = int.Parse(fields[1]);
+		resourceValue.num = int.Parse(fields[2]);
 		switch (resourceValue.bid)
 		{
 		case 1:
@@ -1306,26 +1301,16 @@ public class DungeonModel : Model
 	/// </summary>
 	public bool isNormalDungeonPass(DungeonNpcArmyInfoVO[] normalDungeonNpcData)
 	{
-		bool flag = true;
-		int num = normalDungeonNpcData.Length;
-		int num2 = 0;
-		DungeonNpcArmyInfoVO[] array = normalDungeonNpcData;
-		for (int i = 0; i < array.Length; i++)
+		int nodeCount = normalDungeonNpcData.Length;
+		int beatCount = 0;
+		for (int i = 0; i < normalDungeonNpcData.Length; i++)
 		{
-			DungeonNpcArmyInfoVO dungeonNpcArmyInfoVO = array[i];
+			DungeonNpcArmyInfoVO dungeonNpcArmyInfoVO = normalDungeonNpcData[i];
 			if (dungeonNpcArmyInfoVO.is_beat == 1)
 			{
-				num2++;
+				beatCount++;
 			}
 		}
-		if (num == num2)
-		{
-			flag = true;
-		}
-		else
-		{
-			flag = false;
-		}
-		return flag;
+		return nodeCount == beatCount;
 	}
 }
