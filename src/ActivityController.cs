@@ -16,7 +16,7 @@ public class ActivityController : MonoBehaviour
 
         // The floor of 960 (1136 - 176) keeps the background from being shorter than that on short
         // screens.
-        background.height = (int)Mathf.Max(Config.RealHeight, 1136 - 176);
+        background.height = Mathf.Max(Config.RealHeight, 1136 - 176);
 
         Vector4 cr = new Vector4();
         Vector4 tmp = scrollView.baseClipRegion;

@@ -42,7 +42,7 @@ public class DragonBossBattleReward : UIScriptBehaviour
         mTittle = UnityHelper.GetLabel(go, "Popup/Tittle/Label");
         mTittle.text = string.Empty;
         UISprite sp=UnityHelper.GetSprite(go, "Background");
-        sp.height = (int)Config.RealHeight;
+        sp.height = Config.RealHeight;
 
         mBtnClose = UnityHelper.Get<UIButton>(go, "Popup/BtnPanel/CloseBtn");
         EventDelegate.Add(mBtnClose.onClick, OnClickClose);

@@ -101,7 +101,7 @@ public class DungeonModel : Model
 			this.mDungeonSweepNPCTime = (int)response["ctime"];
 			// This starts the one-second countdown from the server's ctime. StopMopUpTimer later
 			// resets the time to zero when it expires.
-			this.StarMopUpTimer();
+			this.StartMopUpTimer();
 			this.mDungeonSweepNPCCleanCount = (int)response["clean_time"];
 			// The star total is recomputed from the fresh list. At 13 or more stars the
 			// collection-star state is requested. UpdateFightSuccess asks again only when the
@@ -644,7 +644,7 @@ public class DungeonModel : Model
 		if (actionResult.result == 1)
 		{
 			this.mDungeonSweepNPCTime = (int)response["ctime"];
-			this.StarMopUpTimer();
+			this.StartMopUpTimer();
 			this.mDungeonSweepNPCCleanCount = (int)response["clean_time"];
 		}
 		else
@@ -1179,7 +1179,7 @@ public class DungeonModel : Model
 						this.mDungeonSweepNPCTime = 600;
 						current.fight += 10;
 					}
-					this.StarMopUpTimer();
+					this.StartMopUpTimer();
 				}
 				break;
 			}
@@ -1224,15 +1224,15 @@ public class DungeonModel : Model
 		return false;
 	}
 
-	public void StarMopUpTimer()
+	public void StartMopUpTimer()
 	{
 		// Each call replaces the repeating one-second handler, so one countdown runs however often
 		// it is called.
-		UpdateManager.GetInstance().RemoveTimerHandler(new VoidEventHandler(this.StarMopUpTimerHandler));
-		UpdateManager.GetInstance().AddTimerHandler(new VoidEventHandler(this.StarMopUpTimerHandler), 1f, -1);
+		UpdateManager.GetInstance().RemoveTimerHandler(new VoidEventHandler(this.StartMopUpTimerHandler));
+		UpdateManager.GetInstance().AddTimerHandler(new VoidEventHandler(this.StartMopUpTimerHandler), 1f, -1);
 	}
 
-	private void StarMopUpTimerHandler()
+	private void StartMopUpTimerHandler()
 	{
 		if (this.mDungeonSweepNPCTime > 0)
 		{
@@ -1246,7 +1246,7 @@ public class DungeonModel : Model
 
 	public void StopMopUpTimer()
 	{
-		UpdateManager.GetInstance().RemoveTimerHandler(new VoidEventHandler(this.StarMopUpTimerHandler));
+		UpdateManager.GetInstance().RemoveTimerHandler(new VoidEventHandler(this.StartMopUpTimerHandler));
 		this.mDungeonSweepNPCTime = 0;
 	}
 

@@ -48,7 +48,7 @@ public class DungeonNodeDifficulty : MonoBehaviour {
 			EventDelegate.Remove(this.mopUpFightButton.onClick, new EventDelegate.Callback(OnMopUpFight));
 		}
 
-		UpdateManager.GetInstance().RemoveTimerHandler(StarMopUpTimerHandler);	
+		UpdateManager.GetInstance().RemoveTimerHandler(StartMopUpTimerHandler);	
 	}
 	
 	/// <summary>
@@ -96,7 +96,7 @@ public class DungeonNodeDifficulty : MonoBehaviour {
 					cdTime.text = TimeHelper.GetString(mopupTime);
 					// Registers the repeating one-second handler in place of any earlier one, so
 					// calling CommitData again while cooling down keeps one countdown.
-					StarMopUpTimer();
+					StartMopUpTimer();
 					// Clearing costs 10 more per previous clear, capped at 50: 0 clears cost 10, 2
 					// clears cost 30, 4 or more cost 50.
 					if((mModel.mDungeonSweepNPCCleanCount * 10 + 10) > 50){
@@ -115,11 +115,11 @@ public class DungeonNodeDifficulty : MonoBehaviour {
 		}
 	}
 
-	public void StarMopUpTimer() {
-		UpdateManager.GetInstance().RemoveTimerHandler(StarMopUpTimerHandler);
-		UpdateManager.GetInstance().AddTimerHandler(StarMopUpTimerHandler, 1.0f, -1);
+	public void StartMopUpTimer() {
+		UpdateManager.GetInstance().RemoveTimerHandler(StartMopUpTimerHandler);
+		UpdateManager.GetInstance().AddTimerHandler(StartMopUpTimerHandler, 1.0f, -1);
 	}
-	void StarMopUpTimerHandler() {
+	void StartMopUpTimerHandler() {
 		if(mopupTime > 0){
 			mopupTime --;
 			cdTime.text = TimeHelper.GetString(mopupTime);
@@ -129,7 +129,7 @@ public class DungeonNodeDifficulty : MonoBehaviour {
 		}
 	}
 	public void StopMopUpTimer() {
-		UpdateManager.GetInstance().RemoveTimerHandler(StarMopUpTimerHandler);	
+		UpdateManager.GetInstance().RemoveTimerHandler(StartMopUpTimerHandler);	
 		CommitData();
 	}
 

@@ -17,7 +17,7 @@ public class LuxuryDrawRewardController : UIScriptBehaviour {
 	protected override void Start ()
 	{
 		UISprite sprite = UnityHelper.GetSprite (transform, "Background");
-		sprite.height = (int)Config.RealHeight;
+		sprite.height = Config.RealHeight;
 		UILabel lblTitle = UnityHelper.GetLabel (this.transform, "Canvas/Top/Label");
 		lblTitle.text = "最终大礼";
 		lblTitle.MakePixelPerfect();

@@ -25,7 +25,7 @@ public class TacticsStoneController : UIScriptBehaviour {
 
     private void InitView() {
         UISprite background = UnityHelper.GetSprite(transform, "Background");
-        background.height = (int)Config.RealHeight - 224;
+        background.height = Config.RealHeight - 224;
         UIPanel scrollView = UnityHelper.Get<UIPanel>(transform, "ScrollView");
         Vector4 clipPanel = scrollView.baseClipRegion;
         clipPanel.w = Config.RealHeight - 356;

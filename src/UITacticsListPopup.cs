@@ -28,7 +28,7 @@ public class UITacticsListPopup : UIScriptBehaviour
         UISprite panel = UnityHelper.GetSprite(transform, "Background");
         // The background fills the screen less a fixed 276 pixels, so a 1136 pixel screen gives an
         // 860 pixel panel.
-        panel.height = (int)Config.RealHeight - 276;
+        panel.height = Config.RealHeight - 276;
 
         UIPanel scroll = UnityHelper.Get<UIPanel>(transform, "ScrollView");
         Vector4 clip = scroll.baseClipRegion;
