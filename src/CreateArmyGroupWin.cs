@@ -135,8 +135,8 @@ public class CreateArmyGroupWin : MonoBehaviour
 
     void OnOK(uint detail)
     {
-        // Only a detail of 1 from the confirm alert sends the creation request.
-        if (detail == 1)
+        // Only a yes from the confirm alert sends the creation request.
+        if (detail == AlertButton.YES)
         {
             ASObject send = new ASObject();
             send["ctype"] = mCtype;

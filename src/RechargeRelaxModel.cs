@@ -29,7 +29,7 @@ public class RechargeRelaxModel : Model
         }
         else
         {
-            Alert.Show(result.msg, string.Empty, 1, null, null);
+            Alert.Show(result.msg, string.Empty, (uint)AlertButtonFlags.OK, null, null);
         }
     }
 
