@@ -25,7 +25,7 @@ public class DangerPopupController : UIAutoCommitBehaviour {
 	
 	protected override void Start()
 	{
-		background.height = (int)Config.RealHeight;
+		background.height = Config.RealHeight;
 		background.transform.localPosition = new Vector3(0f, -Config.RealHeight / 2f, 0f);
 		bg.transform.localPosition = new Vector3(0f, -Config.RealHeight / 2f, 0f);
 

@@ -35,7 +35,7 @@ public class DragonBossBattleModel : Model
 
     private void OnGetBossReward(ASObject response, ASObject request)
     {
-        BossBattleNormalRewardVO data = (BossBattleNormalRewardVO)ObjectHelper.Get<BossBattleNormalRewardVO>(response);
+        BossBattleNormalRewardVO data = ObjectHelper.Get<BossBattleNormalRewardVO>(response);
         NotifyAnObserver("getDragonBossFinish", data);
     }
 
@@ -83,7 +83,7 @@ public class DragonBossBattleModel : Model
     {
         // The result is read before the check so that on failure its status and msg are still
         // available.
-        ActionResult result = (ActionResult)ObjectHelper.Get<ActionResult>(response["actionResult"]);
+        ActionResult result = ObjectHelper.Get<ActionResult>(response["actionResult"]);
         if (ActionResult.Check(response["actionResult"], false))
         {
             int suc_flag = (int)response["suc_flag"];

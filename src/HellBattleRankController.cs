@@ -27,7 +27,7 @@ public class HellBattleRankController : UIScriptBehaviour
     {
         UISprite background = UnityHelper.GetSprite(transform, "Background");
 
-        background.height = (int)Config.RealHeight;
+        background.height = Config.RealHeight;
 
         mBtnClose = UnityHelper.Get<UIButton>(transform, "Popup/BtnClose");
 

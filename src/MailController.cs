@@ -68,7 +68,7 @@ public class MailController : Controller
 		
 		// Canvas and scroll clip grow with screen height; the clip is centred below the panel
 		// origin, e.g. RealHeight 1000 gives a clip of 692 at y -346.
-		mCanvas.height = (int)Config.RealHeight - 286;
+		mCanvas.height = Config.RealHeight - 286;
 		
 		Vector4 clip = mMailPanel.baseClipRegion;
 		clip.w = Config.RealHeight - 308;

@@ -158,7 +158,7 @@ public class RechargeRelaxController : Controller
             return;
         }
 
-        UIRechargeRelaxRewardItemRenderer comp = (UIRechargeRelaxRewardItemRenderer)obj.GetComponent<UIRechargeRelaxRewardItemRenderer>();
+        UIRechargeRelaxRewardItemRenderer comp = obj.GetComponent<UIRechargeRelaxRewardItemRenderer>();
         RechargeRelaxAccListValue data = comp.Data as RechargeRelaxAccListValue;
 
         mDayRwardLabel.text = "每日充值[ffff00]" + data.ngold + "[-]元宝可领取：[00FFFF]第" + data.day + "日礼包[-]";

@@ -44,7 +44,7 @@ public class TacticsMachineController : UIScriptBehaviour
     {
         // 910 is the layout height the screen is built for. On taller screens Top moves down by
         // half the extra height; on shorter ones Bottom is scaled to 85% instead.
-        int overtop = (int)Config.RealHeight - 910;
+        int overtop = Config.RealHeight - 910;
         if (overtop > 0)
         {
             GameObject top = UnityHelper.GetObject(transform, "Top");

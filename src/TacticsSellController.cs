@@ -20,7 +20,7 @@ public class TacticsSellController : UIScriptBehaviour {
         UISprite background = UnityHelper.GetSprite(transform, "Background");
         // The heights follow the screen height; the clip centre is set to -w/2 so the top edge
         // stays fixed, e.g. RealHeight 960 gives w = 674 and y = -337.
-        background.height = (int)Config.RealHeight - 262;
+        background.height = Config.RealHeight - 262;
         UIPanel scrollView = UnityHelper.Get<UIPanel>(transform, "ScrollView");
         Vector4 clipPanel = scrollView.baseClipRegion;
         clipPanel.w = Config.RealHeight - 286;

@@ -18,10 +18,10 @@ public class TrainingController : MonoBehaviour
     void Awake()
     {
         // The background is never shorter than 960 units, even on shorter screens.
-        background.height = Mathf.Max((int)Config.RealHeight, 960);
+        background.height = Mathf.Max(Config.RealHeight, 960);
         background.transform.localPosition = new Vector3(0, -Config.RealHeight / 2, 0);
 
-        shadow.height = (int)Config.RealHeight;
+        shadow.height = Config.RealHeight;
         shadow.transform.localPosition = new Vector3(0, 0, 0);
 
         Vector4 region = new Vector4();
