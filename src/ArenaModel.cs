@@ -46,7 +46,7 @@ public class ArenaModel : Model
                 }
             }
             // The comparer sorts by ascending order_num, so the best rank comes first.
-            result.Sort(new myReverserClass());
+            result.Sort(new DefianterComparer());
             NotifyAnObserver("Get_challenge_list_succ", result);
         }
         else
@@ -284,7 +284,7 @@ public class ArenaModel : Model
         set { mShowType = value is string ? (string)value : value.ToString(); }
     }
 
-    public class myReverserClass : IComparer
+    public class DefianterComparer : IComparer
     {
         int IComparer.Compare(object x, object y)
         {

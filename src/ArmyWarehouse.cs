@@ -16,7 +16,7 @@ public class ArmyWarehouse : UIItemRenderer
     private UIButton mAllocationLogBtn;//分配记录按钮
 
     private ArmyGroupModel mModel;
-    private AssignedAmountWin mAssigneWin;
+    private AssignedAmountWin mAssignedAmountWin;
 
     private int mSelAlloID = 0;//选择分配成员id
 
@@ -63,8 +63,8 @@ public class ArmyWarehouse : UIItemRenderer
         mReturnBtn = UnityHelper.GetButton(mAllocationCanvas, "ReturnBtn");
         mSureBtn = UnityHelper.GetButton(mAllocationCanvas, "SureBtn");
 
-        mAssigneWin = UnityHelper.Get<AssignedAmountWin>(transform,"AssignedAmountWin");
-        mAssigneWin.eventHandler = OnEvent;
+        mAssignedAmountWin = UnityHelper.Get<AssignedAmountWin>(transform,"AssignedAmountWin");
+        mAssignedAmountWin.eventHandler = OnEvent;
 
         mLogWin = UnityHelper.Get<AllocationLogWin>(transform, "AllocationLogWin");
         base.Start();
@@ -157,9 +157,9 @@ public class ArmyWarehouse : UIItemRenderer
 
                 break;
             case "Join_allocation":
-                mAssigneWin.gameObject.SetActive(true);
+                mAssignedAmountWin.gameObject.SetActive(true);
                 mAddData = data as ResourceValue;
-                mAssigneWin.Data = mAddData.num;
+                mAssignedAmountWin.Data = mAddData.num;
                 break;
             // data is the amount confirmed in AssignedAmountWin, which caps it at the item's num.
             // So the available count can drop to zero but not below.
